@@ -1,0 +1,151 @@
+using UnityEngine;
+
+// ReSharper disable once CheckNamespace
+#region
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.Touch;
+using InControl;
+
+#endregion
+
+namespace Assets.Scripts.Char
+{
+    public class CharController : MonoBehaviour
+    {
+        public const string KONAMI_CODE = "ABYXA";
+        public const string DOOM_CODE = "IDDQD";
+        public static string keyPressSequence = string.Empty;
+        static InputDevice _gamepad;
+        public static bool IsGamepad = false;
+        static int _lastFrameCount;
+
+        public static void Init()
+        {
+            _gamepad = InputManager.ActiveDevice;
+        }
+
+        public static bool CheckGamepad()
+        {
+            _gamepad = InputManager.ActiveDevice;
+            if (_gamepad != null && _gamepad != InputDevice.Null && _gamepad.IsAttached)
+            {
+                TouchControlsValue.ControlsValue = "Physical";
+                return true;
+            }
+
+            if (TouchControlsValue.ControlsValue == "Physical")
+            {
+                TouchControlsValue.ControlsValue = "Touch";
+            }
+
+            return false;
+        }
+        public static float Hor
+        {
+            get
+            {
+                bool bIsOne = CheckGamepad() && _gamepad.LeftStickX.Value != 0;
+                float hor = bIsOne ? _gamepad.LeftStickX.Value : Input.GetAxis("Horizontal");
+                float shiftX = TouchKiller.Shift.x;
+                return shiftX != 0 ? shiftX : hor;
+            }
+        }
+
+        public static float Vert
+        {
+            get
+            {
+                bool bIsOne = CheckGamepad() && _gamepad.LeftStickY.Value != 0;
+                float vert = bIsOne ? _gamepad.LeftStickY.Value : Input.GetAxis("Vertical");
+                float shiftY = TouchKiller.Shift.y;
+                return shiftY != 0 ? shiftY : vert;
+            }
+        }
+        public static bool Walk
+        {
+            get { return Hor != 0 || Vert != 0; }
+        }
+
+        public static bool Dance
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.Action1.IsPressed;
+                bool kb = Input.GetKey(KeyCode.Q);
+                bool touch = TouchKiller.Dance;
+                return one || kb || touch;
+            }
+        }
+
+
+        public static bool Attack
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.Action3.WasPressed;
+                bool kb = Input.GetKeyDown(KeyCode.E) || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack")
+                          || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack2")
+                          || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack3")
+                          || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("LowKick");
+                bool touch = TouchKiller.Attack;
+                return one || kb || touch;
+            }
+        }
+
+        public static bool Sprint
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.RightTrigger.IsPressed;
+                bool kb = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+                bool touch = TouchKiller.Rapid;
+                return one || kb || touch;
+            }
+        }
+
+        public static bool PickBody
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.Action2.WasPressed;
+                bool kb = Input.GetKey(KeyCode.R);
+                bool touch = TouchKiller.PickUp;
+                return one || kb || touch;
+            }
+        }
+        public static bool Use
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.Action4.WasPressed;
+                bool kb = Input.GetKeyDown(KeyCode.Space);
+                bool touch = TouchKiller.Use;
+                return one || kb || touch;
+            }
+        }
+
+        public static bool UseItem
+        {
+            get
+            {
+                bool one = CheckGamepad() && _gamepad.RightBumper.WasPressed;
+                bool kb = Input.GetKeyDown(KeyCode.F) || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("BatonAttack");
+                bool touch = TouchKiller.UseItem;
+                return one || kb || touch;
+            }
+        }
+
+        public static bool SuspDetect
+        {
+            get
+            {
+                if (TouchController.TouchMobileMode) return false;
+                
+                bool one = CheckGamepad() && _gamepad.LeftTrigger.IsPressed;
+                bool kb = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
+                return one || kb;
+            }
+        }
+
+    }
+}

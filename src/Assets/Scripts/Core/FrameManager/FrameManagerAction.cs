@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.Core.FrameManager
+{
+	/// <summary>
+	/// Counts calls and fires on the call where the counter equals Delay, so Delay 2 runs on calls
+	/// 1, 4, 7 and so on.
+	/// </summary>
+	public class FrameManagerAction: MonoBehaviour
+	{
+		private int _counter;
+
+		/// <summary>
+		/// Unity does not create MonoBehaviours through constructors, so this constructor is only
+		/// usable through plain new.
+		/// </summary>
+		public FrameManagerAction(Action action, int delay = 0)
+		{
+			FrameAction = action;
+			Delay = delay;
+			_counter = 0;
+
+		}
+
+		public Action FrameAction { get; private set; }
+
+		public int Delay { get; private set; }
+
+		public void Invoke()
+		{
+			if (Delay == _counter)
+			{
+				_counter = 0;
+				FrameAction.Invoke();
+			}
+			// Incremented after the reset too, so the counter is 1 after a firing, not 0.
+			_counter++;
+		}
+	}
+}

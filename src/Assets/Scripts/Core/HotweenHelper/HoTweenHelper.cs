@@ -1,0 +1,36 @@
+using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.Core.HotweenHelper
+{
+    public static class HoTweenHelper
+    {
+        /// <summary>
+        /// Each child is stopped twice, once here and again as the parent of the recursive call; a
+        /// null parent throws.
+        /// </summary>
+        public static void StopChildsTweens(GameObject parent)
+        {
+            StopObjectTweem(parent.transform);
+            foreach (Transform trs in parent.transform)
+            {
+                StopObjectTweem(trs);
+                StopChildsTweens(trs.gameObject);
+            }
+        }
+
+        public static void StopObjectTweem(Transform parent)
+        {
+            // Kills tweens targeting the Transform and, separately, any targeting its tk2dSprite,
+            // for example colour fades.
+            HOTween.Kill(parent.transform);
+            var spriteRenderer = parent.GetComponent<tk2dSprite>();
+            if (spriteRenderer != null)
+            {
+                HOTween.Kill(spriteRenderer);
+            }
+        }
+    }
+}

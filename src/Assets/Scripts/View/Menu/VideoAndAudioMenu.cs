@@ -1,0 +1,199 @@
+using App.Core.Logger;
+using App.Core;
+using App.Core.ButtonsManager;
+using App.View.Gui;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.InputButton;
+using Assets.Scripts.Controllers.Local;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Core.Localization;
+using Holoville.HOTween;
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.View.Menu
+{
+    /// <summary>
+    /// Desktop options screen with one row per setting (resolution, fullscreen, music, sound,
+    /// voiceover) and a back row. Each row opens its own submenu for input.
+    /// </summary>
+    public class VideoAndAudioMenu : App.View.Interface.MenuContext
+	{
+		private SubmenuContext video;
+		private SubmenuContext videoFullscreen;
+		private SubmenuContext music;
+		private SubmenuContext sound;
+        private SubmenuContext voiceover;
+
+		public VideoAndAudioMenu()
+		{
+		}
+
+		public override void PreInit()
+		{
+			this.SetBundlPrefab("menu", "VideoAudioOptions");
+		}
+
+		/// <summary>
+		/// Buttons are built only on the first show, so later shows reuse the same submenus and the
+		/// values they read at construction.
+		/// </summary>
+		protected override void OnShow()
+		{
+            Debug.Log("VideoAndAudioMenu::OnShow");
+			if (!this.buttonsCreated)
+			{
+				this.CreateButtons();
+			}
+			MenuInputManager.Instance.SetMenuContext(this);
+            // Submenus are not re-read here, unlike the mobile menu, so a value changed elsewhere
+            // while this menu is alive is not picked up.
+            this.UpdateMenu(false);
+            this.SelectFirstActive();
+		}
+
+		/// <summary>
+		/// Each of _menuButtonsGO[0..4] is used twice: once as the clip for a submenu and once as
+		/// the row button that activates it. Slot 5 is Back, so the prefab needs at least six
+		/// children in this order.
+		/// </summary>
+		protected override void CreateButtons()
+		{
+			VideoResolutionSubmenu item = new VideoResolutionSubmenu(this._menuButtonsGO[0]);
+			this.video = item;
+			this._submenuList.Add(item);
+			// The action goes in the second slot rather than the first, unlike the Back button, so
+			// the row opens its submenu through that callback.
+			GestureButton gestureButton = new GestureButton(this._menuButtonsGO[0], null, new Action(this.OnClickResolution), null);
+			gestureButton.SetLabel(Lang.Transl("RESOLUTION").ToUpper());
+			gestureButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(gestureButton);
+			VideoFullscreenSubmenu item2 = new VideoFullscreenSubmenu(this._menuButtonsGO[1]);
+			this.videoFullscreen = item2;
+			this._submenuList.Add(item2);
+			GestureButton gestureButton2 = new GestureButton(this._menuButtonsGO[1], null, new Action(this.OnClickFullscreen), null);
+			gestureButton2.SetLabel(Lang.Transl("FULLSCREEN").ToUpper());
+			gestureButton2.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(gestureButton2);
+			MusicSubmenu item3 = new MusicSubmenu(this._menuButtonsGO[2]);
+			this.music = item3;
+			this._submenuList.Add(item3);
+			GestureButton gestureButton3 = new GestureButton(this._menuButtonsGO[2], null, new Action(this.OnClickMusicOption), null);
+			gestureButton3.SetLabel(Lang.Transl("Music").ToUpper());
+			gestureButton3.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(gestureButton3);
+			SoundSubmenu item4 = new SoundSubmenu(this._menuButtonsGO[3]);
+			this.sound = item4;
+			this._submenuList.Add(item4);
+			GestureButton gestureButton4 = new GestureButton(this._menuButtonsGO[3], null, new Action(this.OnClickSoundOption), null);
+			gestureButton4.SetLabel(Lang.Transl("Audio Options").ToUpper());
+			gestureButton4.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(gestureButton4);
+            VoiceoverSubmenu item5 = new VoiceoverSubmenu(this._menuButtonsGO[4]);
+            this.voiceover = item5;
+            this._submenuList.Add(item5);
+            GestureButton gestureButton5 = new GestureButton(this._menuButtonsGO[4], null, new Action(this.OnClickVoiceover), null);
+            gestureButton5.SetLabel(Lang.Transl("Voiceover").ToUpper());
+            gestureButton5.SetLabelColors(GuiTextGreen, GuiTextBlue);
+            this._menuButtons.Add(gestureButton5);
+
+			// Back is also stored as _backButton so the back input reaches it without the row
+			// being selected.
+			GestureButton item6 = new GestureButton(this._menuButtonsGO[5], new System.Action(this.OnClickBack), null, null);
+			item6.SetLabel(Lang.Transl("Back").ToUpper());
+			item6.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(item6);
+			this._backButton = item6;
+			GameObject childByName = GOManager.GetChildByName(this._clip, "Menu");
+			GameObject childByName2 = GOManager.GetChildByName(childByName, "InfoSigns");
+			GameObject childByName3 = GOManager.GetChildByName(childByName2, "InfoSignSelect");
+			tk2dSpriteAnimator component = GOManager.GetChildByName(childByName3, "UObjSign").GetComponent<tk2dSpriteAnimator>();
+			// Plays the animation named after the current device's advance and back buttons, so
+			// the hints match the input in use.
+			component.Play(InputButtonSignController.Instance.GetAdvanceButton());
+			GameObject childByName4 = GOManager.GetChildByName(childByName2, "InfoSignBack");
+			tk2dSpriteAnimator component2 = GOManager.GetChildByName(childByName4, "UObjSign").GetComponent<tk2dSpriteAnimator>();
+			component2.Play(InputButtonSignController.Instance.GetBackButton());
+			// Set last, so an exception partway through leaves the flag false and the next show
+			// rebuilds everything.
+			this.buttonsCreated = true;
+		}
+
+		private void OnClickControls()
+		{
+			TitleScrn.controlsMenu.Show();
+			TitleScrn.optionsMenu.Hide();
+		}
+
+		private void OnClickGameOptions()
+		{
+		}
+
+		private void OnClickVideoOptions()
+		{
+		}
+
+		private void OnClickAudioOptions()
+		{
+		}
+
+		private void OnClickTwitchConfig()
+		{
+			TitleScrn.twitchConfigPopup.Show();
+		}
+
+		private void OnClickCredits()
+		{
+			TitleScrn.creditsMenu.Show();
+			TitleScrn.optionsMenu.Hide();
+		}
+
+        private void OnClickBack()
+        {
+            TitleScrn.videoAudioOptionsMenu.Hide();
+            TitleScrn.optionsMenu.Show();
+        }
+
+		private void DeselectButtons()
+		{
+            this._submenuList.ForEach(delegate(SubmenuContext e)
+			{
+				e.DeselectButtons();
+			});
+		}
+
+		/// <summary>
+		/// Input is routed to the submenu first, then its arrows are highlighted; each row handler
+		/// follows this same two-step pattern.
+		/// </summary>
+		private void OnClickResolution()
+		{
+			MenuInputManager.Instance.SetSubmenuContext(this.video);
+			this.video.SelectButtons();
+		}
+
+		private void OnClickFullscreen()
+		{
+			MenuInputManager.Instance.SetSubmenuContext(this.videoFullscreen);
+			this.videoFullscreen.SelectButtons();
+		}
+
+		private void OnClickMusicOption()
+		{
+			MenuInputManager.Instance.SetSubmenuContext(this.music);
+			this.music.SelectButtons();
+		}
+
+		private void OnClickSoundOption()
+		{
+			MenuInputManager.Instance.SetSubmenuContext(this.sound);
+			this.sound.SelectButtons();
+		}
+
+        private void OnClickVoiceover()
+        {
+            MenuInputManager.Instance.SetSubmenuContext(this.voiceover);
+            this.voiceover.SelectButtons();
+        }
+	}
+}

@@ -1,0 +1,4 @@
+public class TagsIndexData
+{
+    public const string MASKED_NODE = "MaskedNode";
+}
