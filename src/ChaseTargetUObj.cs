@@ -74,12 +74,12 @@ public class ChaseTargetUObj : Conditional
             
             _npc.Npc.AddLog("run finish anim chase" + _animationFinish);
             _npc.Npc.LaunchAnimation( _animationFinish);
-            TouchKiller.Set(isRapid: false);
+            TouchKiller.Set(rapid: false);
             TouchKiller.Walk = false;
             FrameCreator.RemoveFixed(CheckRunState);
         },
 
-        forceRunTarget: IsTargetDynamic
+        chaseTarget: IsTargetDynamic
         );
     }
 
@@ -106,7 +106,7 @@ public class ChaseTargetUObj : Conditional
         else
         {
             _speedPredefined = NpcParamsData.SpeedE.Walk;
-            TouchKiller.Set(isRapid: false);
+            TouchKiller.Set(rapid: false);
         }
 
         _npc.Npc.SetCurrSpeed(_speedPredefined, SpeedModifier);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.SceneObjects;
 using UnityEngine;
 
-using Assets.Scripts.Core.MonoBehaviour;
 
 /// <summary>
 /// Plain data holder describing one vehicle spawn: its waypoint set, AI type and subtypes, and how

@@ -13,6 +13,7 @@ using Assets.Scripts.View.Menu;
 using Assets.Scripts.View.Screens;
 using Assets.Scripts.View.Windows;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 
 namespace App.View
@@ -135,7 +136,7 @@ namespace App.View
         /// target screen so the overlay can wait for its content; a type with no screen passes
         /// false and null.
         /// </summary>
-        public static void ShowScreen(ScreenType nextType, object data, bool shadow = true, bool closeCurrent = false, bool onlyHideCurrent = false)
+        public static void ShowScreen(ScreenType nextType, object data = null, bool shadow = true, bool closeCurrent = false, bool onlyHideCurrent = false)
         {
             if (shadow)
             {

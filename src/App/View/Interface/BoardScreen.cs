@@ -12,6 +12,7 @@ using Assets.Scripts.View.Menu;
 using Holoville.HOTween;
 using UnityEngine;
 using App.View.Screens;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace App.View.Interface
 {

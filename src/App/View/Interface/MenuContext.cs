@@ -101,7 +101,7 @@ namespace App.View.Interface
 		/// The visibility list is filled with true for every slot, so each button object is set
 		/// active whatever showAll is.
 		/// </summary>
-		protected void UpdateMenu(bool showAll)
+		protected void UpdateMenu(bool showAll = false)
 		{
 			List<bool> visibility = new List<bool>();
 			for (int i = 0; i < this._menuButtonsCount; i++)

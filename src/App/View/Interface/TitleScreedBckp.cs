@@ -3,10 +3,8 @@ using App.Core.ButtonsManager;
 namespace App.View.Interface
 {
     using System;
-    using Assets.Scripts.Controllers.Boss;
     using Assets.Scripts.Core.GameObjectManager;
-    using Core.DataService.Components;
-    using Core.Localization;
+    using Assets.Scripts.Core.Localization;
     using UnityEngine;
     using View;
     using View.Screens;

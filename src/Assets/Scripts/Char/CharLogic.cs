@@ -271,7 +271,7 @@ namespace Assets.Scripts.Char
                 return;
             }
 
-            TouchKiller.Set(pickBody: false);
+            TouchKiller.Set(pickUp: false);
             NpcBase bodyToPick = NpcController.GetBodytoPick();
             if (bodyToPick != null)
             {
@@ -302,7 +302,7 @@ namespace Assets.Scripts.Char
             // Clears the touch use flags before the status check, so a press is used up even when
             // using is not allowed.
             KillerTouchGui.UsePressed = false;
-            TouchKiller.Set(useObjects: false);
+            TouchKiller.Set(use: false);
 
             if (!NpcStatusDataController.CompareToStatus(this.Npc, NpcStatusDataController.StatusE.CanUseUObject))
             {

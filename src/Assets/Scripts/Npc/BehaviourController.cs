@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Sound;
 using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
 using BehaviorDesigner.Runtime;

@@ -1359,6 +1359,7 @@ namespace Assets.Scripts.Npc
             Walk2,
             StartEngine,
             Stand2,
+            Run,
         }
     }
 }

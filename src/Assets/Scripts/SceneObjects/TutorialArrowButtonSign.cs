@@ -1,3 +1,4 @@
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 namespace Assets.Scripts.SceneObjects
 {
     using App.View;
@@ -8,13 +9,7 @@ namespace Assets.Scripts.SceneObjects
     using Scripts.Core;
     using Scripts.Core.Localization;
     using Scripts.Npc;
-    using Scripts.Player.Ai;
-    using Scripts.SceneObjects.Items;
     using UnityEngine;
-    using Scripts.Core.Utils;
-    using Scripts.Core.Behavior;
-    using Scripts.Player;
-    using Scripts.Navigation.Astar;
     using System.Collections.Generic;
     using Scripts.Controllers.InputButton;
 

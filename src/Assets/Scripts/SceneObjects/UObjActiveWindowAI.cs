@@ -1,3 +1,4 @@
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 namespace Assets.Scripts.SceneObjects
 {
     using Scripts.Controllers.Audio;

@@ -1,5 +1,6 @@
 using Assets.Scripts.Core;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

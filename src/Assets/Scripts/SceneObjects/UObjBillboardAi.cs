@@ -6,6 +6,7 @@ using Assets.Scripts.Weapons;
 using UnityEngine;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Localization;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -3,9 +3,9 @@ using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game.TriggerController;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.ParticlesSystem;
-using Assets.Scripts.DataParsing;
 using Assets.Scripts.Weapons;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

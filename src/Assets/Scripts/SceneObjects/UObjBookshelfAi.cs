@@ -6,6 +6,7 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Weapons;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

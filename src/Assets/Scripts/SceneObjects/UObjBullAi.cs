@@ -6,6 +6,7 @@ using Assets.Scripts.Npc;
 using Holoville.HOTween;
 using UnityEngine;
 using Holoville.HOTween.Core;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -3,6 +3,7 @@ using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Weapons;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

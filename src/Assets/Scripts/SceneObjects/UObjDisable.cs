@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers;
-using Assets.Scripts.DataParsing;
 using Assets.Scripts.Controllers.UObjects;
 using UnityEngine;
 using Assets.Scripts.Controllers.Game;

@@ -10,11 +10,11 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Tasks.Navigation;
 using Assets.Scripts.Weapons;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

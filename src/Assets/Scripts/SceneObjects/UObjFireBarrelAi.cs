@@ -8,6 +8,7 @@ using Assets.Scripts.Npc;
 using Assets.Scripts.Weapons;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -1,6 +1,5 @@
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game.TriggerController;
-using Assets.Scripts.Controllers.Game.TriggerController.Rules;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;

@@ -32,9 +32,9 @@ namespace Assets.Scripts.SceneObjects
             SearchMask = 6656;
 			StatusBarText = Lang.Transl( "throw a person in tent and kindle it" );
 			InProgressAnimation =
-				Core.GameObjectManager.GameObjectManager.GOManager.GetChildByName( gameObject, "InProgress" ).GetComponent<tk2dSpriteAnimator>();
-			_activeAnimation = Core.GameObjectManager.GameObjectManager.GOManager.GetChildByName( gameObject, "Active" ).GetComponent<tk2dSpriteAnimator>();
-			particlesEmitter = Core.GameObjectManager.GameObjectManager.GOManager.GetChildByName( gameObject, "ParticlesEmitter" ) ;
+				Core.GameObjectManager.GOManager.GetChildByName( gameObject, "InProgress" ).GetComponent<tk2dSpriteAnimator>();
+			_activeAnimation = Core.GameObjectManager.GOManager.GetChildByName( gameObject, "Active" ).GetComponent<tk2dSpriteAnimator>();
+			particlesEmitter = Core.GameObjectManager.GOManager.GetChildByName( gameObject, "ParticlesEmitter" ) ;
 			InProgressAnimation.gameObject.SetActive( false ); 
 			SetScoreOnKill( 23, Lang.Transl( "tent combustion" ) );
 			Normal.SetActive( true );

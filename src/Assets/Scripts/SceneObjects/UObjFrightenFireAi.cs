@@ -10,6 +10,7 @@ using Assets.Scripts.Npc;
 using Assets.Scripts.Weapons;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -9,6 +9,7 @@ using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Weapons;
 using Holoville.HOTween;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

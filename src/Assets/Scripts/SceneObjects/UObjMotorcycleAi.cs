@@ -3,7 +3,7 @@ using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Npc.BehaviourController;
+using static Assets.Scripts.Npc.BehaviourController;
 using UnityEngine;
 
 namespace Assets.Scripts.SceneObjects

@@ -9,7 +9,7 @@ using Assets.Scripts.Controllers.Objects.NeonDancefloor;
 using Assets.Scripts.SceneObjects;
 using UnityEngine;
 using Assets.Scripts.Controllers.Touch;
-using Assets.Scripts.Controllers.Game.NewspaperMessage;
+using static Assets.Scripts.Controllers.Game.NewspaperMessage;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -7,6 +7,7 @@ using Assets.Scripts.Npc;
 using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Weapons;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

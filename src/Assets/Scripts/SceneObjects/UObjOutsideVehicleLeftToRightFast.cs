@@ -6,10 +6,11 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Npc.BehaviourController;
+using static Assets.Scripts.Npc.BehaviourController;
 using Assets.Scripts.SceneObjects;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -2,11 +2,12 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Npc.BehaviourController;
+using static Assets.Scripts.Npc.BehaviourController;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
 using System;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -5,11 +5,12 @@ using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Npc.BehaviourController;
+using static Assets.Scripts.Npc.BehaviourController;
 using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Weapons;
 using Holoville.HOTween;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

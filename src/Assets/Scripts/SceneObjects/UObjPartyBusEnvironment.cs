@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Core;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.SceneObjects
 {

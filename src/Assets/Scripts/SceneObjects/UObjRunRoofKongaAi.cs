@@ -5,7 +5,6 @@ using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Player;
 using Assets.Scripts.Weapons;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

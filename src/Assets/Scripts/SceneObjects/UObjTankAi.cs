@@ -6,7 +6,6 @@ using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Weapons;
-using Assets.Scripts.Utils.GeoJSON;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.TaskManager;

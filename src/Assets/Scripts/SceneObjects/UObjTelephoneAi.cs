@@ -2,12 +2,10 @@ using UnityEngine;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Utils.GeoJSON;
 using Assets.Scripts.Controllers.Game.TriggerController;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Utils.Dialogs;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Core.TaskManager;
 

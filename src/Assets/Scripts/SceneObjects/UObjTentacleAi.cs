@@ -4,7 +4,6 @@ using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Utils.Dialogs;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Weapons;
 

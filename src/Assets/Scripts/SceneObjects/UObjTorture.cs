@@ -2,8 +2,6 @@ using UnityEngine;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Controllers.Game.BloodController;
-using Assets.Scripts.Utils.Dialogs;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Weapons; 
 

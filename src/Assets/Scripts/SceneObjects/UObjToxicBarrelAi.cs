@@ -2,12 +2,9 @@ using UnityEngine;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Utils.GeoJSON;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Controllers.Game.BloodController;
-using Assets.Scripts.Utils.Dialogs;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Weapons; 
 

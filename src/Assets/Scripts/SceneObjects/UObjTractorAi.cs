@@ -6,7 +6,6 @@ using Assets.Scripts.Core.ParticlesSystem;
 using Assets.Scripts.Weapons;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Utils.GeoJSON;
 using Holoville.HOTween;
 
 namespace Assets.Scripts.SceneObjects

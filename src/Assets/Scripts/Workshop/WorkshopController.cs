@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Ui;
 using UnityEngine;
 
 namespace Assets.Scripts.Workshop

@@ -1,5 +1,4 @@
 using App;
-using Assets.Scripts.Controllers.Android;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
@@ -68,7 +67,7 @@ namespace Assets.Scripts.Controllers.Engine
             MenuInputManager.Instance.SetMenuContext(null);
             AudioController.Instance.FadeOutChannel(AudioController.Instance.M_MAIN_MENU, false);           
             GameController.RandomizeGameSeed();
-            GameController.CurrentPlayerType = Npc.NpcStatusData.PlayerTypeE.Common;
+            GameController.CurrentPlayerType = Assets.Scripts.Npc.NpcStatusData.PlayerTypeE.Common;
             SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 0;
             SaveGameController.Instance.GetSaveGameData().PlayedLevelNum = 0;
             // Saved before the scene load so the new scene reads level 0.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Assets.Scripts.Controllers.Engine.SteamWorkshop;
 using Assets.Scripts.Core.TaskManager;
-using Assets.Scripts.Levels;
 using Assets.Scripts.Controllers.Game;
 using Random = UnityEngine.Random;
 using Assets.Scripts.Models.Engine.SteamWorkshop;

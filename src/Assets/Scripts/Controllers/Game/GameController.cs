@@ -655,7 +655,7 @@ namespace Assets.Scripts.Controllers.Game
         {
             if (NewsTipWindow != null && PlayerCanUse && PlayerCanControll)
             {
-                if (TouchController.ControllType == TouchController.ControllersE.Killer)
+                if (TouchController.ControllType == TouchController.TouchControllerType.Touch)
                 {
                     TouchKiller.Reset();
                 }

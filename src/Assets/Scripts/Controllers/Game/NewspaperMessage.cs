@@ -149,7 +149,7 @@ namespace Assets.Scripts.Controllers.Game
                     _titleText.SetText(Lang.Transl("Horses are majestic beasts, so treat them with respect").ToUpper());
                     break;
                 case NewsTipE.news_sprint:
-                    if (TouchController.ControllType == TouchController.ControllTypeEnum.button)
+                    if (TouchController.ControllType == TouchController.TouchControllerType.Touch)
                         _titleText.SetText(Lang.Transl("Use sprint (tap twice) to escape from crime scene").ToUpper());
                     else
                         _titleText.SetText(Lang.Transl("Use sprint button to escape from crime scene").ToUpper());

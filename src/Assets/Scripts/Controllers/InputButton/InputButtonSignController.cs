@@ -1,6 +1,6 @@
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.InputButton;
-using Assets.Scripts.Controllers.Npc.SignBase;
+using static Assets.Scripts.Controllers.Npc.SignBase;
 using Assets.Scripts.Core.FrameManager;
 using App.View;
 using Assets.Scripts.Controllers.Touch;

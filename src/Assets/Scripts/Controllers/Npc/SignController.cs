@@ -6,6 +6,7 @@ using Assets.Scripts.Controllers.Touch;
 using Assets.Scripts.Core;
 using Assets.Scripts.Npc;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.Controllers.Npc
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core;
-using Assets.Scripts.Helpers;
 using UnityEngine;
 
-using Assets.Scripts.Core.MonoBehaviour;
 
 namespace Assets.Scripts.Controllers.Npc
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core;
 using Assets.Scripts.Npc;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.Controllers.Npc
 {
@@ -16,7 +17,7 @@ namespace Assets.Scripts.Controllers.Npc
         private List<SpawnerNpc> _npcSpawnersNpcList = new List<SpawnerNpc>();
         private List<SpawnerObject> _npcSpawnersObjectsList = new List<SpawnerObject>();
         private List<SpawnerTarget> _npcSpawnersTargetsList = new List<SpawnerTarget>();
-        private List<SpawnerJoint> _npcSpawnJointList = new List<SpawnerJoint>();
+        private List<SpawnerChildJoint> _npcSpawnJointList = new List<SpawnerChildJoint>();
         private List<SpawnerNpcVehicle> _npcVehicleSpawnerList = new List<SpawnerNpcVehicle>();
 
         private GameObject _spawnerContainer;
@@ -81,7 +82,7 @@ namespace Assets.Scripts.Controllers.Npc
         }
         public static void RefreshSpawnJointList()
         {
-            _instance._npcSpawnJointList = _instance._spawnerContainer.GetComponentsInChildren<SpawnerJoint>().ToList();
+            _instance._npcSpawnJointList = _instance._spawnerContainer.GetComponentsInChildren<SpawnerChildJoint>().ToList();
             // Each joint gathers its own children here, which it must do before it can spawn.
             _instance._npcSpawnJointList.ForEach(e => e.Init());
         }        

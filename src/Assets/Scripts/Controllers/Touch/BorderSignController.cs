@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Npc;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -285,18 +285,18 @@ namespace Assets.Scripts.Controllers.Touch
 
 	    public static void SetPoint(Vector2 position)
 	    {
-		    if (TouchController.ControllType == TouchController.TouchControllerType.Mana)
+		    if (TouchController.ControllType == TouchController.TouchControllerType.Touch)
 		    {
 			    Instance.KillerTarget.Set(position);
 		    }
 	    }
 	    public static void ResetPoint()
 	    {
-		    // ResetPoint moves the marker to the player without snapping.
-		    if(Instance.Player==null)
+		    // ResetPoint moves the marker to the player without snapping; there is no marker outside touch mode.
+		    if(Instance == null || Instance.Player==null)
 			    return;
 
-		    if (TouchController.ControllType == TouchController.TouchControllerType.Mana)
+		    if (TouchController.ControllType == TouchController.TouchControllerType.Touch)
 		    {
 			    Instance.MovePoint(Instance.Player.transform.position.ToVector2());
 		    }

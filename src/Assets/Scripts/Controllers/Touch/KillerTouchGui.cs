@@ -27,19 +27,19 @@ public class KillerTouchGui : MonoBehaviour
     public void UsePress()
     {
         // A press and release in one call gives a single-frame use.
-        TouchKiller.Set(null, Use: true);
+        TouchKiller.Set(null, use: true);
         UsePressed = true;
-        TouchKiller.Set(null, Use: false);
+        TouchKiller.Set(null, use: false);
     }
     public void MoveableUsePress()
     {
         Assets.Scripts.Controllers.Touch.KillerTargetController.ResetPoint();
-        TouchKiller.Set(null, Use: true);
+        TouchKiller.Set(null, use: true);
         UsePressed = true;
     }
     public void MoveableUseRelease()
     {
-        TouchKiller.Set(null, Use: false);
+        TouchKiller.Set(null, use: false);
 
     }
     public void UseItemPress()
@@ -49,14 +49,14 @@ public class KillerTouchGui : MonoBehaviour
             return;
         _isUseItemPressed = true;
         Assets.Scripts.Controllers.Touch.KillerTargetController.ResetPoint();
-        TouchKiller.Set(null, UseItem: true);
+        TouchKiller.Set(null, useItem: true);
         
 
     }
     public void UseItemRelease()
     {
         _isUseItemPressed = false;
-        TouchKiller.Set(null, UseItem: false);
+        TouchKiller.Set(null, useItem: false);
     }
 
 
@@ -174,12 +174,12 @@ public class KillerTouchGui : MonoBehaviour
     }
     public void RunPress()
     {
-        TouchKiller.Set(isRapid: true);
+        TouchKiller.Set(rapid: true);
     }
 
     public void RunRelease()
     {
-        TouchKiller.Set(isRapid: false);
+        TouchKiller.Set(rapid: false);
     }
 }
 }

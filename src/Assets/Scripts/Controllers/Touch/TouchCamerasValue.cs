@@ -1,4 +1,3 @@
-using UICamera = App.View.UICamera;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Touch

@@ -8,7 +8,6 @@ using Assets.Scripts.SceneObjects;
 using App.View;
 using UnityEngine;
 using GameController = Assets.Scripts.Controllers.Game.GameController;
-using UICamera = App.View.UICamera;
 
 namespace Assets.Scripts.Controllers.Touch
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Controllers.Game;
-using App.View.Gui;
+using static App.View.Gui;
 
 namespace Assets.Scripts.Controllers.Touch
 {

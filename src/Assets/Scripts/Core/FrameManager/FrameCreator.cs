@@ -92,7 +92,7 @@ namespace Assets.Scripts.Core.FrameManager
             // Delay is in seconds of Time.deltaTime accumulated per call; with delay 0 the action
             // runs on every fixed step. The counter resets to 0, so a 0.5 delay at 0.02 steps
             // fires every 25 steps.
-            Instance._actionListFixed.ForEach(act => { if (DebugList)  _frameCreatorScript.FixedList.Add(act.Act.Method.Name + " c:" + Time.frameCount); act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke Method Name:" + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } });
+            for (var i = 0; i < Instance._actionListFixed.Count; i++) { var act = Instance._actionListFixed[i]; if (DebugList)  _frameCreatorScript.FixedList.Add(act.Act.Method.Name + " c:" + Time.frameCount); act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke Method Name:" + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } }
 		}
 
 		public static void InvokeGui()
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Core.FrameManager
                 _frameCreatorScript.GuiList.Clear();
             }
             // GUI actions ignore Delay and run on every call.
-            Instance._actionListGUI.ForEach(act => { if (DebugList) _frameCreatorScript.GuiList.Add(act.Act.Method.Name + ":" + Time.frameCount); act.Act.Invoke(); });
+            for (var i = 0; i < Instance._actionListGUI.Count; i++) { var act = Instance._actionListGUI[i]; if (DebugList) _frameCreatorScript.GuiList.Add(act.Act.Method.Name + ":" + Time.frameCount); act.Act.Invoke(); }
 		}
 
 		public static void InvokeNormal()
@@ -113,12 +113,12 @@ namespace Assets.Scripts.Core.FrameManager
             }
             // Same accumulate-then-reset timing as InvokeFixed, but on variable frame deltas, so
             // leftover time past Delay is discarded.
-            Instance._actionListNormal.ForEach(act => { if (DebugList) _frameCreatorScript.UpdateList.Add(act.Act.Method.Name + " c:" + Time.frameCount);  act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke Method Name:" + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } });
+            for (var i = 0; i < Instance._actionListNormal.Count; i++) { var act = Instance._actionListNormal[i]; if (DebugList) _frameCreatorScript.UpdateList.Add(act.Act.Method.Name + " c:" + Time.frameCount);  act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke Method Name:" + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } }
 		}
 
         public static void InvokeLateUpdate()
         {
-            Instance._actionListLateUpdate.ForEach(act => { act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke: " + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } });
+            for (var i = 0; i < Instance._actionListLateUpdate.Count; i++) { var act = Instance._actionListLateUpdate[i]; act.CurrDelayCnt += Time.deltaTime; if (act.Delay <= act.CurrDelayCnt) { if (act.DoDebug) { Debug.Log("Invoke: " + act.Act.Method.Name + " Frame:" + Time.frameCount);  } act.Act.Invoke(); act.CurrDelayCnt = 0; } }
 		}
 
 	    /// <summary>

@@ -1,7 +1,5 @@
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Core.HotweenHelper
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.Tweens;
 using Assets.Scripts.Utilites.MeshGenerator;
 using Assets.Scripts.Core.DisplayManager;
 

@@ -221,14 +221,14 @@ namespace Assets.Scripts.View.Menu
                     taskManager.AddInstantTask(new TaskAction(() =>
                     {
                         BoardScrn.boardWorkshopMenu.SetActive(false);
-                        ConsoleScreen.ShowConsole("LOADING");
+                        App.View.Gui.ConsoleScreen.ShowConsole("LOADING");
                         Shadow.ShowServerShadow();
                     }));
 
                 
 
                     taskManager.Pause(15);
-                    taskManager.AddInstantTask(new TaskAction(() => ConsoleScreen.HideAndReturn()));
+                    taskManager.AddInstantTask(new TaskAction(() => App.View.Gui.ConsoleScreen.HideAndReturn()));
 
                     taskManager.AddInstantTask(new TaskAction(() =>
                     {
@@ -259,7 +259,7 @@ namespace Assets.Scripts.View.Menu
 
                     taskManager.AddInstantTask(new TaskAction(() =>
                     {
-                        ConsoleScreen.ShowConsole("LOADING");
+                        App.View.Gui.ConsoleScreen.ShowConsole("LOADING");
                     }));
 
                     taskManager.AddInstantTask(new TaskAction(() =>
@@ -269,7 +269,7 @@ namespace Assets.Scripts.View.Menu
                     }));
                     taskManager.AddInstantTask(new TaskAction(() =>
                     {
-                        ConsoleScreen.HideAndReturn();
+                        App.View.Gui.ConsoleScreen.HideAndReturn();
                         BoardScrn.boardWorkshopMenu.Hide();
                        
                     }));

@@ -1,13 +1,12 @@
 using System;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using App.View.Interface;
 using UnityEngine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.Environment;
 using Assets.Scripts.Core;
 
 namespace Assets.Scripts.View.Menu

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Char;
 using Assets.Scripts.Controllers.Touch;
-using Assets.Scripts.Core.Environment;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using InControl;

@@ -1,16 +1,14 @@
 using System;
 using App.View.Interface;
 using UnityEngine;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core;
 using App.Core.ButtonsManager;
-using Assets.Scripts.Core.Environment;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Char;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.InputButton;
-using Assets.Scripts.Chars;
 
 namespace Assets.Scripts.View.Menu
 {

@@ -4,7 +4,7 @@ using System;
 using App.Core;
 using App.Core.ButtonsManager;
 using App.View;
-using App.View.Gui;
+using static App.View.Gui;
 using App.View.Interface;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;

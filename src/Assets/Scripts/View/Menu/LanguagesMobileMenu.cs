@@ -7,7 +7,7 @@ namespace Assets.Scripts.View.Menu
     using App.Core;
     using App.Core.ButtonsManager;
     using App.View;
-    using App.View.Gui;
+    using static App.View.Gui;
     using App.View.Interface;
 
     using Assets.Scripts.Controllers.Engine;

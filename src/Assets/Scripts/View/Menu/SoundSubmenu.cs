@@ -5,14 +5,9 @@ using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
-using Assets.Scripts.Controllers.Input;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Views;
-using Assets.Scripts.Views.Common;
-using Assets.Scripts.Views.Objects;
-using Assets.Scripts.Views.Objects.BoardObjects;
 using System;
 using UnityEngine;
 

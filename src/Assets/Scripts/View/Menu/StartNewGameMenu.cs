@@ -5,9 +5,6 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Views;
-using Assets.Scripts.Views.Common;
-using Assets.Scripts.Views.Objects;
 using System;
 using UnityEngine;
 

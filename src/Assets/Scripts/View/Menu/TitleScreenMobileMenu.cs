@@ -6,11 +6,8 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Views;
-using Assets.Scripts.Views.Objects;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 using UnityEngine;
 
 namespace Assets.Scripts.View.Menu

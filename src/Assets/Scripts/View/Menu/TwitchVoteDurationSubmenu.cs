@@ -1,9 +1,7 @@
-using App.Core.Logger;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Local;
 using UnityEngine;
 
 namespace Assets.Scripts.View.Menu

@@ -1,10 +1,8 @@
-using App.Core.Logger;
 using App.Core;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
-using Assets.Scripts.Controllers.Local;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Holoville.HOTween;

@@ -1,8 +1,7 @@
-using App.Core.Logger;
-using App.View.Gui;
+using App.Core.ButtonsManager;
+using static App.View.Gui;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Local;
 using Assets.Scripts.Core.Localization;
 
 using UnityEngine;

@@ -1,9 +1,8 @@
 using App.View.Interface;
 using App.Core.ButtonsManager;
-using App.Core.Logger;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
-using App.View.Gui;
+using static App.View.Gui;
 
 using Assets.Scripts.Core.Localization;
 

@@ -1,8 +1,7 @@
 using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
-using SteamStatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.SteamStatsAndAchievements;
 using System.Collections.Generic;
-using Assets.Scripts.VUI;
 using Assets.Scripts.Npc;
 
 namespace Assets.Scripts.Controllers.Game.AchievementController
@@ -25,7 +24,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
         public void InitPlayersDictionary()
         {
-            var achievementsComleted = new List<Npc.NpcStatusData.PlayerTypeE>();
+            var achievementsComleted = new List<Assets.Scripts.Npc.NpcStatusData.PlayerTypeE>();
             if (Social.localUser.authenticated)
             {
                 bool loaded = false;
@@ -87,7 +86,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
             
         }
 
-        public void OpenCharacter(Npc.NpcStatusData.PlayerTypeE type)
+        public void OpenCharacter(Assets.Scripts.Npc.NpcStatusData.PlayerTypeE type)
         {
             PlayerPrefs.SetInt(type.ToString(), 1);
             PlayerPrefs.Save();

@@ -2,10 +2,9 @@ using GooglePlayGames.BasicApi;
 using UnityEngine;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.BasicApi.Multiplayer;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
-using SteamStatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.SteamStatsAndAchievements;
 using UnityEngine.SocialPlatforms;
 
 namespace Assets.Scripts.Controllers.Game.AchievementController

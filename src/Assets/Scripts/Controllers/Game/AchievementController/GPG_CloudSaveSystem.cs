@@ -39,7 +39,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                 m_saving = false;
                 ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName,
                     DataSource.ReadCacheOrNetwork,
-                    SavedGame.ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+                    ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                 m_saving = true;
                 ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName,
                     DataSource.ReadCacheOrNetwork,
-                    SavedGame.ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+                    ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
             }
             else
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using SteamStatsAndAchievements;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 

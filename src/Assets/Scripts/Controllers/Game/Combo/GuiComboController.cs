@@ -2,7 +2,6 @@ using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using App.View;
-using HOLOG;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Game.Combo

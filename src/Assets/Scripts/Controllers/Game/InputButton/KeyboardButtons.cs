@@ -1,4 +1,4 @@
-using Assets.Scripts.Controllers.Npc.SignBase;
+using static Assets.Scripts.Controllers.Npc.SignBase;
 using Assets.Scripts.Controllers.Touch;
 
 namespace Assets.Scripts.Controllers.Game.InputButton

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.States;
 using Assets.Scripts.Npc;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

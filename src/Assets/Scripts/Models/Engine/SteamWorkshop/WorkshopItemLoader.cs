@@ -1,0 +1,35 @@
+using Steamworks;
+using UnityEngine;
+
+namespace Assets.Scripts.Models.Engine.SteamWorkshop
+{
+	/// <summary>
+	/// Subscribes to, unsubscribes from and downloads workshop items through Steam UGC.
+	/// </summary>
+	public class WorkshopItemLoader
+	{
+		public void SubscribeItem(PublishedFileId_t publishedFileId)
+		{
+			if (!SteamUGC.SubscribeItem(publishedFileId))
+			{
+				Debug.Log("WorkshopItemLoader: cannot subscribe " + publishedFileId);
+			}
+		}
+
+		public void UnsubscribeItem(PublishedFileId_t publishedFileId)
+		{
+			if (!SteamUGC.UnsubscribeItem(publishedFileId))
+			{
+				Debug.Log("WorkshopItemLoader: cannot unsubscribe " + publishedFileId);
+			}
+		}
+
+		public void DownloadItem(PublishedFileId_t publishedFileId)
+		{
+			if (!SteamUGC.DownloadItem(publishedFileId, true))
+			{
+				Debug.Log("WorkshopItemLoader: cannot download " + publishedFileId);
+			}
+		}
+	}
+}

@@ -1,0 +1,198 @@
+// Stands in for the Unity engine: Resources, reading the folder RootPath (Assets/Resources beside the program,
+// where src/Game.csproj copies src/Assets/Resources). A load returns the same asset each time until
+// UnloadAsset or EngineLoop.Reset.
+// - "path.prefab" is a plain text hierarchy, one GameObject a line, two spaces of indent a level, components
+//   after the name in square brackets, comma-separated (`Title [tk2dTextMesh, BoxCollider]`), and at the end of
+//   the line optionally a layer and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`, `BgContainer inactive`);
+//   a component is found by its simple type name in every loaded assembly. The result is a template: it is not in the scene and
+//   its components' Awake does not run; Object.Instantiate makes the live copy.
+// - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
+// - A stand-in can register a reader for its own asset kind (AddReader: a folder and an extension); it reads the
+//   file's text, or makes the placeholder (text null) when there is no file.
+// - No file: the asset is art, and a blank placeholder of the asked type named after the file is returned: an
+//   empty GameObject template for GameObject (and for an untyped Load, since every untyped load in the game
+//   instantiates a prefab), a template holding the component for a Component type, otherwise a new blank object
+//   of the type (Texture → Texture2D, AudioClip, Material, Font, TextAsset with no text, ...).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public byte[] bytes { get; internal set; } = new byte[0];
+
+		public string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(bytes); }
+		}
+	}
+
+	public static class Resources
+	{
+		public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
+
+		private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
+		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+		private static readonly string[] TextExtensions = { ".txt", ".xml", ".json", ".bytes" };
+		private static readonly List<(string folder, string extension, Func<string, string, Object> read)> _readers = new List<(string, string, Func<string, string, Object>)>();
+
+		internal static void AddReader(string folder, string extension, Func<string, string, Object> read)
+		{
+			_readers.Add((folder + "/", extension, read));
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			path = path.Replace('\\', '/');
+			if (!_loaded.TryGetValue(path, out var asset) || asset == null)
+			{
+				asset = LoadFile(path) ?? Placeholder(path, systemTypeInstance);
+				_loaded[path] = asset;
+			}
+			if (asset is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance))
+			{
+				return go.GetComponent(systemTypeInstance) ?? go.AddComponent(systemTypeInstance);
+			}
+			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (var key in _loaded.Where(p => p.Value == assetToUnload).Select(p => p.Key).ToList())
+			{
+				_loaded.Remove(key);
+			}
+		}
+
+		// Only the cache of loaded assets is held, and an asset still referenced stays valid, as in Unity.
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+
+		internal static void Reset()
+		{
+			_loaded.Clear();
+		}
+
+		private static Object LoadFile(string path)
+		{
+			var file = Path.Combine(RootPath, path);
+			var name = Path.GetFileName(path);
+			foreach (var reader in _readers.Where(r => path.StartsWith(r.folder, StringComparison.Ordinal)))
+			{
+				return reader.read(name, File.Exists(file + reader.extension) ? File.ReadAllText(file + reader.extension) : null);
+			}
+			if (File.Exists(file + ".prefab"))
+			{
+				return ParsePrefab(File.ReadAllLines(file + ".prefab"), name);
+			}
+			foreach (var extension in TextExtensions)
+			{
+				if (File.Exists(file + extension))
+				{
+					return new TextAsset { name = name, bytes = File.ReadAllBytes(file + extension) };
+				}
+			}
+			return null;
+		}
+
+		private static Object Placeholder(string path, Type type)
+		{
+			var name = Path.GetFileName(path);
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				return new GameObject(name, false);
+			}
+			if (type == typeof(Texture))
+			{
+				type = typeof(Texture2D);
+			}
+			var asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : GameObject.New(type);
+			asset.name = name;
+			return asset;
+		}
+
+		private static GameObject ParsePrefab(string[] lines, string name)
+		{
+			GameObject root = null;
+			var stack = new List<GameObject>();
+			foreach (var line in lines.Where(l => l.Trim().Length > 0))
+			{
+				var depth = (line.Length - line.TrimStart(' ').Length) / 2;
+				var text = line.Trim();
+				int layer = 0;
+				bool active = true;
+				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|inactive)$")).Success; text = text.Substring(0, option.Index))
+				{
+					if (option.Groups[2].Success)
+					{
+						layer = int.Parse(option.Groups[2].Value);
+					}
+					else
+					{
+						active = false;
+					}
+				}
+				var bracket = text.IndexOf(" [", StringComparison.Ordinal);
+				var go = new GameObject(bracket < 0 ? text : text.Substring(0, bracket), false);
+				go.layer = layer;
+				go._activeSelf = active;
+				if (bracket >= 0)
+				{
+					foreach (var typeName in text.Substring(bracket + 2).TrimEnd(']').Split(',').Select(t => t.Trim()))
+					{
+						var type = FindType(typeName);
+						if (type == null)
+						{
+							Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour (Game Object '" + go.name + "') is missing!");
+						}
+						else
+						{
+							go.AddComponent(type);
+						}
+					}
+				}
+				if (root == null)
+				{
+					root = go;
+					stack.Add(go);
+					continue;
+				}
+				depth = Math.Max(1, Math.Min(depth, stack.Count));
+				stack.RemoveRange(depth, stack.Count - depth);
+				go.transform.SetParent(stack[depth - 1].transform, false);
+				stack.Add(go);
+			}
+			root = root ?? new GameObject(name, false);
+			root.name = name;
+			return root;
+		}
+
+		private static Type FindType(string name)
+		{
+			if (!_types.TryGetValue(name, out var type) || type == null)
+			{
+				type = AppDomain.CurrentDomain.GetAssemblies()
+					.SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+					.FirstOrDefault(t => t.Name == name && typeof(Object).IsAssignableFrom(t));
+				_types[name] = type;
+			}
+			return type;
+		}
+	}
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.Core.Effects;
+using Assets.Scripts.Core.FrameManager;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Core.Localization;
+using Assets.Scripts.Core.TaskManager;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CoreTests : IDisposable
+    {
+        private readonly string _resourcesRoot = Resources.RootPath;
+
+        public CoreTests()
+        {
+            EngineLoop.Reset();
+            TestSetup.ClearFrameCreator();
+            new GameObject("EnterPoint");
+            GOManager.Init();
+            FrameCreator.Init();
+        }
+
+        public void Dispose()
+        {
+            Resources.RootPath = _resourcesRoot;
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void FrameCreatorRunsNormalFixedAndDelayedCallbacksFromTheFrameLoop()
+        {
+            int normal = 0, fixedSteps = 0, delayed = 0;
+            Action onNormal = () => normal++;
+            Action onFixed = () => fixedSteps++;
+            FrameCreator.AddNormal(onNormal);
+            FrameCreator.AddFixed(onFixed);
+            FrameCreator.AddDelayedTask(5, "test", () => delayed++);
+
+            EngineLoop.RunFrames(4);
+            Assert.Equal(0, delayed);
+            EngineLoop.RunFrames(26);
+            FrameCreator.RemoveNormal(onNormal);
+            FrameCreator.RemoveFixed(onFixed);
+            EngineLoop.RunFrames(5);
+
+            Assert.Equal(30, normal);
+            Assert.InRange(fixedSteps, 24, 25);
+            Assert.Equal(1, delayed);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void GOManagerLoadsAPrefabInstantiatesItAndFindsItsChildren()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Gui"));
+            File.WriteAllText(Path.Combine(root, "Gui", "Panel.prefab"), "Panel\n  Title [tk2dTextMesh]\n  Buttons\n    Button0\n");
+            Resources.RootPath = root;
+
+            var parent = new GameObject("Parent");
+            var clip = GOManager.LoadFromResources("Gui/Panel", parent);
+
+            Assert.Equal("Panel(Clone)", clip.name);
+            Assert.Same(parent.transform, clip.transform.parent);
+            Assert.NotNull(GOManager.GetChildByName(clip, "Title").GetComponent<tk2dTextMesh>());
+            Assert.Equal("Button0", clip.GetChildByName("Buttons").GetChildByName("Button0").name);
+            Assert.Null(clip.GetChildByName("Button0"));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void TaskExecutorRunsItsStepsInOrderAcrossPauses()
+        {
+            var log = new List<string>();
+            var ready = false;
+            var tasks = new TaskExecutor();
+            tasks.AddInstantTask(new TaskAction(() => log.Add("a")));
+            tasks.Pause(3);
+            tasks.AddInstantTask(new TaskAction(s => log.Add(s), "b"));
+            tasks.AddTask(new TaskFunction(() => ready));
+            tasks.AddInstantTask(new TaskAction(() => log.Add("c")));
+            Assert.Equal(new[] { "a" }, log);
+
+            EngineLoop.RunFrames(3);
+            Assert.Equal(new[] { "a" }, log);
+            EngineLoop.RunFrames(5);
+            Assert.Equal(new[] { "a", "b" }, log);
+            ready = true;
+            EngineLoop.RunFrames(2);
+            Assert.Equal(new[] { "a", "b", "c" }, log);
+        }
+
+        [Fact]
+        public void AlphaReachesItsTargetOverTheGivenFrames()
+        {
+            var go = new GameObject("Fade");
+            var sprite = go.AddComponent<tk2dSprite>();
+            var alpha = new Alpha(go);
+            var done = 0;
+            alpha.OnFadeIn = () => done++;
+            alpha.SetAlpha(0);
+            alpha.FadeIn(1, 10);
+
+            EngineLoop.RunFrames(5);
+            Assert.Equal(0.5f, sprite.color.a, 3);
+            Assert.Equal(0, done);
+            EngineLoop.RunFrames(6);
+            Assert.Equal(1f, sprite.color.a);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
+        public void LangReturnsTheKeyWhereThereIsNoEntry()
+        {
+            Assert.Equal("New game", Lang.Transl("New game"));
+        }
+    }
+}
