@@ -23,6 +23,12 @@ namespace Game.Tests
     {
         public ObjectsTests()
         {
+            SetUpLevel();
+        }
+
+        // A level's containers without its scene: the objects and npcs the tests place go there.
+        internal static void SetUpLevel()
+        {
             UObjectsController.DestroyAllUObject();
             NpcController.DestroyAllNpc();
             EngineLoop.Reset();
@@ -45,18 +51,18 @@ namespace Game.Tests
             EngineLoop.Reset();
         }
 
-        private static NpcBase Spawn(Vector3 position)
+        internal static NpcBase Spawn(Vector3 position)
         {
             return SpawnerNpc.SpawnNpc(GOManager.Load("Npc/Cop"), position, NpcAiController.NpcAiTypeE.Normal, null, null, null, 0);
         }
 
         // A point of the level at the depth the z sorting gives its height, as npcs and objects get.
-        private static Vector3 At(float x, float y)
+        internal static Vector3 At(float x, float y)
         {
             return new Vector3(x, y, GOManager.FixZIndex(y));
         }
 
-        private static NpcBase SpawnPlayer()
+        internal static NpcBase SpawnPlayer()
         {
             var player = Spawn(At(600, 300));
             NpcController.SetPlayer(player);
@@ -81,7 +87,7 @@ namespace Game.Tests
 
         // The parts of the level HUD a kill reaches: the score (trap score) and the combo counter
         // (NpcController.KillNpc counts every kill as a combo).
-        private static void SetUpHud()
+        internal static void SetUpHud()
         {
             GameOptionsController.Instance.LoadGameOptions();
             var gui = new GameObject("Gui");

@@ -64,7 +64,7 @@ namespace Assets.Scripts.SceneObjects
 		{
 			Normal.SetActive (true);
 			Used.SetActive (false);
-			Reload ();
+			Reset ();
 		}
         
         private void OnDestroy()

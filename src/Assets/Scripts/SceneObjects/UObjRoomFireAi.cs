@@ -35,7 +35,7 @@ namespace Assets.Scripts.SceneObjects
 			
 			InProgress = GOManager.GetChildByName (Clip, "InProgress");
 			SetUObjTypeAnimation(UObjTypeAnimationE.UObjTargetSign.ToString());
-            StatusBarText = "set a fire";
+            StatusBarText = Lang.Transl("set a fire");
 		}
 
 		public override void Use ()

@@ -16,7 +16,7 @@ public class PhoneSignHandler : MonoBehaviour
 
     void Update()
     {
-	    if (_animator.CurrentClip.name == "Phone")
+	    if (_animator.CurrentClip.name == "Phone" && TouchController.TouchMobileMode)
 	    {
 		    BorderSignController.ShowPhoneArrow(gameObject);
 	    }

@@ -65,8 +65,6 @@ namespace Assets.Scripts.Core.FrameManager
                 {
                     _frameCreatorScript.DelayedList.Add(delayedMethod.Info + " d:" + (delayedMethod.Delay - Time.frameCount));
                 }
-                // Removing inside this index loop shifts the next entry into slot i, so that entry
-                // is skipped until the following frame.
                 if (Time.frameCount >= delayedMethod.Delay)
 		        {
                     // A throwing task is logged and still removed, so it never retries.
@@ -79,6 +77,7 @@ namespace Assets.Scripts.Core.FrameManager
                         Debug.Log("Can`t invoke: " + delayedMethod.Info);
 			        }
                     Instance._actionListDelayed.Remove(delayedMethod);
+                    i--;
 		        }
 		    }
 		}
@@ -146,9 +145,7 @@ namespace Assets.Scripts.Core.FrameManager
 			{
 				return;
 			}
-            // This clears the delegate from the normal list, not the GUI list, so adding the same
-            // delegate twice registers it twice for GUI.
-            RemoveNormal(act);
+            RemoveGUI(act);
 			Instance._actionListGUI.Add(new ActionMethod(act, 0f, false));
 		}
 
