@@ -40,6 +40,8 @@ namespace Game.Tests
             GameController.Instance.UObjectsContainer = new GameObject("UObjectsContainer");
             GameController.Instance.IsWinGame = false;
             GameController.Instance.IsLoosedGame = false;
+            // No kill streak goes on from an earlier test.
+            GameController.Instance.GetComboController().Destruct();
             // The desktop achievements, as the main menu sets them up.
             EnterPointMainMenu.DeviceAchievementController = new DeviceAchievements();
         }

@@ -46,7 +46,6 @@ namespace Game.Tests
                 null, null, null, 0);
             _player.GetNpcCompsData().Clip.name = "Player(Clone)0";
             TestSetup.ClearFrameCreator();
-            GameController.Instance.GetComboController().Destruct();
             // A guest far from the traps: the level is not won by their kills.
             Guest(At(620, 340));
         }
