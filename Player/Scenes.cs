@@ -21,13 +21,20 @@ namespace Player
 					var enterPoint = new GameObject("EnterPoint");
 					enterPoint.AddComponent<Assets.Scripts.EnterPointMainMenu>();
 					enterPoint.AddComponent<Assets.Scripts.Controllers.Game.AppLoaderMainMenu>();
+					GameObjects(false);
 					break;
 				case "cutscene":
 					new GameObject("Cutscene").AddComponent<tk2dSpriteAnimator>().gameObject.AddComponent<Assets.Scripts.Cutscene.CutsceneController>();
 					new GameObject("EnterPoint").AddComponent<Assets.Scripts.Cutscene.EnterPointCutscene>();
 					break;
 				case "test2":
-					new GameObject("EnterPoint");
+					GameObjects(true);
+					// The game scene starts the level saved as the one to play, through the same entry
+					// the main menu has.
+					var gameEnterPoint = new GameObject("EnterPoint");
+					gameEnterPoint.AddComponent<Assets.Scripts.EnterPointMainMenu>();
+					gameEnterPoint.AddComponent<Assets.Scripts.Controllers.Game.AppLoaderMainMenu>();
+					Assets.Scripts.Controllers.Game.AppLoaderMainMenu.appLoaderAction = Assets.Scripts.Controllers.Game.AppLoaderMainMenu.AppLoaderAction.OpenGame;
 					break;
 				case "Workshop":
 					new GameObject("EnterPoint");
@@ -36,6 +43,69 @@ namespace Player
 					throw new ArgumentException("There is no scene named " + name);
 			}
 			Debug.Log("Scene " + name + " built");
+		}
+
+		// The objects of the game's scene that the level code finds by name: the root the level is loaded
+		// under with its HUD, the combo banners, the inventory strip, the Twitch host and the cameras
+		// ("tk2dCamera" only with withCamera: scene MainMenu has its own).
+		public static void GameObjects(bool withCamera)
+		{
+			if (withCamera)
+			{
+				var camera = new GameObject("tk2dCamera");
+				camera.tag = "MainCamera";
+				camera.AddComponent<Camera>();
+				camera.AddComponent<tk2dCamera>();
+			}
+			new GameObject("tk2dGuiCamera").AddComponent<Camera>();
+			var gui = Child(new GameObject("AssetRoot"), "Gui");
+			Child(gui, "LogoBg", typeof(tk2dSprite));
+			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow");
+			Child(gui, "Flash", typeof(tk2dSprite));
+			Child(gui, "RedLight", typeof(tk2dSprite));
+			var paper = Child(gui, "NewspaperWindow");
+			Child(paper, "PaperBaseImage", typeof(tk2dSprite));
+			Child(paper, "PaperBase", typeof(tk2dSprite));
+			Texts(paper, "TitleText");
+			Child(paper, "Shadow", typeof(tk2dSprite));
+			Child(paper, "ItemIcon", typeof(tk2dSprite));
+			var statusBar = Child(gui, "StatusBarContainer", typeof(Assets.Scripts.Controllers.Game.StatusBarController));
+			foreach (var sign in new[] { "IteractionSign", "IteractionBodySign", "ItemSign", "ReloadLevelSign" })
+			{
+				Texts(Child(statusBar, sign), "Label").SetActive(false);
+			}
+			var combo = Child(gui, "ComboMult");
+			Texts(Child(combo, "Title"), "TitleText", "TitleShadow");
+			Texts(Child(combo, "Score"), "ScoreText", "ScoreShadow");
+			Texts(Child(combo, "PrevScore"), "ScoreText", "ScoreShadow");
+			Texts(new GameObject("LevelObjective").AddComponent<Assets.Scripts.Controllers.UI.LevelObjectiveController>().gameObject, "Label");
+			var comboTable = new GameObject("ComboTable");
+			foreach (var banner in new[] { "Combo", "Danger", "Destructor", "FireShow", "SecretAgent" })
+			{
+				Child(comboTable, banner, typeof(tk2dSprite), typeof(tk2dSpriteAnimator));
+			}
+			new GameObject("ScreenInventory");
+			new GameObject("TwitchController").AddComponent<Assets.Scripts.Controllers.Game.Twitch.TwitchIRC>();
+		}
+
+		private static GameObject Child(GameObject parent, string name, params Type[] components)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			foreach (var component in components)
+			{
+				child.AddComponent(component);
+			}
+			return child;
+		}
+
+		private static GameObject Texts(GameObject parent, params string[] names)
+		{
+			foreach (var name in names)
+			{
+				Child(parent, name, typeof(tk2dTextMesh));
+			}
+			return parent;
 		}
 	}
 }

@@ -3,8 +3,13 @@
 // UnloadAsset or EngineLoop.Reset.
 // - "path.prefab" is a plain text hierarchy, one GameObject a line, two spaces of indent a level, components
 //   after the name in square brackets, comma-separated (`Title [tk2dTextMesh, BoxCollider]`), and at the end of
-//   the line optionally a layer and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`, `BgContainer inactive`);
-//   a component is found by its simple type name in every loaded assembly. The result is a template: it is not in the scene and
+//   the line optionally a layer, a local position and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`,
+//   `Button0 [BoxCollider] pos=0,1.5`, `BgContainer inactive`);
+//   a component is found by its simple type name in every loaded assembly. Before those options, `Field=value`
+//   words set a public field of the line's components that has that name, as the prefab's saved values
+//   (`Spawn [SpawnerNpc] Pathes=Npc/Guest,Npc/Guest2 NpcAiType=Player SpawnArea=40,20 pos=300,200`): numbers, bools,
+//   enum names, strings, comma-separated arrays, two numbers for a Vector2, and a Resources path for an asset.
+//   The result is a template: it is not in the scene and
 //   its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
 // - A stand-in can register a reader for its own asset kind (AddReader: a folder and an extension); it reads the
@@ -137,21 +142,32 @@ namespace UnityEngine
 				var text = line.Trim();
 				int layer = 0;
 				bool active = true;
-				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|inactive)$")).Success; text = text.Substring(0, option.Index))
+				var position = Vector3.zero;
+				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|pos=(-?[\d.]+),(-?[\d.]+)|inactive)$")).Success; text = text.Substring(0, option.Index))
 				{
 					if (option.Groups[2].Success)
 					{
 						layer = int.Parse(option.Groups[2].Value);
+					}
+					else if (option.Groups[3].Success)
+					{
+						position = new Vector3(float.Parse(option.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(option.Groups[4].Value, System.Globalization.CultureInfo.InvariantCulture), 0f);
 					}
 					else
 					{
 						active = false;
 					}
 				}
+				var values = new List<Match>();
+				for (Match value; (value = Regex.Match(text, @"\s+(\w+)=(\S+)$")).Success; text = text.Substring(0, value.Index))
+				{
+					values.Add(value);
+				}
 				var bracket = text.IndexOf(" [", StringComparison.Ordinal);
 				var go = new GameObject(bracket < 0 ? text : text.Substring(0, bracket), false);
 				go.layer = layer;
 				go._activeSelf = active;
+				go.transform.localPosition = position;
 				if (bracket >= 0)
 				{
 					foreach (var typeName in text.Substring(bracket + 2).TrimEnd(']').Split(',').Select(t => t.Trim()))
@@ -167,6 +183,10 @@ namespace UnityEngine
 						}
 					}
 				}
+				foreach (var value in values)
+				{
+					SetField(go, value.Groups[1].Value, value.Groups[2].Value);
+				}
 				if (root == null)
 				{
 					root = go;
@@ -181,6 +201,47 @@ namespace UnityEngine
 			root = root ?? new GameObject(name, false);
 			root.name = name;
 			return root;
+		}
+
+		private static void SetField(GameObject go, string fieldName, string text)
+		{
+			foreach (var component in go.GetComponents<Component>())
+			{
+				var field = component.GetType().GetField(fieldName);
+				if (field != null)
+				{
+					field.SetValue(component, Parse(field.FieldType, text));
+				}
+			}
+		}
+
+		private static object Parse(Type type, string text)
+		{
+			var culture = System.Globalization.CultureInfo.InvariantCulture;
+			if (type.IsArray)
+			{
+				var parts = text.Split(',');
+				var array = Array.CreateInstance(type.GetElementType(), parts.Length);
+				for (var i = 0; i < parts.Length; i++)
+				{
+					array.SetValue(Parse(type.GetElementType(), parts[i]), i);
+				}
+				return array;
+			}
+			if (type == typeof(Vector2))
+			{
+				var xy = text.Split(',');
+				return new Vector2(float.Parse(xy[0], culture), float.Parse(xy[1], culture));
+			}
+			if (type.IsEnum)
+			{
+				return Enum.Parse(type, text);
+			}
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				return Load(text, type);
+			}
+			return Convert.ChangeType(text, type, culture);
 		}
 
 		private static Type FindType(string name)

@@ -1,5 +1,6 @@
 using App.View.Screens;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Touch;
 using Assets.Scripts.Core.FrameManager;
 
@@ -45,6 +46,9 @@ namespace Assets.Scripts.View.Screens
 			LevelManager.Init();
 			TouchController.Init();
 			GameController.Init();
+			// The level's spawners put in the player, the guests and the traps once the containers are bound.
+			SpawnerController.Init();
+			SpawnerController.Instance.LaunchAllAutoSpawn();
 			// Touch or pad play on a phone is read every frame while the level is shown.
 			FrameCreator.AddNormal(TouchController.TouchUpdate);
 		}
