@@ -39,6 +39,7 @@ namespace Game.Tests
 		{
 			var data = SaveGameController.Instance.GetSaveGameData();
 			data.CurrentLevelNum = data.PlayedLevelNum = level;
+			SaveGameController.Instance.Save(false, false);
 			GameController.CurrentPlayerType = player;
 			Application.LoadLevel("test2");
 			for (var i = 0; i < 300 && !GameController.Instance.LevelIsPlayable; i++)
