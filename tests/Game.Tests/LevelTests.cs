@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
@@ -11,10 +10,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// A level played as the Player plays it: scene "test2" opens the saved level through the game screen,
-	// the keys go through CharController.
+	// A level played as the Player plays it: scene "test2" opens the saved board slot through the game
+	// screen (LevelManager, GameController, spawners), and the keys go through CharController.
+	// Board level 1 puts the player at (320,180), a guest at (334,180) in knife reach, a bookshelf
+	// trap at (460,250) over a guest, a campfire and four guests at random places.
 	public class LevelTests : IDisposable
 	{
+		private static GameController Game => GameController.Instance;
+
 		public LevelTests()
 		{
 			Teardown();
@@ -34,37 +37,212 @@ namespace Game.Tests
 			EngineLoop.Reset();
 		}
 
-		// Board slot `level` with `player`, as the board saves it before the game screen opens.
+		// Board slot `level` with `player`, saved as the board saves it before the game screen opens.
 		private static NpcBase Play(int level, NpcStatusData.PlayerTypeE player = NpcStatusData.PlayerTypeE.Common)
 		{
 			var data = SaveGameController.Instance.GetSaveGameData();
 			data.CurrentLevelNum = data.PlayedLevelNum = level;
 			SaveGameController.Instance.Save(false, false);
 			GameController.CurrentPlayerType = player;
+			Game.LevelIsPlayable = false;
 			Application.LoadLevel("test2");
-			for (var i = 0; i < 300 && !GameController.Instance.LevelIsPlayable; i++)
-			{
-				EngineLoop.RunFrames(1);
-			}
+			Frames(400, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
 			EngineLoop.RunFrames(2);
 			return NpcController.GetPlayer();
 		}
 
-		private static string Dump()
+		private static void Frames(int max, Func<bool> until)
 		{
-			return string.Join("\n", NpcController.GetNpcList().Select(n => n.NameCache + " " + n.GetNpcCompsData().Clip.transform.position + " dead=" + n.StatusData.IsDead));
+			for (var i = 0; i < max && !until(); i++)
+			{
+				EngineLoop.RunFrames(1);
+			}
+		}
+
+		private static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
+		}
+
+		private static NpcBase Guest(string name)
+		{
+			return NpcController.GetNpcList().First(n => n.SpawnedSource != null && n.SpawnedSource.name == name);
+		}
+
+		private static Vector3 Position(NpcBase npc)
+		{
+			return npc.GetNpcCompsData().Clip.transform.position;
 		}
 
 		[Fact]
-		public void LevelStartsWithThePlayerAndTheGuests()
+		public void LevelStartsWithMusicHudObjectiveAndGuests()
 		{
 			var player = Play(1);
-			Assert.True(GameController.Instance.LevelIsPlayable, Dump());
-			Assert.NotNull(player);
-			Assert.True(NpcController.GetNpcCount() > 0, Dump());
+
+			Assert.Equal(NpcStatusData.PlayerTypeE.Common, player.StatusData.PlayerType);
+			Assert.Equal(6, NpcController.GetNpcCount());
+			Assert.Equal("0", Text("AssetRoot/Gui/GuiScore/ScoreText"));
+			EngineLoop.RunFrames(40);
+			Assert.Equal("OBJECTIVE: KILL THEM ALL!", Text("LevelObjective/Label"));
+			Assert.True(GameObject.Find("AudioController").transform.Find("level_1").GetComponent<AudioSource>().isPlaying);
+		}
+
+		[Theory]
+		[InlineData(NpcStatusData.PlayerTypeE.Common, 40, "QUICK STAB")]
+		[InlineData(NpcStatusData.PlayerTypeE.Ninja, 50, "SLASH")]
+		[InlineData(NpcStatusData.PlayerTypeE.Woodman, 20, "BUTCHERED")]
+		public void AttackKillsTheGuestInReachWithTheCharactersWeapon(NpcStatusData.PlayerTypeE type, int score, string text)
+		{
+			var player = Play(1, type);
+			var guest = Guest("Guest");
+
 			Input.PressKey(KeyCode.E);
+			Frames(60, () => guest.StatusData.IsDead);
+
+			Assert.True(guest.StatusData.IsDead);
+			Assert.Equal(score, Game.ScoreKills);
+			Assert.Equal(score.ToString(), Text("AssetRoot/Gui/GuiScore/ScoreText"));
+			var popup = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().First(t => t.name == "Message" && t.transform.parent.name.StartsWith("PlayerPointsSign"));
+			Assert.Equal("+" + score + " \n" + text, popup.text);
+			Assert.False(player.StatusData.IsDead);
+		}
+
+		[Fact]
+		public void GirlsKickStunsTheGuestInReach()
+		{
+			Play(1, NpcStatusData.PlayerTypeE.Girl);
+			var guest = Guest("Guest");
+
+			Input.PressKey(KeyCode.E);
+			Frames(60, () => guest.StatusData.IsStuned);
+
+			Assert.True(guest.StatusData.IsStuned);
+			Assert.False(guest.StatusData.IsDead);
+		}
+
+		[Fact]
+		public void ArrowsWalkAndRPicksUpABodyAndDropsIt()
+		{
+			var player = Play(1);
+			var start = Position(player);
+			Input.SetKey(KeyCode.LeftArrow, true);
+			EngineLoop.RunFrames(20);
+			Input.SetKey(KeyCode.LeftArrow, false);
+			Assert.True(Position(player).x < start.x - 5);
+
+			Input.SetKey(KeyCode.RightArrow, true);
+			Frames(60, () => Position(player).x >= start.x);
+			Input.SetKey(KeyCode.RightArrow, false);
+			var guest = Guest("Guest");
+			Input.PressKey(KeyCode.E);
+			Frames(60, () => guest.StatusData.IsDead);
 			EngineLoop.RunFrames(30);
-			Assert.True(GameController.Instance.GetScore() > 0, Dump() + "\nscore " + GameController.Instance.GetScore());
+
+			Input.PressKey(KeyCode.R);
+			Frames(120, () => player.StatusData.CarryingNpc != null);
+			Assert.Same(guest, player.StatusData.CarryingNpc);
+			EngineLoop.RunFrames(60);
+			Input.PressKey(KeyCode.R);
+			Frames(120, () => player.StatusData.CarryingNpc == null);
+			Assert.Null(player.StatusData.CarryingNpc);
+		}
+
+		[Fact]
+		public void SpaceUsesTheTrapInReach()
+		{
+			var player = Play(1);
+			var victim = Guest("BookshelfGuest");
+			player.SetPostion(new Vector3(450, 240, Position(player).z));
+			EngineLoop.RunFrames(20);
+
+			Input.PressKey(KeyCode.Space);
+			Frames(300, () => victim.StatusData.IsDead);
+
+			Assert.True(victim.StatusData.IsDead);
+			Assert.Equal(23, Game.ScoreTraps);
+		}
+
+		[Fact]
+		public void KillStreakShowsTheMultiplierThenScoresTheCombo()
+		{
+			Play(1);
+			var guests = NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).Take(3).ToList();
+
+			guests.ForEach(NpcController.KillNpc);
+			EngineLoop.RunFrames(2);
+			Assert.Equal("3X", Text("AssetRoot/Gui/ComboMult/Score/ScoreText"));
+			Assert.Equal(0, Game.ScoreCombo);
+
+			// The streak window is 100 fixed steps (2 s) after the last kill.
+			EngineLoop.RunFrames(130);
+			Assert.Equal(36, Game.ScoreCombo);
+			Assert.Equal(Game.ScoreKills + Game.ScoreCombo + Game.ScoreTraps + Game.ScoreEscape, Game.GetScore());
+		}
+
+		[Fact]
+		public void TimeBonusRunsDownUntilTheWin()
+		{
+			Play(1);
+			var bonus = Game.TimeScore;
+			EngineLoop.RunFrames(100);
+			Assert.True(Game.TimeScore < bonus);
+			// 0.01 a fixed step (0.02 s).
+			Assert.Equal(bonus - 0.01f * 100 * Time.deltaTime / Time.fixedDeltaTime, Game.TimeScore, 1);
+
+			Game.AddScoreEscape(200, "Escape");
+			Assert.Equal(200, Game.ScoreEscape);
+			Assert.Equal(200, Game.GetScore());
+		}
+
+		[Fact]
+		public void EscapePausesAndEscapeAgainResumes()
+		{
+			Play(1);
+			Input.PressKey(KeyCode.Escape);
+			Frames(120, () => App.View.Gui.GamePauseScrn.IsShow() && !App.View.Gui.Shadow.IsShow());
+			Assert.True(Game.Paused);
+			Assert.Equal("RESUME", GameObject.Find("ScreenContainer(Clone)/GamePauseScreenMenu(Clone)/Menu/Buttons/Button0/Label").GetComponent<tk2dTextMesh>().text);
+			var bonus = Game.TimeScore;
+
+			Input.PressKey(KeyCode.Return);
+			Frames(120, () => !Game.Paused);
+			Assert.False(Game.Paused);
+		}
+
+		[Fact]
+		public void KillingEveryGuestWinsSavesTheLevelAndOpensTheNext()
+		{
+			Play(1, NpcStatusData.PlayerTypeE.Ninja);
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+
+			Assert.True(Game.IsWinGame);
+			SaveGameController.Instance.Load();
+			var data = SaveGameController.Instance.GetSaveGameData();
+			var level = data.FindLevelData(1);
+			Assert.Equal(Game.GetScore() + (int)Game.TimeScore, level.Score);
+			Assert.Contains(NpcStatusData.PlayerTypeE.Ninja, level.GetUniqueCompletedWithCharacterList());
+			Assert.True(data.IsLevelOpen(2));
+			Assert.Equal(2, data.CurrentLevelNum);
+
+			Frames(600, () => App.View.Gui.WinScrn != null && App.View.Gui.WinScrn.IsShow());
+			Assert.True(App.View.Gui.WinScrn.IsShow());
+		}
+
+		[Fact]
+		public void PlayerKilledShowsDeadAndAKeyRestartsTheLevel()
+		{
+			var player = Play(1);
+			player.Kill();
+			Frames(200, () => GameObject.Find("Dead(Clone)") != null);
+			Assert.True(Game.IsLoosedGame);
+			Assert.Equal(0, Game.TimeScore);
+
+			EngineLoop.RunFrames(60);
+			Input.PressKey(KeyCode.Space);
+			Frames(400, () => Game.LevelIsPlayable && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
+			Assert.False(Game.IsLoosedGame);
+			Assert.Equal(6, NpcController.GetNpcCount());
 		}
 	}
 }

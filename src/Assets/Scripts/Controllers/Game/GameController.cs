@@ -135,6 +135,7 @@ namespace Assets.Scripts.Controllers.Game
 			Instance._score_escape = 0;
 			Instance.timeCounter = 0;
 			Instance.FinishTime = 0;
+			_instance.MainScreenScore.UpdateScore();
 			// Removing before adding keeps exactly one registration of each per-frame callback
 			// when Init runs again after a reload; adding alone would stack them and speed up the
 			// time bonus decay.
@@ -563,7 +564,7 @@ namespace Assets.Scripts.Controllers.Game
 			/* Update save game file if player finished his run */
 			if (SaveGameController.Instance.GetSaveGameData() != null)
 			{
-				GameAnalyticsController.WinLevelEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, CurrentPlayerType, (int)_instance.FinishTime, _score, ScoreGui.GetTotalNpcCount());
+				GameAnalyticsController.WinLevelEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, CurrentPlayerType, (int)_instance.timeCounter, _score, ScoreGui.GetTotalNpcCount());
 
 				if (LevelManager.CompareToStatus(_instance.currentLevelNum, LevelManager.LevelStatusE.TutorialLevel))
 				{
@@ -883,7 +884,7 @@ namespace Assets.Scripts.Controllers.Game
             
 			if (message == ShowMessageE.Dead)
 			{
-				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.FinishTime, _score, "death", GetKilled(), totalNpcCount);
+				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.timeCounter, _score, "death", GetKilled(), totalNpcCount);
 
 				_instance.GameMessageTriggered = true;
 				// Losing zeroes the time bonus.
@@ -908,7 +909,7 @@ namespace Assets.Scripts.Controllers.Game
 			}
 			else if (message == ShowMessageE.Busted)
 			{
-				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.FinishTime, _score, "arest", GetKilled(), totalNpcCount);
+				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.timeCounter, _score, "arest", GetKilled(), totalNpcCount);
 
 				_instance.GameMessageTriggered = true;
 				Instance.TimeScore = 0;
@@ -1370,7 +1371,7 @@ namespace Assets.Scripts.Controllers.Game
 			if (Input.GetKeyDown(KeyCode.R) || Input.GetKeyDown(KeyCode.Return) || (InInput.ActiveDevice != null && InInput.ActiveDevice.Action1.WasPressed))
 			{
 				int totalNpcCount = ScoreGui.GetTotalNpcCount();
-				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.FinishTime, _score, "arest", GetKilled(), totalNpcCount);
+				GameAnalyticsController.GameOverEvent(SaveGameController.Instance.GetSaveGameData().PlayedLevelNum, GameController.CurrentPlayerType, (int)_instance.timeCounter, _score, "arest", GetKilled(), totalNpcCount);
 				_instance.ReloadLevel(false);
 			}
 		}

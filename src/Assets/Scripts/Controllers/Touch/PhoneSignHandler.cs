@@ -16,7 +16,8 @@ public class PhoneSignHandler : MonoBehaviour
 
     void Update()
     {
-	    if (_animator.CurrentClip.name == "Phone")
+	    // The border arrows are made only for the touch GUI.
+	    if (TouchController.TouchMobileMode && _animator.CurrentClip.name == "Phone")
 	    {
 		    BorderSignController.ShowPhoneArrow(gameObject);
 	    }

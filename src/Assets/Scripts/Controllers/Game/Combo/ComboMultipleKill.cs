@@ -12,7 +12,7 @@ namespace Assets.Scripts.Controllers.Game.Combo
         public override void Init(ComboTypeE type, string subtype = "")
         {
             base.Init(type, subtype);
-            timerDuration = TIMER_DURATION;
+            timerDuration = comboAddTime = TIMER_DURATION;
             timerMod = TIMER_DURATION_MOD;
             points = POINTS;
         }
