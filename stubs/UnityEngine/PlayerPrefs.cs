@@ -28,7 +28,7 @@ namespace UnityEngine
 						{
 							var parts = line.Split('\t');
 							var text = Unescape(parts[2]);
-							_values[Unescape(parts[1])] = parts[0] == "int" ? int.Parse(text) : parts[0] == "float" ? float.Parse(text, System.Globalization.CultureInfo.InvariantCulture) : (object)text;
+							_values[Unescape(parts[1])] = parts[0] == "int" ? int.Parse(text) : (object)text;
 						}
 					}
 				}
@@ -39,10 +39,8 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 
 		public static void Save()
@@ -51,8 +49,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			File.WriteAllLines(FilePath, _values.Select(p => (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Escape(p.Key) + "\t" +
-				Escape(p.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString())));
+			File.WriteAllLines(FilePath, _values.Select(p => (p.Value is int ? "int" : "string") + "\t" + Escape(p.Key) + "\t" + Escape(p.Value.ToString())));
 		}
 
 		internal static void Reset()

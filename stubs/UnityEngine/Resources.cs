@@ -4,15 +4,15 @@
 // - "path.prefab" is a plain text hierarchy, one GameObject a line, two spaces of indent a level, components
 //   after the name in square brackets, comma-separated (`Title [tk2dTextMesh, BoxCollider]`), and at the end of
 //   the line optionally a layer and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`, `BgContainer inactive`);
-//   a component is found by its simple type name in every loaded assembly. The result is a template: it is not in the scene and
-//   its components' Awake does not run; Object.Instantiate makes the live copy.
+//   a component is found by its simple type name in every loaded assembly. The result is a template: it is not
+//   in the scene and its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
 // - A stand-in can register a reader for its own asset kind (AddReader: a folder and an extension); it reads the
 //   file's text, or makes the placeholder (text null) when there is no file.
 // - No file: the asset is art, and a blank placeholder of the asked type named after the file is returned: an
-//   empty GameObject template for GameObject (and for an untyped Load, since every untyped load in the game
-//   instantiates a prefab), a template holding the component for a Component type, otherwise a new blank object
-//   of the type (Texture → Texture2D, AudioClip, Material, Font, TextAsset with no text, ...).
+//   empty GameObject template for GameObject and for an untyped Load (the game's untyped loads outside the
+//   readers' folders all instantiate prefabs), a template holding the component for a Component type,
+//   otherwise a new blank object of the type (Texture gives a 0x0 Texture2D; AudioClip, Material, TextAsset ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
