@@ -9,15 +9,14 @@
 //   words set a public field of the line's components that has that name, as the prefab's saved values
 //   (`Spawn [SpawnerNpc] Pathes=Npc/Guest,Npc/Guest2 NpcAiType=Player SpawnArea=40,20 pos=300,200`): numbers, bools,
 //   enum names, strings, comma-separated arrays, two numbers for a Vector2, and a Resources path for an asset.
-//   The result is a template: it is not in the scene and
-//   its components' Awake does not run; Object.Instantiate makes the live copy.
+//   The result is a template: it is not in the scene and its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
 // - A stand-in can register a reader for its own asset kind (AddReader: a folder and an extension); it reads the
 //   file's text, or makes the placeholder (text null) when there is no file.
 // - No file: the asset is art, and a blank placeholder of the asked type named after the file is returned: an
-//   empty GameObject template for GameObject (and for an untyped Load, since every untyped load in the game
-//   instantiates a prefab), a template holding the component for a Component type, otherwise a new blank object
-//   of the type (Texture → Texture2D, AudioClip, Material, Font, TextAsset with no text, ...).
+//   empty GameObject template for GameObject and for an untyped Load (the game's untyped loads outside the
+//   readers' folders all instantiate prefabs), a template holding the component for a Component type,
+//   otherwise a new blank object of the type (Texture gives a 0x0 Texture2D; AudioClip, Material, TextAsset ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
