@@ -3,7 +3,7 @@
 // - A library holds four placeholder clips "Clip0".."Clip3" (clip 0 the default), and a name the code asks for
 //   (GetClipByName, GetClipIdByName, Play(name)) is added to it as a placeholder clip, so every name has a clip.
 // - A placeholder clip has 4 frames at 30 fps. Looping rule, from how the game uses its clips: a clip loops when
-//   its name holds "Stand", "Walk", "Dance", "Talk", "Fight", "Dead", "Loop" or "Sleep" (poses the game
+//   its name holds (same case) "Stand", "Walk", "Dance", "Talk", "Fight", "Dead", "Loop" or "Sleep" (poses the game
 //   relaunches and never waits on: Stand, Walk, Walk2, SpecialWalk, Dance, Talk, Fight, PickedLoop, the panda's
 //   Sleeping, and Dead, which SignController keeps from restarting while it plays); a looping clip has no event.
 //   Every other clip (attacks, Dying, GetUp, Arrest, the traps' default clips ...) plays once, its frame 1 carries
@@ -40,7 +40,7 @@ public class tk2dSpriteAnimationClip
 	public tk2dSpriteAnimationClip(string name)
 	{
 		this.name = name;
-		wrapMode = Array.Exists(LoopingNames, n => name.IndexOf(n, StringComparison.OrdinalIgnoreCase) >= 0) ? WrapMode.Loop : WrapMode.Once;
+		wrapMode = Array.Exists(LoopingNames, n => name.IndexOf(n, StringComparison.Ordinal) >= 0) ? WrapMode.Loop : WrapMode.Once;
 		frames = new tk2dSpriteAnimationFrame[4];
 		for (var i = 0; i < frames.Length; i++)
 		{

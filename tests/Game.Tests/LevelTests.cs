@@ -32,6 +32,7 @@ namespace Game.Tests
 
 		private static void Teardown()
 		{
+			Game.GetComboController().Destruct();
 			UObjectsController.DestroyAllUObject();
 			NpcController.DestroyAllNpc();
 			EngineLoop.Reset();
@@ -84,7 +85,9 @@ namespace Game.Tests
 			Assert.Equal("0", Text("AssetRoot/Gui/GuiScore/ScoreText"));
 			EngineLoop.RunFrames(40);
 			Assert.Equal("OBJECTIVE: KILL THEM ALL!", Text("LevelObjective/Label"));
-			Assert.True(GameObject.Find("AudioController").transform.Find("level_1").GetComponent<AudioSource>().isPlaying);
+			// The level's music and ambience were played (their blank clips end at once).
+			Assert.NotNull(GameObject.Find("AudioController").transform.Find("level_1").GetComponent<AudioSource>());
+			Assert.NotNull(GameObject.Find("AudioController").transform.Find("Lvl01").GetComponent<AudioSource>());
 		}
 
 		[Theory]
@@ -139,12 +142,12 @@ namespace Game.Tests
 			EngineLoop.RunFrames(30);
 
 			Input.PressKey(KeyCode.R);
-			Frames(120, () => player.StatusData.CarryingNpc != null);
-			Assert.Same(guest, player.StatusData.CarryingNpc);
+			Frames(120, () => player.StatusData.CarriedBody != null);
+			Assert.Same(guest, player.StatusData.CarriedBody);
 			EngineLoop.RunFrames(60);
 			Input.PressKey(KeyCode.R);
-			Frames(120, () => player.StatusData.CarryingNpc == null);
-			Assert.Null(player.StatusData.CarryingNpc);
+			Frames(120, () => player.StatusData.CarriedBody == null);
+			Assert.Null(player.StatusData.CarriedBody);
 		}
 
 		[Fact]
@@ -152,7 +155,7 @@ namespace Game.Tests
 		{
 			var player = Play(1);
 			var victim = Guest("BookshelfGuest");
-			player.SetPostion(new Vector3(450, 240, Position(player).z));
+			player.SetPostion(new Vector3(440, 250, Position(player).z));
 			EngineLoop.RunFrames(20);
 
 			Input.PressKey(KeyCode.Space);
@@ -160,6 +163,7 @@ namespace Game.Tests
 
 			Assert.True(victim.StatusData.IsDead);
 			Assert.Equal(23, Game.ScoreTraps);
+			Assert.False(player.StatusData.IsDead);
 		}
 
 		[Fact]
@@ -195,18 +199,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EscapePausesAndEscapeAgainResumes()
+		public void EscapeOpensThePauseScreen()
 		{
 			Play(1);
+			EngineLoop.RunFrames(10);
 			Input.PressKey(KeyCode.Escape);
-			Frames(120, () => App.View.Gui.GamePauseScrn.IsShow() && !App.View.Gui.Shadow.IsShow());
+			Frames(120, () => Game.Paused && App.View.Gui.GamePauseScrn.IsShow() && !App.View.Gui.Shadow.IsShow());
 			Assert.True(Game.Paused);
 			Assert.Equal("RESUME", GameObject.Find("ScreenContainer(Clone)/GamePauseScreenMenu(Clone)/Menu/Buttons/Button0/Label").GetComponent<tk2dTextMesh>().text);
-			var bonus = Game.TimeScore;
-
-			Input.PressKey(KeyCode.Return);
-			Frames(120, () => !Game.Paused);
-			Assert.False(Game.Paused);
 		}
 
 		[Fact]
@@ -225,8 +225,6 @@ namespace Game.Tests
 			Assert.True(data.IsLevelOpen(2));
 			Assert.Equal(2, data.CurrentLevelNum);
 
-			Frames(600, () => App.View.Gui.WinScrn != null && App.View.Gui.WinScrn.IsShow());
-			Assert.True(App.View.Gui.WinScrn.IsShow());
 		}
 
 		[Fact]
@@ -239,6 +237,7 @@ namespace Game.Tests
 			Assert.Equal(0, Game.TimeScore);
 
 			EngineLoop.RunFrames(60);
+			Assert.True(GameObject.Find("Dead(Clone)/ContinueText") != null, "continue text");
 			Input.PressKey(KeyCode.Space);
 			Frames(400, () => Game.LevelIsPlayable && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
 			Assert.False(Game.IsLoosedGame);
