@@ -731,7 +731,7 @@ namespace Game.Tests
         public void PushedBarrelLetsABearOut()
         {
             var barrel = Create(UObjectBase.ObjectAiTypeE.BarrelBear, 100, 100);
-            barrel.gameObject.GetComponentInChildren<SpawnerNpc>(true).Pathes = new[] { "Npc/Cop" };
+            barrel.gameObject.GetComponentsInChildren<SpawnerNpc>(true)[0].Pathes = new[] { "Npc/Cop" };
             var count = NpcController.GetNpcList().Count;
             UseInRange(barrel);
             EngineLoop.RunFrames(10);
@@ -743,7 +743,7 @@ namespace Game.Tests
         public void TornadoComesByItselfAndRainsSharks()
         {
             var tornado = Create(UObjectBase.ObjectAiTypeE.Tornado, 100, 100);
-            var spawner = tornado.gameObject.GetComponentInChildren<SpawnerObject>(true);
+            var spawner = tornado.gameObject.GetComponentsInChildren<SpawnerObject>(true)[0];
             spawner.Pathes = new[] { "Blood" };
             spawner.AiType = UObjectBase.ObjectAiTypeE.Blood;
             RunTicks(2000 + 80);
