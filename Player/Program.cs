@@ -3,7 +3,8 @@
 //   a key name (Return, UpArrow, Escape, Space, LeftShift, A..Z, 0..9, ...)  press it for one frame, run 5 frames
 //   wait N        run N frames
 //   tap X Y       one touch at screen point X Y (Began one frame, Ended the next), then 3 more frames
-//   screen        print the text of every active tk2dTextMesh and UILabel, with the object's path
+//   screen        print the text of every active tk2dTextMesh and UILabel, with the object's path; a text on a
+//                 button also gives its colour and the screen point that taps the button
 //   quit          end (so do the end of input and Application.Quit)
 // Options: --platform NAME sets Application.platform (a RuntimePlatform name such as Android or IPhonePlayer).
 // Saves and PlayerPrefs go to Application.persistentDataPath (environment variable GAME_DATA_DIR).
@@ -99,8 +100,25 @@ namespace Player
 					continue;
 				}
 				var text = (string)type.GetProperty("text")?.GetValue(component) ?? (string)type.GetField("text")?.GetValue(component);
-				Console.WriteLine(PathOf(component.transform) + ": " + text?.Replace("\n", "\\n"));
+				Console.WriteLine(PathOf(component.transform) + ": " + text?.Replace("\n", "\\n") + ButtonOf(component));
 			}
+		}
+
+		// The nearest parent with a collider is the button that a tap on the text hits.
+		private static string ButtonOf(Component text)
+		{
+			var button = text.transform.parent;
+			while (button != null && button.GetComponent<Collider>() == null)
+			{
+				button = button.parent;
+			}
+			if (button == null || Camera.main == null)
+			{
+				return "";
+			}
+			Color32 color = (Color)(text.GetType().GetProperty("color")?.GetValue(text) ?? text.GetType().GetField("color")?.GetValue(text));
+			var point = Camera.main.WorldToScreenPoint(button.GetComponent<Collider>().bounds.center);
+			return string.Format("  #{0:X2}{1:X2}{2:X2} (tap {3:0} {4:0})", color.r, color.g, color.b, point.x, point.y);
 		}
 
 		private static string PathOf(Transform t)

@@ -13,10 +13,10 @@ namespace Player
 			{
 				case "MainMenu":
 					// The camera the GUI is seen through (touch points are turned into world points
-					// through Camera.main).
+					// through Camera.main): the tk2d camera shows its native height, one unit a native pixel.
 					var camera = new GameObject("tk2dCamera");
 					camera.tag = "MainCamera";
-					camera.AddComponent<Camera>();
+					camera.AddComponent<Camera>().orthographicSize = tk2dCamera.NativeHeight / 2;
 					camera.AddComponent<tk2dCamera>();
 					var enterPoint = new GameObject("EnterPoint");
 					enterPoint.AddComponent<Assets.Scripts.EnterPointMainMenu>();

@@ -3,7 +3,8 @@
 // UnloadAsset or EngineLoop.Reset.
 // - "path.prefab" is a plain text hierarchy, one GameObject a line, two spaces of indent a level, components
 //   after the name in square brackets, comma-separated (`Title [tk2dTextMesh, BoxCollider]`), and at the end of
-//   the line optionally a layer and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`, `BgContainer inactive`);
+//   the line optionally a layer, a local position, a BoxCollider's size and/or "inactive"
+//   (`Cop [Seeker, BoxCollider] layer=9`, `Button0 [BoxCollider] pos=0,-36 size=60,30`, `BgContainer inactive`);
 //   a component is found by its simple type name in every loaded assembly. The result is a template: it is not in the scene and
 //   its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
@@ -137,11 +138,25 @@ namespace UnityEngine
 				var text = line.Trim();
 				int layer = 0;
 				bool active = true;
-				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|inactive)$")).Success; text = text.Substring(0, option.Index))
+				var position = Vector3.zero;
+				Vector3? size = null;
+				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|(pos|size)=(-?[\d.]+),(-?[\d.]+)|inactive)$")).Success; text = text.Substring(0, option.Index))
 				{
 					if (option.Groups[2].Success)
 					{
 						layer = int.Parse(option.Groups[2].Value);
+					}
+					else if (option.Groups[3].Success)
+					{
+						var xy = new Vector3(float.Parse(option.Groups[4].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(option.Groups[5].Value, System.Globalization.CultureInfo.InvariantCulture), option.Groups[3].Value == "size" ? 1f : 0f);
+						if (option.Groups[3].Value == "size")
+						{
+							size = xy;
+						}
+						else
+						{
+							position = xy;
+						}
 					}
 					else
 					{
@@ -152,6 +167,7 @@ namespace UnityEngine
 				var go = new GameObject(bracket < 0 ? text : text.Substring(0, bracket), false);
 				go.layer = layer;
 				go._activeSelf = active;
+				go.transform.localPosition = position;
 				if (bracket >= 0)
 				{
 					foreach (var typeName in text.Substring(bracket + 2).TrimEnd(']').Split(',').Select(t => t.Trim()))
@@ -166,6 +182,10 @@ namespace UnityEngine
 							go.AddComponent(type);
 						}
 					}
+				}
+				if (size.HasValue && go.GetComponent<BoxCollider>() != null)
+				{
+					go.GetComponent<BoxCollider>().size = size.Value;
 				}
 				if (root == null)
 				{

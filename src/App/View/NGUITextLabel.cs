@@ -108,6 +108,7 @@ namespace App.View
 		public void SetColor(Color color)
 		{
 			if (null == _textMesh) return;
+			_textMesh.color = color;
 		} 
 
 		public void SetActive(bool value)

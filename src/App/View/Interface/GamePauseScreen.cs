@@ -4,6 +4,7 @@ using System.Linq;
 using App.View.Screens;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Touch;
+using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.View.Menu;
 using Assets.Scripts.View.Windows;
@@ -66,6 +67,7 @@ namespace App.View.Interface
             infoSignController.SetParent(_clip);
             quitPopUp.Init(0);
             assetRoot = GameObject.Find("AssetRoot");
+            FrameCreator.AddNormal(Update);
         }
 
         /// <summary>
@@ -231,9 +233,11 @@ namespace App.View.Interface
 
         void Update()
         {
-            // Escape or a device's menu button resumes the game.
-            if (Input.GetKeyDown(KeyCode.Escape) || InputManager.ActiveDevice.MenuWasPressed)
+            // Escape or a device's menu button resumes the game; the pause check skips this frame,
+            // so the same key does not pause again.
+            if (IsShow() && (Input.GetKeyDown(KeyCode.Escape) || InputManager.ActiveDevice.MenuWasPressed))
             {
+                GameController.Instance.IgnorePauseCheck = true;
                 Continue();
             }
         }

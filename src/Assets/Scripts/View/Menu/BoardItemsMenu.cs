@@ -176,7 +176,7 @@ namespace Assets.Scripts.View.Menu
                 // repeat pick reuses the same entry.
                 _menuButtons[5].MouseOver();
             }
-            else if (TouchController.ControllType == TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
+            else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
             {
                 _menuButtons.Remove(_menuButton7);
             }

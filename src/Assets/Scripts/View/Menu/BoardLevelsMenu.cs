@@ -307,12 +307,11 @@ namespace Assets.Scripts.View.Menu
                 {
                     button.MouseOver();
                     UpdateActiveButtonIndex(i - 1);
-                    ScrollFro(i++);
+                    ScrollFro(i);
+                    uSelected = true;
                 }
 
             }
-            // uSelected is never set true, so the last active button is also selected after any
-            // match.
             if (!uSelected)
             {
                 SelectLastActive();

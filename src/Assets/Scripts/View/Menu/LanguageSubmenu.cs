@@ -76,7 +76,7 @@ namespace Assets.Scripts.View.Menu
         /// <summary>
         ///     Прочитать текущее значение из GameOptions
         /// </summary>
-        public void ReadCurrentValueFromGameOptions()
+        public override void ReadCurrentValueFromGameOptions()
         {
             var index = 0;
             string language = GameOptionsController.Instance.Language;

@@ -65,11 +65,11 @@ namespace Assets.Scripts.View.Menu
         /// Matches the stored volume against the list by its integer text, so a stored 35 finds no
         /// entry and leaves currentIndex and currentValue as they were.
         /// </summary>
-        public void ReadCurrentValueFromGameOptions()
+        public override void ReadCurrentValueFromGameOptions()
         {
             int num = 0;
             // The cast to int drops any fraction, so 49.9 becomes 49 and matches nothing.
-            int soundVolume = (int)GameOptionsController.Instance.GetVoiceoverVolume();
+            int soundVolume = (int)GameOptionsController.Instance.GetSoundVolume();
             foreach (string str in this.availableValueList)
             {
                 if (str.Equals(soundVolume.ToString()))

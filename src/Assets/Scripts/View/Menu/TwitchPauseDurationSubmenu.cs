@@ -54,7 +54,7 @@ namespace Assets.Scripts.View.Menu
         /// Exact string match; an unknown stored duration leaves currentIndex at 0 and currentValue
         /// unset, and Init then calls ToUpper on it.
         /// </summary>
-        public void ReadCurrentValueFromGameOptions()
+        public override void ReadCurrentValueFromGameOptions()
         {
             int num = 0;
             string fxVolume = GameOptionsController.Instance.GetTwitchPauseDuration();

@@ -51,7 +51,7 @@ namespace Assets.Scripts.View.Menu
 		/// <summary>
 		/// Compares strings exactly, so a stored value like "1:00" would not match "01:00".
 		/// </summary>
-		public void ReadCurrentValueFromGameOptions()
+		public override void ReadCurrentValueFromGameOptions()
 		{
 			int num = 0;
             string voteDuration = GameOptionsController.Instance.GetTwitchVoteDuration();

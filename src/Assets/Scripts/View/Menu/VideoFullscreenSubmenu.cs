@@ -53,7 +53,7 @@ namespace Assets.Scripts.View.Menu
 		/// <summary>
 		/// Values other than exactly "off" or "on" leave the current selection unchanged.
 		/// </summary>
-		public void ReadCurrentValueFromGameOptions()
+		public override void ReadCurrentValueFromGameOptions()
 		{
 			int num = 0;
 			string fullscreen = GameOptionsController.Instance.Fullscreen;

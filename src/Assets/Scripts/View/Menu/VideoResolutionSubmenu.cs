@@ -45,7 +45,7 @@ namespace Assets.Scripts.View.Menu
 		/// A stored resolution outside the list, such as a native one, matches nothing and leaves
 		/// the previous index in place.
 		/// </summary>
-		public void ReadCurrentValueFromGameOptions()
+		public override void ReadCurrentValueFromGameOptions()
 		{
 			int num = 0;
 			string resolution = GameOptionsController.Instance.Resolution;

@@ -52,7 +52,7 @@ namespace Assets.Scripts.View.Menu
 		/// Casts the stored volume to int before matching, so 45.7 becomes "45". That value is not
 		/// in the list, so the selection is unchanged.
 		/// </summary>
-		public void ReadCurrentValueFromGameOptions()
+		public override void ReadCurrentValueFromGameOptions()
 		{
 			int num = 0;
 			int voiceoverVolume = (int)GameOptionsController.Instance.GetVoiceoverVolume();
