@@ -172,9 +172,8 @@ namespace Assets.Scripts.View.Menu
                 {
                     _menuButtons.Add(_menuButton7);
                 }
-                // Assumes Play sits at index 5 after the add; it is only appended once, so a
-                // repeat pick reuses the same entry.
-                _menuButtons[5].MouseOver();
+                // Play is only appended once, so a repeat pick reuses the same entry.
+                _menuButton7.MouseOver();
             }
             else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
             {

@@ -54,13 +54,13 @@ namespace Assets.Scripts.View.Menu
             // reset here because CreateButtons is skipped on later shows.
             _menuButtons[0].SetLabel(Lang.Transl(authenticationLabel).ToUpper());
 
-            // Achievements are reachable only while signed in, so the button is hidden otherwise.
-            _menuButtonsGO[1].SetActive(Social.localUser.authenticated);
-
             MenuInputManager.Instance.SetMenuContext(this);
 
 
             UpdateMenu(false);
+            // Achievements are reachable only while signed in, so the button is hidden otherwise
+            // (after UpdateMenu, which shows every button).
+            _menuButtonsGO[1].SetActive(Social.localUser.authenticated);
             DeselectButtons();
 
             return;
