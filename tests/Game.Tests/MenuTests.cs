@@ -142,16 +142,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ContinueOpensTheBoardWithTheSavedLevelsOpen()
+		public void ContinueOpensTheBoardOnTheSavedLevel()
 		{
 			Menus.Start(levelOneOpen: true);
+			SaveGameData save = SaveGameController.Instance.GetSaveGameData();
+			for (save.PlayedLevelNum = 1; save.PlayedLevelNum <= 2; save.PlayedLevelNum++)
+			{
+				save.NextLevel();
+			}
+			save.CurrentLevelNum = 2;
 			Assert.True(Menus.Selected(Menus.Title + "Button0"));
 			Menus.Key(KeyCode.Return);
-			EngineLoop.RunFrames(30);
+			EngineLoop.RunFrames(40);
 			Assert.True(Gui.IsCurrentScreen(Gui.BoardScrn));
 			Assert.True(Gui.BoardScrn.boardLevelsMenu.IsShow());
-			string levels = "ScreenContainer(Clone)/BoardLevelsMenu(Clone)/Menu/Buttons/";
-			Assert.True(GameObject.Find(levels + "Button0").activeInHierarchy);
+			// The saved level stays selected, not the last open one.
+			Menus.Key(KeyCode.Return);
+			Assert.Equal(LevelManager.Levels.Lvl03Rancho, AppLoaderMainMenu.enterPoint.Level);
+			Assert.Equal(2, save.CurrentLevelNum);
 		}
 
 		[Fact]
@@ -356,6 +364,22 @@ namespace Game.Tests
 			EngineLoop.RunFrames(2);
 			Menus.Tap("ScreenContainer(Clone)/CloudSynchronizePopUp(Clone)/Menu/Buttons/Button0");
 			Assert.False(Gui.CloudSynchronizePopUp.IsShow());
+		}
+
+		[Fact]
+		public void EscapeResumesFromThePauseScreenWithoutPausingAgain()
+		{
+			Menus.Start();
+			Gui.GamePauseScrn.Show();
+			GameController.Instance.Paused = true;
+			EngineLoop.RunFrames(2);
+			Assert.Equal(0f, Time.timeScale);
+			Menus.Key(KeyCode.Escape);
+			Assert.False(Gui.GamePauseScrn.IsShow());
+			Assert.False(GameController.Instance.Paused);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(GameController.Instance.IgnorePauseCheck);
+			GameController.Instance.IgnorePauseCheck = false;
 		}
 
 		[Fact]
