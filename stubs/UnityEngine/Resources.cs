@@ -3,8 +3,8 @@
 // UnloadAsset or EngineLoop.Reset.
 // - "path.prefab" is a plain text hierarchy, one GameObject a line, two spaces of indent a level, components
 //   after the name in square brackets, comma-separated (`Title [tk2dTextMesh, BoxCollider]`), and at the end of
-//   the line optionally a layer, a local position and/or "inactive" (`Cop [Seeker, BoxCollider] layer=9`,
-//   `Button0 [BoxCollider] pos=0,1.5`, `BgContainer inactive`);
+//   the line optionally a layer, a local position, a BoxCollider's size and/or "inactive"
+//   (`Cop [Seeker, BoxCollider] layer=9`, `Button0 [BoxCollider] pos=0,-36 size=60,30`, `BgContainer inactive`);
 //   a component is found by its simple type name in every loaded assembly. Before those options, `Field=value`
 //   words set a public field of the line's components that has that name, as the prefab's saved values
 //   (`Spawn [SpawnerNpc] Pathes=Npc/Guest,Npc/Guest2 NpcAiType=Player SpawnArea=40,20 pos=300,200`): numbers, bools,
@@ -142,7 +142,8 @@ namespace UnityEngine
 				int layer = 0;
 				bool active = true;
 				var position = Vector3.zero;
-				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|pos=(-?[\d.]+),(-?[\d.]+)|inactive)$")).Success; text = text.Substring(0, option.Index))
+				Vector3? size = null;
+				for (Match option; (option = Regex.Match(text, @"\s+(layer=(\d+)|(pos|size)=(-?[\d.]+),(-?[\d.]+)|inactive)$")).Success; text = text.Substring(0, option.Index))
 				{
 					if (option.Groups[2].Success)
 					{
@@ -150,7 +151,15 @@ namespace UnityEngine
 					}
 					else if (option.Groups[3].Success)
 					{
-						position = new Vector3(float.Parse(option.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(option.Groups[4].Value, System.Globalization.CultureInfo.InvariantCulture), 0f);
+						var xy = new Vector3(float.Parse(option.Groups[4].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(option.Groups[5].Value, System.Globalization.CultureInfo.InvariantCulture), option.Groups[3].Value == "size" ? 1f : 0f);
+						if (option.Groups[3].Value == "size")
+						{
+							size = xy;
+						}
+						else
+						{
+							position = xy;
+						}
 					}
 					else
 					{
@@ -181,6 +190,10 @@ namespace UnityEngine
 							go.AddComponent(type);
 						}
 					}
+				}
+				if (size.HasValue && go.GetComponent<BoxCollider>() != null)
+				{
+					go.GetComponent<BoxCollider>().size = size.Value;
 				}
 				foreach (var value in values)
 				{
