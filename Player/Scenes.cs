@@ -57,7 +57,10 @@ namespace Player
 				camera.AddComponent<Camera>();
 				camera.AddComponent<tk2dCamera>();
 			}
-			new GameObject("tk2dGuiCamera").AddComponent<Camera>();
+			// The GUI camera shows the native layout, one unit a native pixel: touches are read through it.
+			var guiCamera = new GameObject("tk2dGuiCamera").AddComponent<Camera>();
+			guiCamera.orthographicSize = tk2dCamera.NativeHeight / 2;
+			guiCamera.transform.position = new Vector3(tk2dCamera.NativeWidth / 2, tk2dCamera.NativeHeight / 2, -10);
 			var gui = Child(new GameObject("AssetRoot"), "Gui");
 			Child(gui, "LogoBg", typeof(tk2dSprite));
 			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow");

@@ -610,6 +610,7 @@ namespace Game.Tests
             UseInRange(paper);
             Assert.True(GameController.Instance.NewsTipWindow.IsShowPaper());
             Assert.True(paper.CanBeUsed());
+            GameController.Instance.HideNewsPaperTip();
         }
 
         [Fact]
