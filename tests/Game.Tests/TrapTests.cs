@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Core.GameObjectManager;
@@ -164,22 +165,6 @@ namespace Game.Tests
                 }
             }
             return data;
-        }
-
-        [Fact]
-        public void ProximityObjectHighlightsWhileThePlayerIsInRangeAndShowsItsStatusText()
-        {
-            var shelf = Create(UObjectBase.ObjectAiTypeE.Bookshelf, 100, 100);
-            PlacePlayer(110, 100);
-            Assert.Equal(Lang.Transl("MAR BOOKSHELF"), shelf.StatusBarText);
-
-            shelf.IsPlayerInRange = true;
-            EngineLoop.RunFrames(15);
-            Assert.True(shelf.HighLight.activeSelf);
-
-            shelf.IsPlayerInRange = false;
-            EngineLoop.RunFrames(15);
-            Assert.False(shelf.HighLight.activeSelf);
         }
 
         [Fact]
@@ -771,6 +756,55 @@ namespace Game.Tests
             EngineLoop.RunFrames(10);
             Assert.True(guest.StatusData.IsDead);
             Assert.Equal(1, eye.victumCount);
+        }
+    }
+
+    // A trap of level 1 as the player finds it: CharLogic's scan marks it in range, it lights up and the
+    // status bar shows what it does; out of range both go.
+    public class TrapInLevelTests : IDisposable
+    {
+        public TrapInLevelTests()
+        {
+            Dispose();
+            TestSetup.ClearFrameCreator();
+            Application.SceneLoader = Player.Scenes.Build;
+            var data = SaveGameController.Instance.GetSaveGameData();
+            data.CurrentLevelNum = data.PlayedLevelNum = 1;
+            SaveGameController.Instance.Save(false, false);
+            GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
+            GameController.Instance.LevelIsPlayable = false;
+            Application.LoadLevel("test2");
+            for (var i = 0; i < 400 && !(GameController.Instance.LevelIsPlayable && !App.View.Gui.Shadow.IsShow()); i++)
+            {
+                EngineLoop.RunFrames(1);
+            }
+        }
+
+        public void Dispose()
+        {
+            GameController.Instance.GetComboController().Destruct();
+            UObjectsController.DestroyAllUObject();
+            NpcController.DestroyAllNpc();
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void PlayerInRangeSeesTheHighlightAndTheStatusText()
+        {
+            var player = NpcController.GetPlayer();
+            var shelf = UObjectsController.GetList().First(u => u.aiType == UObjectBase.ObjectAiTypeE.Bookshelf);
+            var sign = GameObject.Find("AssetRoot/Gui/StatusBarContainer").transform.Find("IteractionSign").gameObject;
+            var z = player.GetNpcCompsData().Clip.transform.position.z;
+            player.SetPostion(new Vector3(440, 250, z));
+            EngineLoop.RunFrames(20);
+            Assert.True(shelf.HighLight.activeSelf);
+            Assert.True(sign.activeSelf);
+            Assert.Equal(Lang.Transl("MAR BOOKSHELF"), sign.transform.Find("Label").GetComponent<tk2dTextMesh>().text);
+
+            player.SetPostion(new Vector3(320, 180, z));
+            EngineLoop.RunFrames(20);
+            Assert.False(shelf.HighLight.activeSelf);
+            Assert.False(sign.activeSelf);
         }
     }
 }
