@@ -120,6 +120,8 @@ public class NpcAiController
                 npcBase.StatusData.IsStunable = false;
                 npcBase.StatusData.IsDoctor = true;
                 npcBase.StatusData.IsSpecial = true;
+                // They come for the bodies, so they do not react to them as witnesses.
+                npcBase.StatusData.CanSearchBodies = false;
                 break;
             case NpcAiTypeE.Static:
                 npcBase.StatusData.IsStunable = false;

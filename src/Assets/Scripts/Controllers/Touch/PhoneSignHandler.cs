@@ -16,7 +16,7 @@ public class PhoneSignHandler : MonoBehaviour
 
     void Update()
     {
-	    if (_animator.CurrentClip.name == "Phone")
+	    if (TouchController.TouchMobileMode && _animator.CurrentClip.name == "Phone")
 	    {
 		    BorderSignController.ShowPhoneArrow(gameObject);
 	    }

@@ -97,7 +97,8 @@ namespace Assets.Scripts.Controllers.Touch
 
     public static void UnzoomCamera(float power = 1f, bool withTime = false)
     {
-      if (GameController.Instance.currentLevelNum == 7)
+      // The zoom control exists only in touch mode.
+      if (GameController.Instance.currentLevelNum == 7 || _zoomControl == null)
         return;
       SetCameraZoom(1f, false, 35);
     }

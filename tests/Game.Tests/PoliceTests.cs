@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Npc;
+using Assets.Scripts.SceneObjects;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The police chain as the behaviour trees run it: a witness of a body calls the police, the
+    // police car brings a cop who covers the bodies or arrests the killer in sight, and an
+    // ambulance takes the bodies away.
+    public class PoliceTests : IDisposable
+    {
+        private readonly NpcBase _player;
+
+        // Level 1 as the Player plays it (scene "test2"), with its player and guests.
+        public PoliceTests()
+        {
+            Teardown();
+            TestSetup.ClearFrameCreator();
+            Application.SceneLoader = Player.Scenes.Build;
+            var data = SaveGameController.Instance.GetSaveGameData();
+            data.CurrentLevelNum = data.PlayedLevelNum = 1;
+            GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
+            Application.LoadLevel("test2");
+            RunUntil(() => GameController.Instance.LevelIsPlayable, 300);
+            _player = NpcController.GetPlayer();
+        }
+
+        public void Dispose()
+        {
+            Teardown();
+        }
+
+        private static void Teardown()
+        {
+            NpcVehicleController.Instance.DestroyAllUObject();
+            UObjectsController.DestroyAllUObject();
+            NpcController.DestroyAllNpc();
+            EngineLoop.Reset();
+            GameController.Instance.LevelIsPlayable = false;
+        }
+
+        // A level vehicle as SpawnerController makes it from the level's SpawnerNpcVehicle (the
+        // level prefabs have none yet): it comes from the left edge to (x, 40) and leaves to the right.
+        private static NpcVehicleBaseAi Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE subType, float x)
+        {
+            var spawner = new GameObject("Spawner" + subType).AddComponent<SpawnerNpcVehicle>();
+            spawner.ObjPath = "Vehicles/" + subType;
+            spawner.NpcVehicleAiSubTypeList.Add(subType);
+            var wayPoint = new GameObject("WayPoint").AddComponent<NpcVehicleWaypoint>();
+            wayPoint.transform.parent = spawner.transform;
+            wayPoint.StartPoint = Point(0, 40);
+            wayPoint.ArrivalPoint = Point(x, 40);
+            wayPoint.LeavePoint = Point(640, 40);
+            spawner.CreateNpcVehicle();
+            return spawner.GetComponentsInChildren<NpcVehicleBaseAi>(true).Single();
+        }
+
+        private static GameObject Point(float x, float y)
+        {
+            var point = new GameObject("Point");
+            point.transform.position = new Vector3(x, y, 0);
+            return point;
+        }
+
+        private static NpcBase Guest(float x, float y)
+        {
+            return SpawnerNpc.SpawnNpc(GOManager.Load("Npc/Guest"), new Vector3(x, y, 0), NpcAiController.NpcAiTypeE.Normal,
+                BehaviourController.LoadTree(BehaviourController.TreeBehE.StartBeh),
+                BehaviourController.LoadTree(BehaviourController.TreeBehE.DefaultForAllBeh), null, 0);
+        }
+
+        private static bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (var i = 0; i < maxFrames && !done(); i++)
+            {
+                EngineLoop.RunFrames(1);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void WitnessOfAKillCallsThePoliceAndTheCopArrestsThePlayer()
+        {
+            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 200);
+            var victim = Guest(306, 180);
+            Guest(290, 180);
+            victim.Kill();
+
+            Assert.True(RunUntil(NpcController.IsSomeoneCallingCops, 120));
+            Assert.True(RunUntil(() => NpcController.GetCop() != null, 400));
+            Assert.Same(_player, GameController.Instance.PoliceArrestNpc);
+            // The cop walks up to the player, who is stopped and pointed at.
+            Assert.True(RunUntil(() => !GameController.Instance.PlayerCanControll, 5));
+
+            Assert.True(RunUntil(() => _player.StatusData.IsArrested, 600));
+            Assert.True(RunUntil(() => GameController.Instance.IsLoosedGame, 300));
+            Assert.Null(NpcController.GetPlayer().GetNpcCompsData().Clip);
+            Assert.True(RunUntil(police.IsParked, 300));
+        }
+
+        [Fact]
+        public void WitnessCallsThePoliceAndTheCopCoversTheBodyThenLeaves()
+        {
+            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 200);
+            var victim = Guest(80, 300);
+            var witness = Guest(110, 300);
+            victim.Kill();
+
+            Assert.True(RunUntil(() => witness.StatusData.IsCallingCops, 120));
+            Assert.True(RunUntil(() => !police.IsParked(), 300));
+            Assert.True(RunUntil(() => victim.StatusData.IsCovered, 800));
+            Assert.Null(GameController.Instance.PoliceArrestNpc);
+            Assert.True(RunUntil(police.IsParked, 600));
+            Assert.Null(NpcController.GetCop());
+            Assert.False(GameController.Instance.IsLoosedGame);
+        }
+
+        [Fact]
+        public void AmbulanceTakesTheReportedBodiesAway()
+        {
+            var ambulance = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Doctor, 200);
+            var bodies = Enumerable.Range(0, 4).Select(i => Guest(60 + i * 10, 300)).ToList();
+            Guest(75, 330);
+            bodies.ForEach(e => e.Kill());
+
+            Assert.True(RunUntil(() => !ambulance.IsParked(), 400));
+            Assert.True(RunUntil(() => bodies.All(e => !NpcController.GetNpcList().Contains(e)), 1000));
+            Assert.True(RunUntil(ambulance.IsParked, 300));
+        }
+    }
+}
