@@ -109,9 +109,9 @@ namespace Game.Tests
         [Fact]
         public void WitnessCallsThePoliceAndTheCopCoversTheBodyThenLeaves()
         {
-            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 200);
-            var victim = Guest(80, 300);
-            var witness = Guest(110, 300);
+            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 500);
+            var victim = Guest(560, 80);
+            var witness = Guest(590, 80);
             victim.Kill();
 
             Assert.True(RunUntil(() => witness.StatusData.IsCallingCops, 120));
@@ -126,9 +126,9 @@ namespace Game.Tests
         [Fact]
         public void AmbulanceTakesTheReportedBodiesAway()
         {
-            var ambulance = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Doctor, 200);
-            var bodies = Enumerable.Range(0, 4).Select(i => Guest(60 + i * 10, 300)).ToList();
-            Guest(75, 330);
+            var ambulance = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Doctor, 500);
+            var bodies = Enumerable.Range(0, 4).Select(i => Guest(560 + i * 10, 80)).ToList();
+            Guest(575, 110);
             bodies.ForEach(e => e.Kill());
 
             Assert.True(RunUntil(() => !ambulance.IsParked(), 400));

@@ -16,6 +16,7 @@ public class PhoneSignHandler : MonoBehaviour
 
     void Update()
     {
+	    // The border arrows are made only for the touch GUI.
 	    if (TouchController.TouchMobileMode && _animator.CurrentClip.name == "Phone")
 	    {
 		    BorderSignController.ShowPhoneArrow(gameObject);
