@@ -151,6 +151,66 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void QDancesCtrlMarksTheTargetAndShiftSprints()
+		{
+			var player = Play(1);
+			var face = player.Face.GetComponent<tk2dSpriteAnimator>();
+			Input.SetKey(KeyCode.Q, true);
+			EngineLoop.RunFrames(10);
+			Assert.Equal("Dance", face.CurrentClip.name);
+			Input.SetKey(KeyCode.Q, false);
+
+			Input.SetKey(KeyCode.LeftControl, true);
+			EngineLoop.RunFrames(20);
+			Assert.True(Guest("Guest").StatusData.IsTarget);
+			Input.SetKey(KeyCode.LeftControl, false);
+
+			var start = Position(player).y;
+			Input.SetKey(KeyCode.UpArrow, true);
+			EngineLoop.RunFrames(20);
+			var walked = Position(player).y - start;
+			Input.SetKey(KeyCode.LeftShift, true);
+			EngineLoop.RunFrames(20);
+			Assert.True(player.StatusData.IsSprinting);
+			Assert.True(Position(player).y - start > walked * 2.2f);
+			Input.SetKey(KeyCode.LeftShift, false);
+			Input.SetKey(KeyCode.UpArrow, false);
+		}
+
+		[Fact]
+		public void FUsesThePolicemansHandcuffsToStunTheGuestInReach()
+		{
+			Play(1, NpcStatusData.PlayerTypeE.Policeman);
+			var guest = Guest("Guest");
+
+			Input.PressKey(KeyCode.F);
+			Frames(60, () => guest.StatusData.IsStuned);
+
+			Assert.True(guest.StatusData.IsStuned);
+		}
+
+		[Fact]
+		public void ACarriedBodyIsHiddenInTheCampfire()
+		{
+			var player = Play(1);
+			var guest = Guest("Guest");
+			Input.PressKey(KeyCode.E);
+			Frames(60, () => guest.StatusData.IsDead);
+			EngineLoop.RunFrames(30);
+			Input.PressKey(KeyCode.R);
+			Frames(120, () => player.StatusData.CarriedBody != null);
+			EngineLoop.RunFrames(60);
+			player.SetPostion(new Vector3(210, 105, Position(player).z));
+			EngineLoop.RunFrames(20);
+
+			Input.PressKey(KeyCode.R);
+			Frames(300, () => !guest.Face.gameObject.activeSelf);
+
+			Assert.False(guest.Face.gameObject.activeSelf);
+			Assert.Null(player.StatusData.CarriedBody);
+		}
+
+		[Fact]
 		public void SpaceUsesTheTrapInReach()
 		{
 			var player = Play(1);
@@ -225,6 +285,24 @@ namespace Game.Tests
 			Assert.True(data.IsLevelOpen(2));
 			Assert.Equal(2, data.CurrentLevelNum);
 
+		}
+
+		[Fact]
+		public void TheThreeMinuteLevelIsLostWhenItsTimerRunsOut()
+		{
+			Play(18);
+			Assert.Equal("kill them all in 3 minutes", LevelManager.LevelMessage);
+			Time.timeScale = 60;
+			try
+			{
+				Frames(400, () => Game.IsLoosedGame);
+			}
+			finally
+			{
+				Time.timeScale = 1;
+			}
+			Assert.True(Game.IsLoosedGame);
+			Assert.True(Game.timeCounter >= 180);
 		}
 
 		[Fact]
