@@ -9,8 +9,7 @@
 //   words set a public field of the line's components that has that name, as the prefab's saved values
 //   (`Spawn [SpawnerNpc] Pathes=Npc/Guest,Npc/Guest2 NpcAiType=Player SpawnArea=40,20 pos=300,200`): numbers, bools,
 //   enum names, strings, comma-separated arrays, two numbers for a Vector2, and a Resources path for an asset.
-//   The result is a template: it is not in the scene and
-//   its components' Awake does not run; Object.Instantiate makes the live copy.
+//   The result is a template: it is not in the scene and its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
 // - A stand-in can register a reader for its own asset kind (AddReader: a folder and an extension); it reads the
 //   file's text, or makes the placeholder (text null) when there is no file.
