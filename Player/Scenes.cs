@@ -78,6 +78,9 @@ namespace Player
 			Texts(Child(combo, "Title"), "TitleText", "TitleShadow");
 			Texts(Child(combo, "Score"), "ScoreText", "ScoreShadow");
 			Texts(Child(combo, "PrevScore"), "ScoreText", "ScoreShadow");
+			var credits = Child(gui, "Credits", typeof(Assets.Scripts.Controllers.Game.CreditsController));
+			Texts(Child(credits, "Background", typeof(tk2dSprite)), "Text");
+			credits.SetActive(false);
 			Texts(new GameObject("LevelObjective").AddComponent<Assets.Scripts.Controllers.UI.LevelObjectiveController>().gameObject, "Label");
 			var comboTable = new GameObject("ComboTable");
 			foreach (var banner in new[] { "Combo", "Danger", "Destructor", "FireShow", "SecretAgent" })

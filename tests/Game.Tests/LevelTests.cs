@@ -33,6 +33,9 @@ namespace Game.Tests
 		private static void Teardown()
 		{
 			Game.GetComboController().Destruct();
+			// A level ends through ReloadLevel or QuitLevel, which forget the end message; a test may stop before.
+			typeof(GameController).GetField("_currentMessage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(Game, GameController.ShowMessageE.No);
 			UObjectsController.DestroyAllUObject();
 			NpcController.DestroyAllNpc();
 			EngineLoop.Reset();
@@ -243,6 +246,23 @@ namespace Game.Tests
 			Assert.Equal(Game.ScoreKills + Game.ScoreCombo + Game.ScoreTraps + Game.ScoreEscape, Game.GetScore());
 		}
 
+		// A mass-kill streak stays open 2000 fixed steps, also after an earlier streak was scored.
+		[Fact]
+		public void MassKillWindowOutlastsTheSingleKillWindow()
+		{
+			Play(1);
+			var combos = Game.GetComboController();
+			for (var streak = 1; streak <= 2; streak++)
+			{
+				combos.UpdateCombo(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				combos.UpdateCombo(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				EngineLoop.RunFrames(200);
+				Assert.Equal((streak - 1) * 100, Game.ScoreCombo);
+				combos.CompleteComboPrematurely(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				Assert.Equal(streak * 100, Game.ScoreCombo);
+			}
+		}
+
 		[Fact]
 		public void TimeBonusRunsDownUntilTheWin()
 		{
@@ -287,6 +307,42 @@ namespace Game.Tests
 
 		}
 
+		// The win dance's tree ends in the score message; scenes are followed through the Player's loader.
+		[Fact]
+		public void ScoreMessageShowsTheWinScreenThenACutsceneThenTheBoard()
+		{
+			string scene = null;
+			Application.SceneLoader = name => Player.Scenes.Build(scene = name);
+			Play(3);
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+
+			Game.ShowMessage(GameController.ShowMessageE.Score);
+			Func<string> title = () => UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().FirstOrDefault(t => t.name == "Title" && t.transform.parent.name.StartsWith("WinScreen"))?.text;
+			Frames(200, () => title() == "LEVEL COMPLETE" && !App.View.Gui.Shadow.IsShow());
+			Assert.Equal("LEVEL COMPLETE", title());
+			Input.PressKey(KeyCode.Return);
+			Frames(200, () => scene == "cutscene");
+			Assert.Equal(Assets.Scripts.Cutscene.CutsceneController.CutscenesEn.PavementWalk, Assets.Scripts.Cutscene.EnterPointCutscene.Cutscene);
+			Frames(600, () => scene == "MainMenu" && App.View.Gui.BoardScrn != null && App.View.Gui.BoardScrn.IsShow());
+			Assert.True(App.View.Gui.BoardScrn.IsShow());
+		}
+
+		[Fact]
+		public void BoardLevel12LeadsThroughItsCutsceneToTheCreditsLevel()
+		{
+			Play(12);
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+			Game.ShowMessage(GameController.ShowMessageE.Score);
+			Game.LevelIsPlayable = false;
+			Frames(800, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
+
+			Assert.Equal(13, SaveGameController.Instance.GetSaveGameData().PlayedLevelNum);
+			Assert.Equal(LevelManager.Levels.DevLvl01Dirt, LevelManager.Level);
+			Assert.True(GameObject.Find("AssetRoot/Gui/Credits").activeSelf);
+		}
+
 		[Fact]
 		public void TheThreeMinuteLevelIsLostWhenItsTimerRunsOut()
 		{
@@ -317,7 +373,7 @@ namespace Game.Tests
 			EngineLoop.RunFrames(60);
 			Assert.True(GameObject.Find("Dead(Clone)/ContinueText") != null, "continue text");
 			Input.PressKey(KeyCode.Space);
-			Frames(400, () => Game.LevelIsPlayable && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
+			Frames(400, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow() && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
 			Assert.False(Game.IsLoosedGame);
 			Assert.Equal(6, NpcController.GetNpcCount());
 		}
