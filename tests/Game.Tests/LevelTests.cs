@@ -20,6 +20,8 @@ namespace Game.Tests
 
 		public LevelTests()
 		{
+			// A windowed player: GameController.Init would otherwise record fullscreen in the saved options.
+			Screen.fullScreen = false;
 			Teardown();
 			TestSetup.ClearFrameCreator();
 			Application.SceneLoader = Player.Scenes.Build;
@@ -27,6 +29,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			Screen.fullScreen = true;
 			Teardown();
 		}
 
