@@ -60,7 +60,8 @@ namespace Player
 			new GameObject("tk2dGuiCamera").AddComponent<Camera>();
 			var gui = Child(new GameObject("AssetRoot"), "Gui");
 			Child(gui, "LogoBg", typeof(tk2dSprite));
-			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow");
+			// The HUD stays hidden until a level shows it.
+			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow").SetActive(false);
 			Child(gui, "Flash", typeof(tk2dSprite));
 			Child(gui, "RedLight", typeof(tk2dSprite));
 			var paper = Child(gui, "NewspaperWindow");
@@ -69,6 +70,7 @@ namespace Player
 			Texts(paper, "TitleText");
 			Child(paper, "Shadow", typeof(tk2dSprite));
 			Child(paper, "ItemIcon", typeof(tk2dSprite));
+			paper.SetActive(false);
 			var statusBar = Child(gui, "StatusBarContainer", typeof(Assets.Scripts.Controllers.Game.StatusBarController));
 			foreach (var sign in new[] { "IteractionSign", "IteractionBodySign", "ItemSign", "ReloadLevelSign" })
 			{
@@ -78,6 +80,7 @@ namespace Player
 			Texts(Child(combo, "Title"), "TitleText", "TitleShadow");
 			Texts(Child(combo, "Score"), "ScoreText", "ScoreShadow");
 			Texts(Child(combo, "PrevScore"), "ScoreText", "ScoreShadow");
+			combo.SetActive(false);
 			var credits = Child(gui, "Credits", typeof(Assets.Scripts.Controllers.Game.CreditsController));
 			Texts(Child(credits, "Background", typeof(tk2dSprite)), "Text");
 			credits.SetActive(false);
