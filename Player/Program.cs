@@ -4,6 +4,8 @@
 //   wait N        run N frames
 //   tap X Y       one touch at screen point X Y (Began one frame, Ended the next), then 3 more frames
 //   screen        print the text of every active tk2dTextMesh and UILabel, with the object's path
+//   chat USER TEXT  viewer USER writes TEXT in the Twitch chat (the local chat server of stubs/TwitchChat,
+//                 started here; the game's chat client is pointed at it through TWITCH_CHAT_SERVER)
 //   quit          end (so do the end of input and Application.Quit)
 // Options: --platform NAME sets Application.platform (a RuntimePlatform name such as Android or IPhonePlayer).
 // Saves and PlayerPrefs go to Application.persistentDataPath (environment variable GAME_DATA_DIR).
@@ -31,6 +33,7 @@ namespace Player
 			}
 			Debug.Log("Platform " + Application.platform + ", data in " + Application.persistentDataPath);
 			Application.SceneLoader = Scenes.Build;
+			Environment.SetEnvironmentVariable("TWITCH_CHAT_SERVER", "127.0.0.1:" + Chat.Port);
 			Application.LoadLevel(scene);
 			Frames(1);
 			EngineLoop.SetFocus(true);
@@ -49,13 +52,20 @@ namespace Player
 				Run(words);
 			}
 			EngineLoop.Shutdown();
+			Chat.Dispose();
 			return 0;
 		}
+
+		private static readonly TwitchChat.ChatServer Chat = new TwitchChat.ChatServer();
 
 		private static void Run(string[] words)
 		{
 			switch (words[0])
 			{
+				case "chat" when words.Length > 2:
+					Chat.Say(words[1], string.Join(" ", words.Skip(2)));
+					Frames(1);
+					return;
 				case "wait" when words.Length == 2 && int.TryParse(words[1], out var frames):
 					Frames(frames);
 					return;

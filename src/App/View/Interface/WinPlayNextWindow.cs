@@ -224,6 +224,7 @@ namespace App.View.Interface {
             if (_currentItem == null)
             {
                 GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenBoardScreen, "MainMenu");
+                return;
             }
             _levelName.SetText(_currentItem.title.ToUpper());
             taskManager.AddInstantTask(new TaskAction(() => LoadWebImage(_currentItem)));
@@ -238,12 +239,12 @@ namespace App.View.Interface {
         }
 
         /// <summary>
-        /// First() throws when the list is empty.
+        /// Null when the list is empty.
         /// </summary>
         private WorkshopItem GetNextLevel()
         {
             var items = WorkshopContentController.GetLatestWorkshopUGCList();
-            return items.First();
+            return items.FirstOrDefault();
         }
 
         private void ClearWindow()

@@ -5,6 +5,7 @@ using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Engine.SteamWorkshop;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
+using Steamworks;
 using UnityEngine;
 using static App.View.Gui;
 
@@ -128,11 +129,19 @@ namespace Assets.Scripts.View.Menu
 		}
 
 		/// <summary>
-		/// Subscribes through Steam; the level can be played once its download gives itemPath.
+		/// Subscribes through Steam (which downloads the item); once Steam has installed it, the
+		/// item takes its state and folder (itemPath), and the level can be played.
 		/// </summary>
 		public void SubscribeItem(bool isCompleted, bool workshopMain)
 		{
 			WorkshopContentController.SubscribeItem(workshopItem.publishedFileId);
+			ulong size;
+			string folder;
+			uint timeStamp;
+			if (SteamUGC.GetItemInstallInfo(workshopItem.publishedFileId, out size, out folder, 1024, out timeStamp))
+			{
+				workshopItem.SetCurrentState((EItemState)SteamUGC.GetItemState(workshopItem.publishedFileId), folder);
+			}
 		}
 	}
 }

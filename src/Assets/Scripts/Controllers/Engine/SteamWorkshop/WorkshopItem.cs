@@ -79,7 +79,7 @@ namespace Assets.Scripts.Controllers.Engine.SteamWorkshop
             }
 
             // An item is only usable when its folder holds a "level" file.
-            bool isContentReady = File.Exists(itemPath + "\\level");
+            bool isContentReady = File.Exists(Path.Combine(itemPath, "level"));
 
             // item needs update
             if (currentState.Equals(WorkshopItemStateE.Undefined) && (state & EItemState.k_EItemStateNeedsUpdate) == EItemState.k_EItemStateNeedsUpdate && isContentReady)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Sockets;
+using System.Text;
 using Assets.Scripts.Controllers.Engine;
 using UnityEngine;
 
@@ -8,35 +9,41 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 {
 	/// <summary>
 	/// The game's chat client ("TwitchController" scene object): an IRC connection to the chat
-	/// server set in server/port, logged in with the Twitch name and token from the options. It
-	/// connects only when Twitch is enabled in the options and a server is set.
+	/// server (server/port; the environment variable TWITCH_CHAT_SERVER, "host:port", replaces
+	/// them), logged in with the Twitch name and token from the options, in the channel of that
+	/// name. Chat lines go to the vote. It connects only when Twitch is enabled in the options.
 	/// </summary>
 	public class TwitchIRC : MonoBehaviour
 	{
-		public string server = string.Empty;
+		public string server = "irc.chat.twitch.tv";
 		public int port = 6667;
 
 		private TcpClient _client;
-		private StreamReader _reader;
 		private StreamWriter _writer;
+		private string _received = string.Empty;
 
 		public bool IsConnected
 		{
-			get { return _client != null && _client.Connected; }
+			get { return _client != null; }
 		}
 
 		public void Init()
 		{
-			if (IsConnected || !GameOptionsController.Instance.IsTwitchEnable() || string.IsNullOrEmpty(server))
+			if (IsConnected || !GameOptionsController.Instance.IsTwitchEnable())
 			{
 				return;
+			}
+			string address = Environment.GetEnvironmentVariable("TWITCH_CHAT_SERVER");
+			if (!string.IsNullOrEmpty(address))
+			{
+				string[] parts = address.Split(':');
+				server = parts[0];
+				port = int.Parse(parts[1]);
 			}
 			try
 			{
 				_client = new TcpClient(server, port);
-				NetworkStream stream = _client.GetStream();
-				_reader = new StreamReader(stream);
-				_writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true };
+				_writer = new StreamWriter(_client.GetStream()) { NewLine = "\r\n", AutoFlush = true };
 				string nick = GameOptionsController.Instance.TwitchNickName.ToLower();
 				_writer.WriteLine("PASS " + GameOptionsController.Instance.TwitchOauth);
 				_writer.WriteLine("NICK " + nick);
@@ -49,27 +56,43 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 			}
 		}
 
+		/// <summary>
+		/// Reads the lines that have arrived; a closed connection ends the session.
+		/// ":nick!user@host PRIVMSG #channel :text" is a viewer's message.
+		/// </summary>
 		void Update()
 		{
 			if (!IsConnected)
 			{
 				return;
 			}
+			if (_client.Client.Poll(0, SelectMode.SelectRead) && _client.Available == 0)
+			{
+				Debug.Log("TwitchIRC: disconnected");
+				Disconnect();
+				return;
+			}
 			while (_client.Available > 0)
 			{
-				string line = _reader.ReadLine();
-				if (line == null)
-				{
-					Disconnect();
-					return;
-				}
+				byte[] bytes = new byte[_client.Available];
+				_received += Encoding.UTF8.GetString(bytes, 0, _client.GetStream().Read(bytes, 0, bytes.Length));
+			}
+			int end;
+			while ((end = _received.IndexOf('\n')) >= 0)
+			{
+				string line = _received.Substring(0, end).TrimEnd('\r');
+				_received = _received.Substring(end + 1);
 				if (line.StartsWith("PING"))
 				{
 					_writer.WriteLine("PONG" + line.Substring(4));
+					continue;
 				}
-				else if (line.Contains("PRIVMSG"))
+				int command = line.IndexOf(" PRIVMSG ");
+				int text = line.IndexOf(" :", command + 1);
+				if (line.StartsWith(":") && command > 0 && text > 0)
 				{
-					Debug.Log("TwitchIRC: " + line);
+					string nick = line.Substring(1, line.IndexOf('!') - 1);
+					TwitchInteractionController.Instance.Vote(nick, line.Substring(text + 2));
 				}
 			}
 		}
@@ -86,6 +109,7 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 				_client.Close();
 			}
 			_client = null;
+			_received = string.Empty;
 		}
 	}
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Assets.Scripts.Models.Engine.SteamWorkshop
 {
 	/// <summary>
-	/// Subscribes to, unsubscribes from and downloads workshop items through Steam UGC.
+	/// Subscribes to, unsubscribes from and downloads workshop items through Steam UGC; a
+	/// subscribed item is downloaded at once.
 	/// </summary>
 	public class WorkshopItemLoader
 	{
@@ -13,7 +14,9 @@ namespace Assets.Scripts.Models.Engine.SteamWorkshop
 			if (!SteamUGC.SubscribeItem(publishedFileId))
 			{
 				Debug.Log("WorkshopItemLoader: cannot subscribe " + publishedFileId);
+				return;
 			}
+			DownloadItem(publishedFileId);
 		}
 
 		public void UnsubscribeItem(PublishedFileId_t publishedFileId)

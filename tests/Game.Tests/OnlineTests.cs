@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Threading;
+using App.View;
+using Assets.Scripts.Controllers.Engine;
+using Assets.Scripts.Controllers.Engine.SteamWorkshop;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.Twitch;
+using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.View.Interface;
+using Assets.Scripts.View.Menu;
+using Steamworks;
+using TwitchChat;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The workshop with Steam absent or with an item of the stand-in's local store, and the Twitch vote through
+	// the local chat server on loopback.
+	public class OnlineTests : IDisposable
+	{
+		public OnlineTests()
+		{
+			Teardown();
+			TestSetup.ClearFrameCreator();
+			Application.SceneLoader = Player.Scenes.Build;
+		}
+
+		public void Dispose()
+		{
+			Teardown();
+			GameOptionsController.Instance.SetTwitchEnable(false);
+			GameOptionsController.Instance.SetTwitchVoteDuration("01:00");
+			GameOptionsController.Instance.SetTwitchPauseDuration("01:00");
+			GameOptionsController.Instance.UpdateGameOptions();
+			Environment.SetEnvironmentVariable("TWITCH_CHAT_SERVER", null);
+		}
+
+		private static void Teardown()
+		{
+			TwitchInteractionController.Instance.Destruct();
+			UObjectsController.DestroyAllUObject();
+			NpcController.DestroyAllNpc();
+			EngineLoop.Reset();
+		}
+
+		private static bool Until(Func<bool> done, int frames)
+		{
+			for (var i = 0; i < frames && !done(); i++)
+			{
+				EngineLoop.RunFrames(1);
+			}
+			return done();
+		}
+
+		private static void PlayLevel1(Action onSceneStart = null)
+		{
+			var data = SaveGameController.Instance.GetSaveGameData();
+			data.CurrentLevelNum = data.PlayedLevelNum = 1;
+			SaveGameController.Instance.Save(false, false);
+			Application.LoadLevel("test2");
+			Assert.True(Until(() => AppLoaderMainMenu.enterPoint != null && AppLoaderMainMenu.enterPoint.gameObject == GameObject.Find("EnterPoint"), 5));
+			onSceneStart?.Invoke();
+			Assert.True(Until(() => NpcController.GetPlayer() != null, 300));
+		}
+
+		private static void OpenBoard()
+		{
+			AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenBoardScreen;
+			Application.LoadLevel("MainMenu");
+			Assert.True(Until(() => Gui.BoardScrn != null && Gui.BoardScrn.IsShow(), 300));
+		}
+
+		[Fact]
+		public void EmptyWorkshopLeavesTheBoardPanelEmptyAndPlayNextReturnsToTheBoard()
+		{
+			PlayLevel1();
+			Gui.WinPlayNextWindow.ShowWindow();
+			Assert.True(Until(() => Gui.BoardScrn != null && Gui.BoardScrn.IsShow(), 300));
+
+			var panel = Gui.BoardScrn.boardWorkshopMenu;
+			Assert.True(panel.IsShow());
+			Assert.Null(panel.currentItem);
+			// The panel is shown with its Play button hidden and no workshop level listed.
+			Assert.NotNull(GameObject.Find("BoardWorkshopMenu(Clone)/Menu/Buttons"));
+			Assert.Null(GameObject.Find("BoardWorkshopMenu(Clone)/Menu/Buttons/Button0"));
+		}
+
+		[Fact]
+		public void LocalWorkshopItemIsSubscribedDownloadedAndPlayedAsALevel()
+		{
+			var folder = Directory.CreateTempSubdirectory("workshop-item").FullName;
+			File.WriteAllText(Path.Combine(folder, "level"), "");
+			var details = new SteamUGCDetails_t { m_nPublishedFileId = new PublishedFileId_t(4242), m_rgchTitle = "Boat party" };
+			SteamUGC.AddLocalItem(details, folder);
+			OpenBoard();
+
+			var item = new WorkshopItem(details, string.Empty);
+			var toggle = new GameObject("SubscribeToggle").AddComponent<UIToggle>();
+			Gui.BoardScrn.boardWorkshopMenu.currentItem = new BoardWorkshopItem(item, toggle);
+			Gui.BoardScrn.boardItemsMenu.OnClickStart();
+			Assert.True(Until(() => LevelManager.Level == LevelManager.Levels.CustomLevel && NpcController.GetPlayer() != null, 400));
+
+			Assert.True(toggle.value);
+			Assert.Equal(EItemState.k_EItemStateSubscribed | EItemState.k_EItemStateInstalled, (EItemState)SteamUGC.GetItemState(details.m_nPublishedFileId));
+			Assert.Equal(folder, item.itemPath);
+			Assert.True(item.IsReadyToUse());
+			Assert.Equal(4242, SaveGameController.Instance.GetSaveGameData().CurrentLevelNum);
+			Assert.Equal(LevelManager.Levels.CustomLevel, LevelManager.Level);
+			Assert.NotNull(NpcController.GetPlayer());
+		}
+
+		private static ChatServer StartTwitch()
+		{
+			var chat = new ChatServer();
+			Environment.SetEnvironmentVariable("TWITCH_CHAT_SERVER", "127.0.0.1:" + chat.Port);
+			var options = GameOptionsController.Instance;
+			options.LoadGameOptions();
+			options.SetTwitchEnable(true);
+			options.TwitchNickName = "Streamer";
+			options.TwitchOauth = "oauth:secret";
+			options.UpdateGameOptions();
+			// The options offer a minute at least; shorter times (not saved) keep the test short. They are set
+			// once the scene's menus have shown the saved ones, before the level starts.
+			PlayLevel1(() =>
+			{
+				options.SetTwitchVoteDuration("0:02");
+				options.SetTwitchPauseDuration("0:01");
+			});
+			Assert.Equal("#streamer", chat.WaitForJoin(2000));
+			return chat;
+		}
+
+		private static string PanelText(string child)
+		{
+			var panel = UnityEngine.Object.FindObjectOfType<TwitchInteractionPanel>().gameObject;
+			return GOManager.GetChildByName(GOManager.GetChildByName(panel, child), "Label").GetComponent<tk2dTextMesh>().text;
+		}
+
+		[Fact]
+		public void VoteCycleRunsTheMostVotedEventForThePauseDuration()
+		{
+			using var chat = StartTwitch();
+			Assert.Contains("PASS oauth:secret", chat.Received);
+			Assert.Contains("NICK streamer", chat.Received);
+			Assert.Equal("NEW EVENT, VOTE NOW!", PanelText("TwitchInfo"));
+			Assert.Equal("SLOW DOWN !2", PanelText("TwitchActionTitle1"));
+
+			chat.Say("ann", "!2");
+			chat.Say("bob", "!1");
+			chat.Say("bob", "!2");
+			chat.Say("cid", "!1");
+			Assert.True(Until(() => { Thread.Sleep(1); return PanelText("TwitchActionProgress1") == "66%"; }, 100));
+			Assert.Equal("33%", PanelText("TwitchActionProgress0"));
+
+			var player = NpcController.GetPlayer();
+			Assert.True(Until(() => PanelText("TwitchInfo") == "EVENT ACTIVATED", 130));
+			Assert.Equal(0.8f, player.ParamsData.SpeedModifier);
+			Assert.True(GameObject.Find("BgActive1").activeSelf);
+
+			Assert.True(Until(() => PanelText("TwitchInfo") == "NEW EVENT, VOTE NOW!", 70));
+			Assert.Equal(1f, player.ParamsData.SpeedModifier);
+			Assert.Equal("0%", PanelText("TwitchActionProgress1"));
+		}
+
+		[Fact]
+		public void LostChatConnectionShowsTheDisconnectedState()
+		{
+			using var chat = StartTwitch();
+			chat.Dispose();
+			Assert.True(Until(() => { Thread.Sleep(1); return PanelText("TwitchInfo") == "DISCONECTED"; }, 100));
+			Assert.True(GameObject.Find("TwitchDisconectLogo").activeSelf);
+			Assert.False(GameController.Instance.twitchIRC.IsConnected);
+		}
+	}
+}
