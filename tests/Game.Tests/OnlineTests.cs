@@ -43,6 +43,7 @@ namespace Game.Tests
 		private static void Teardown()
 		{
 			TwitchInteractionController.Instance.Destruct();
+			GameController.Instance.LevelIsPlayable = false;
 			UObjectsController.DestroyAllUObject();
 			NpcController.DestroyAllNpc();
 			EngineLoop.Reset();
