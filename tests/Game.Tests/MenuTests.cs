@@ -26,11 +26,17 @@ namespace Game.Tests
 		// A fresh start (no save, default options unless keepPrefs) up to the title screen with its input.
 		internal static void Start(bool phone = false, bool levelOneOpen = false, bool keepPrefs = false)
 		{
+			if (keepPrefs)
+			{
+				// The run before ends as the Player ends it, writing PlayerPrefs.
+				EngineLoop.Shutdown();
+			}
 			EngineLoop.Reset();
 			TestSetup.ClearFrameCreator();
 			File.Delete(Data("savedGames.gd"));
-			// The save lives in memory for the whole run, as in the game: a new run has none.
+			// The save and the options live in memory for the whole run, as in the game: a new run reads them again.
 			typeof(SaveGameController).GetField("saveGame", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(SaveGameController.Instance, null);
+			typeof(GameOptionsController).GetField("isLoaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameOptionsController.Instance, false);
 			if (!keepPrefs)
 			{
 				File.Delete(Data("PlayerPrefs.txt"));
