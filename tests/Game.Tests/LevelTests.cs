@@ -20,9 +20,9 @@ namespace Game.Tests
 
 		public LevelTests()
 		{
+			Teardown();
 			// A windowed player: GameController.Init would otherwise record fullscreen in the saved options.
 			Screen.fullScreen = false;
-			Teardown();
 			TestSetup.ClearFrameCreator();
 			Application.SceneLoader = Player.Scenes.Build;
 		}
