@@ -1048,6 +1048,7 @@ namespace Assets.Scripts.Controllers.Game
 				NewsTipWindow.Reset();
 				AudioController.Instance.ResetController();
 				AreaManager.Destruct();
+				SpawnerController.Destruct();
 				_instance.guiComboController.Destruct();
 
 				Resources.UnloadUnusedAssets();
