@@ -1,6 +1,6 @@
 // Stands in for InControl: InputManager, InputDevice and InputControl. No pad is attached: ActiveDevice is
 // InputDevice.Null (Name "None", not attached) until the host or a test calls InputManager.AttachDevice; the
-// last attached device is the active one. Host/test API: AttachDevice/DetachDevice, and on a control Press()
+// last attached device is the active one. Host/test API: AttachDevice, and on a control Press()
 // (pressed on the next frame only) or SetValue(v) (held at v from the next frame on; 0 releases). A control's
 // state for a frame is fixed at its first read in that frame, or by the Update of an "InControl" GameObject
 // (made on the first attach, kept across level loads) that steps every control of the attached devices each
@@ -31,12 +31,6 @@ namespace InControl
 			Devices.Remove(device);
 			Devices.Add(device);
 			device.IsAttached = true;
-		}
-
-		public static void DetachDevice(InputDevice device)
-		{
-			Devices.Remove(device);
-			device.IsAttached = false;
 		}
 
 		internal static void Step()

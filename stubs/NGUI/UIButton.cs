@@ -1,6 +1,5 @@
-// Stands in for NGUI: UIButtonColor (a widget's button state), UIButton (runs its onClick delegates when it is
-// clicked and not Disabled) and EventDelegate. Nothing here finds what the pointer is over: a click reaches a
-// button as NGUI's OnClick message, sent by the host or a test (button.OnClick()).
+// Stands in for NGUI: UIButtonColor (a widget's button state), UIButton (its list of onClick delegates) and
+// EventDelegate. Nothing here finds what the pointer is over, so no click reaches a button.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,14 +22,6 @@ public class UIButtonColor : MonoBehaviour
 public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-
-	public void OnClick()
-	{
-		if (state != State.Disabled)
-		{
-			EventDelegate.Execute(onClick);
-		}
-	}
 }
 
 public class EventDelegate
@@ -44,25 +35,12 @@ public class EventDelegate
 		_callback = call;
 	}
 
-	public void Execute()
-	{
-		_callback?.Invoke();
-	}
-
 	// As NGUI, a callback already in the list is not added twice.
 	public static void Add(List<EventDelegate> list, Callback callback)
 	{
 		if (!list.Exists(d => d._callback == callback))
 		{
 			list.Add(new EventDelegate(callback));
-		}
-	}
-
-	public static void Execute(List<EventDelegate> list)
-	{
-		foreach (var d in list.ToArray())
-		{
-			d.Execute();
 		}
 	}
 }

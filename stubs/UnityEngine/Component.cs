@@ -176,7 +176,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Coroutine.Start(this, routine, null);
+			return Coroutine.Start(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -188,32 +188,7 @@ namespace UnityEngine
 		{
 			var method = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
 			var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
-			var coroutine = StartCoroutine(routine);
-			if (coroutine != null)
-			{
-				coroutine.methodName = methodName;
-			}
-			return coroutine;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutine.Stop(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Coroutine.Stop(this, c => c == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Coroutine.Stop(this, c => c.methodName == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutine.StopAll(this);
+			return StartCoroutine(routine);
 		}
 	}
 }

@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		private readonly MonoBehaviour _owner;
 		private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator routine;
-		internal string methodName;
 		private bool _done;
 		private object _wait;
 		private Phase _phase;
@@ -65,29 +63,23 @@ namespace UnityEngine
 		private Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			_owner = owner;
-			this.routine = routine;
 			_stack.Push(routine);
 		}
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			var coroutine = new Coroutine(owner, routine) { methodName = methodName };
+			var coroutine = new Coroutine(owner, routine);
 			_running.Add(coroutine);
 			coroutine.Step();
 			return coroutine;
 		}
 
-		internal static void Stop(MonoBehaviour owner, Func<Coroutine, bool> match)
+		internal static void StopAll(MonoBehaviour owner)
 		{
-			foreach (var c in _running.Where(c => c._owner == (object)owner && match(c)).ToList())
+			foreach (var c in _running.Where(c => c._owner == (object)owner).ToList())
 			{
 				c.Finish();
 			}
-		}
-
-		internal static void StopAll(MonoBehaviour owner)
-		{
-			Stop(owner, c => true);
 		}
 
 		internal static void Clear()

@@ -1,8 +1,8 @@
 // Stands in for the Unity engine: colliders and the Physics queries over them. Bodies are not simulated:
 // CharacterController.Move moves its transform by the motion. OverlapSphere finds the enabled colliders of the
-// active objects in the scene whose layer is in the mask and whose shape (box, sphere, or the controller's
+// active objects in the scene whose layer is in the mask and whose shape (box or the controller's
 // upright capsule, in world space) touches the sphere; Linecast finds the nearest such collider that the segment
-// enters from outside (a box or capsule by its world bounds, a sphere exactly).
+// enters from outside (by its world bounds).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,51 +96,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-
-		private float WorldRadius
-		{
-			get
-			{
-				var s = transform.lossyScale;
-				return radius * Mathf.Max(Math.Abs(s.x), Mathf.Max(Math.Abs(s.y), Math.Abs(s.z)));
-			}
-		}
-
-		public override Bounds bounds
-		{
-			get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); }
-		}
-
-		internal override bool Touches(Vector3 point, float radius)
-		{
-			return Vector3.Distance(transform.TransformPoint(center), point) <= radius + WorldRadius;
-		}
-
-		internal override float Enter(Vector3 a, Vector3 b)
-		{
-			var c = transform.TransformPoint(center);
-			var r = WorldRadius;
-			var d = b - a;
-			var f = a - c;
-			if (f.sqrMagnitude <= r * r)
-			{
-				return -1f;
-			}
-			float qa = Vector3.Dot(d, d), qb = 2f * Vector3.Dot(f, d), qc = f.sqrMagnitude - r * r;
-			var disc = qb * qb - 4f * qa * qc;
-			if (qa == 0f || disc < 0f)
-			{
-				return -1f;
-			}
-			var t = (-qb - Mathf.Sqrt(disc)) / (2f * qa);
-			return t >= 0f && t <= 1f ? t : -1f;
-		}
-	}
-
 	public class CharacterController : Collider
 	{
 		public Vector3 center = Vector3.zero;
@@ -186,10 +141,7 @@ namespace UnityEngine
 	[Flags]
 	public enum CollisionFlags
 	{
-		None = 0,
-		Sides = 1,
-		Above = 2,
-		Below = 4
+		None = 0
 	}
 
 	public struct RaycastHit
@@ -271,11 +223,6 @@ namespace UnityEngine
 			{
 				_ignored.Remove(pair);
 			}
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return _ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 		}
 
 		internal static void Reset()

@@ -93,12 +93,6 @@ namespace UnityEngine
 			set { _localPosition = value; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return _localRotation; }
-			set { _localRotation = value; }
-		}
-
 		public Vector3 localScale
 		{
 			get { return _localScale; }
@@ -121,12 +115,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale

@@ -31,7 +31,6 @@ namespace App.Core.ImageManager
 
 			if (!string.IsNullOrEmpty(www.error))
 			{
-				Debug.Log("WebImageLoader: " + www.error);
 				yield break;
 			}
 

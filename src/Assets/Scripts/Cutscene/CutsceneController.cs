@@ -30,7 +30,6 @@ namespace Assets.Scripts.Cutscene
 
 		public void Play(CutscenesEn cutscene, Action onComplete)
 		{
-			Debug.Log("CutsceneController::Play " + cutscene);
 			IsCutscenePlaying = true;
 			tk2dSpriteAnimator animator = GetComponent<tk2dSpriteAnimator>();
 			animator.AnimationCompleted = (a, clip) =>

@@ -18,7 +18,6 @@ namespace Assets.Scripts.SceneObjects
     {
         public enum VehicleAiTypeE
         {
-            NpcCarrier
         }
 
         public enum VehicleAiSubTypeE

@@ -113,7 +113,6 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 				return;
 			}
 			_unlocked.Add(type);
-			Debug.Log("Achievement unlocked: " + type);
 			SteamStatsAndAchievements.UnlockSteamAchievement(type);
 			EnterPointMainMenu.DeviceAchievementController.ProcessAchievement(type);
 

@@ -49,9 +49,8 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 				_writer.WriteLine("NICK " + nick);
 				_writer.WriteLine("JOIN #" + nick);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				Debug.Log("TwitchIRC: cannot connect to " + server + ":" + port + " " + e.Message);
 				Disconnect();
 			}
 		}
@@ -68,7 +67,6 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 			}
 			if (_client.Client.Poll(0, SelectMode.SelectRead) && _client.Available == 0)
 			{
-				Debug.Log("TwitchIRC: disconnected");
 				Disconnect();
 				return;
 			}

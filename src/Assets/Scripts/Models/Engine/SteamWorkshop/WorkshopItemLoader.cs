@@ -1,5 +1,4 @@
 using Steamworks;
-using UnityEngine;
 
 namespace Assets.Scripts.Models.Engine.SteamWorkshop
 {
@@ -11,28 +10,20 @@ namespace Assets.Scripts.Models.Engine.SteamWorkshop
 	{
 		public void SubscribeItem(PublishedFileId_t publishedFileId)
 		{
-			if (!SteamUGC.SubscribeItem(publishedFileId))
+			if (SteamUGC.SubscribeItem(publishedFileId))
 			{
-				Debug.Log("WorkshopItemLoader: cannot subscribe " + publishedFileId);
-				return;
+				DownloadItem(publishedFileId);
 			}
-			DownloadItem(publishedFileId);
 		}
 
 		public void UnsubscribeItem(PublishedFileId_t publishedFileId)
 		{
-			if (!SteamUGC.UnsubscribeItem(publishedFileId))
-			{
-				Debug.Log("WorkshopItemLoader: cannot unsubscribe " + publishedFileId);
-			}
+			SteamUGC.UnsubscribeItem(publishedFileId);
 		}
 
 		public void DownloadItem(PublishedFileId_t publishedFileId)
 		{
-			if (!SteamUGC.DownloadItem(publishedFileId, true))
-			{
-				Debug.Log("WorkshopItemLoader: cannot download " + publishedFileId);
-			}
+			SteamUGC.DownloadItem(publishedFileId, true);
 		}
 	}
 }
