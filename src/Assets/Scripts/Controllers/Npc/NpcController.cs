@@ -291,7 +291,7 @@ namespace Assets.Scripts.Controllers.Npc
         #region Actions
 
         /// <summary>
-        /// Suspicion stays within 0..100; at 100 the character panics.
+        /// Suspicion stays within 0..100 (the percent of the sign's bar).
         /// </summary>
         public static void ChangeSuspicionVal(NpcBase npc, int value)
         {
@@ -299,13 +299,7 @@ namespace Assets.Scripts.Controllers.Npc
             {
                 return;
             }
-            var before = npc.StatusData.SuspVal;
-            npc.StatusData.SuspVal = Mathf.Clamp(before + value, 0, 100);
-            if (before < 100 && npc.StatusData.SuspVal == 100 && npc.BaseAiComp != null &&
-                NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanAggressionToNpc))
-            {
-                BehaviourController.LoadAndRunTree(npc.BaseAiComp, BehaviourController.TreeBehE.SuspiciousPanicBeh);
-            }
+            npc.StatusData.SuspVal = Mathf.Clamp(npc.StatusData.SuspVal + value, 0, 100);
         }
 
         public static void KillNpc(NpcBase npc)
