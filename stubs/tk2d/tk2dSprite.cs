@@ -43,11 +43,11 @@ public class tk2dClippedSprite : tk2dBaseSprite
 	}
 }
 
-public class tk2dSlicedSprite : tk2dBaseSprite
+// The box of the sliced and tiled sprites: `dimensions` texels placed by `anchor`.
+public abstract class tk2dBoxSprite : tk2dBaseSprite
 {
 	private Vector2 _dimensions = new Vector2(PlaceholderSize, PlaceholderSize);
 	private Anchor _anchor = Anchor.LowerLeft;
-	private float _borderLeft, _borderBottom, _borderRight, _borderTop;
 
 	public Vector2 dimensions
 	{
@@ -69,56 +69,24 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 		}
 	}
 
-	// The borders (in 0..1 of the sprite) are the parts kept unstretched; the box itself keeps its dimensions.
-	public void SetBorder(float left, float bottom, float right, float top)
-	{
-		_borderLeft = left;
-		_borderBottom = bottom;
-		_borderRight = right;
-		_borderTop = top;
-		Build();
-	}
-
 	protected override Rect LocalRect()
 	{
-		return AnchoredBox(_dimensions * CurrentSprite.texelSize.x, _anchor);
-	}
-
-	internal static Rect AnchoredBox(Vector2 size, Anchor anchor)
-	{
-		var column = (int)anchor % 3;
-		var row = (int)anchor / 3;
+		var size = _dimensions * CurrentSprite.texelSize.x;
+		var column = (int)_anchor % 3;
+		var row = (int)_anchor / 3;
 		return new Rect(-size.x * column / 2, -size.y * row / 2, size.x, size.y);
 	}
 }
 
-public class tk2dTiledSprite : tk2dBaseSprite
+public class tk2dSlicedSprite : tk2dBoxSprite
 {
-	private Vector2 _dimensions = new Vector2(PlaceholderSize, PlaceholderSize);
-	private Anchor _anchor = Anchor.LowerLeft;
-
-	public Vector2 dimensions
+	// The borders (in 0..1 of the sprite) are the parts of the art kept unstretched; the art is blank and the box
+	// keeps its dimensions, so they change nothing here.
+	public void SetBorder(float left, float bottom, float right, float top)
 	{
-		get { return _dimensions; }
-		set
-		{
-			_dimensions = value;
-			Build();
-		}
 	}
+}
 
-	public Anchor anchor
-	{
-		get { return _anchor; }
-		set
-		{
-			_anchor = value;
-			Build();
-		}
-	}
-
-	protected override Rect LocalRect()
-	{
-		return tk2dSlicedSprite.AnchoredBox(_dimensions * CurrentSprite.texelSize.x, _anchor);
-	}
+public class tk2dTiledSprite : tk2dBoxSprite
+{
 }
