@@ -189,14 +189,5 @@ public class tk2dSpriteCollectionDefinition
 {
 	public enum Anchor
 	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
 	}
 }
