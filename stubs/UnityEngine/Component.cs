@@ -178,17 +178,5 @@ namespace UnityEngine
 			}
 			return Coroutine.Start(this, routine);
 		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var method = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-			var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
-			return StartCoroutine(routine);
-		}
 	}
 }

@@ -1,10 +1,9 @@
 // Stands in for the Unity engine's player loop (host and test API, not a Unity type). One frame: Input takes the
 // keys and touches the host set, Time advances 1/60 s (scaled by Time.timeScale), pending Start calls run,
-// FixedUpdate runs once per accumulated 0.02 s, then Update, coroutines, LateUpdate, end-of-frame coroutines,
+// FixedUpdate runs once per accumulated 0.02 s, then Update, coroutines, LateUpdate,
 // the Destroy calls of the frame and a level load requested with Application.LoadLevel. Exceptions thrown by
 // game code are logged, kept in Exceptions, and the frame goes on, as in Unity.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,8 +16,6 @@ namespace UnityEngine
 
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		internal static int FixedStepCount;
-		internal static bool InEndOfFrame;
 		private static float _fixedAccumulator;
 		private static readonly List<Object> _toDestroy = new List<Object>();
 		private static string _pendingLevel;
@@ -41,18 +38,13 @@ namespace UnityEngine
 			while (_fixedAccumulator >= Time.fixedDeltaTime)
 			{
 				_fixedAccumulator -= Time.fixedDeltaTime;
-				FixedStepCount++;
 				Time.BeginFixedStep();
 				Broadcast("FixedUpdate");
-				Coroutine.Resume(Coroutine.Phase.Fixed);
 				Time.EndFixedStep();
 			}
 			Broadcast("Update");
-			Coroutine.Resume(Coroutine.Phase.Update);
+			Coroutine.Resume();
 			Broadcast("LateUpdate");
-			InEndOfFrame = true;
-			Coroutine.Resume(Coroutine.Phase.EndOfFrame);
-			InEndOfFrame = false;
 			foreach (var obj in _toDestroy.ToList())
 			{
 				Object.DestroyNow(obj);
@@ -143,7 +135,6 @@ namespace UnityEngine
 			_toDestroy.Clear();
 			_pendingLevel = null;
 			_fixedAccumulator = 0;
-			FixedStepCount = 0;
 			Exceptions.Clear();
 			Time.Reset();
 			Input.Reset();
@@ -177,11 +168,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				var result = method.Invoke(target, args.Length == 0 ? null : args);
-				if (result is IEnumerator routine)
-				{
-					target.StartCoroutine(routine);
-				}
+				method.Invoke(target, args.Length == 0 ? null : args);
 			}
 			catch (TargetInvocationException e)
 			{
