@@ -308,10 +308,5 @@ namespace UnityEngine
 		{
 			return (ScriptableObject)GameObject.New(type);
 		}
-
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
-		}
 	}
 }

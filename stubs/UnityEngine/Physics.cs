@@ -158,24 +158,11 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-
-		public GameObject gameObject
-		{
-			get { return collider?.gameObject; }
-		}
 	}
 
 	public static class Physics
 	{
-		public const int AllLayers = -1;
-
 		private static readonly HashSet<(int, int)> _ignored = new HashSet<(int, int)>();
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			return OverlapSphere(position, radius, AllLayers);
-		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{

@@ -22,12 +22,6 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
-
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-		}
 
 		private Material()
 		{
@@ -62,12 +56,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { return sharedMesh ?? (sharedMesh = new Mesh()); }
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Renderer : Component
