@@ -20,7 +20,6 @@ namespace Assets.Scripts.Controllers.Npc
         public string[] Pathes = new string[1];
         public bool ObjFixedAngle = true;
         public int ObjFixedAngleVal;
-        public string Label;
         /// <summary>
         /// Most characters of this spawner alive at once; 0 means no limit.
         /// </summary>
