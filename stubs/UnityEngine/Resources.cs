@@ -8,7 +8,9 @@
 //   a component is found by its simple type name in every loaded assembly. Before those options, `Field=value`
 //   words set a public field of the line's components that has that name, as the prefab's saved values
 //   (`Spawn [SpawnerNpc] Pathes=Npc/Guest,Npc/Guest2 NpcAiType=Player SpawnArea=40,20 pos=300,200`): numbers, bools,
-//   enum names, strings, comma-separated arrays, two numbers for a Vector2, and a Resources path for an asset.
+//   enum names, strings, comma-separated arrays or lists, two numbers for a Vector2, and a Resources path for an
+//   asset; for a GameObject or component field, a path from the prefab's root to one of its own objects names
+//   that object (`WayPoint [NpcVehicleWaypoint] StartPoint=Spawners/Police/Start`), as a saved scene reference.
 //   The result is a template: it is not
 //   in the scene and its components' Awake does not run; Object.Instantiate makes the live copy.
 // - "path.txt", ".xml", ".json", ".bytes" load as a TextAsset.
@@ -136,6 +138,7 @@ namespace UnityEngine
 		{
 			GameObject root = null;
 			var stack = new List<GameObject>();
+			var fields = new List<(GameObject go, Match value)>();
 			foreach (var line in lines.Where(l => l.Trim().Length > 0))
 			{
 				var depth = (line.Length - line.TrimStart(' ').Length) / 2;
@@ -192,10 +195,7 @@ namespace UnityEngine
 						}
 					}
 				}
-				foreach (var value in values)
-				{
-					SetField(go, value.Groups[1].Value, value.Groups[2].Value);
-				}
+				fields.AddRange(values.Select(v => (go, v)));
 				if (size.HasValue && go.GetComponent<BoxCollider>() != null)
 				{
 					go.GetComponent<BoxCollider>().size = size.Value;
@@ -213,22 +213,26 @@ namespace UnityEngine
 			}
 			root = root ?? new GameObject(name, false);
 			root.name = name;
+			foreach (var (go, value) in fields)
+			{
+				SetField(go, value.Groups[1].Value, value.Groups[2].Value, root.transform);
+			}
 			return root;
 		}
 
-		private static void SetField(GameObject go, string fieldName, string text)
+		private static void SetField(GameObject go, string fieldName, string text, Transform root)
 		{
 			foreach (var component in go.GetComponents<Component>())
 			{
 				var field = component.GetType().GetField(fieldName);
 				if (field != null)
 				{
-					field.SetValue(component, Parse(field.FieldType, text));
+					field.SetValue(component, Parse(field.FieldType, text, root));
 				}
 			}
 		}
 
-		private static object Parse(Type type, string text)
+		private static object Parse(Type type, string text, Transform root)
 		{
 			var culture = System.Globalization.CultureInfo.InvariantCulture;
 			if (type.IsArray)
@@ -237,9 +241,23 @@ namespace UnityEngine
 				var array = Array.CreateInstance(type.GetElementType(), parts.Length);
 				for (var i = 0; i < parts.Length; i++)
 				{
-					array.SetValue(Parse(type.GetElementType(), parts[i]), i);
+					array.SetValue(Parse(type.GetElementType(), parts[i], root), i);
 				}
 				return array;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (var part in text.Split(','))
+				{
+					list.Add(Parse(type.GetGenericArguments()[0], part, root));
+				}
+				return list;
+			}
+			var own = (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) ? root.Find(text) : null;
+			if (own != null)
+			{
+				return type == typeof(GameObject) ? (object)own.gameObject : own.GetComponent(type);
 			}
 			if (type == typeof(Vector2))
 			{

@@ -47,33 +47,16 @@ namespace Game.Tests
             GameController.Instance.LevelIsPlayable = false;
         }
 
-        // A level vehicle as SpawnerController makes it from the level's SpawnerNpcVehicle (the
-        // level prefabs have none yet): it comes from the left edge to (x, 40) and leaves to the right.
-        private static NpcVehicleBaseAi Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE subType, float x)
+        // The level's vehicle made by its spawner: level 1's police car comes from the left edge to
+        // (400,40), its ambulance from the right edge to (500,20).
+        private static NpcVehicleBaseAi Vehicle(string spawner)
         {
-            var spawner = new GameObject("Spawner" + subType).AddComponent<SpawnerNpcVehicle>();
-            spawner.ObjPath = "Vehicles/" + subType;
-            spawner.NpcVehicleAiSubTypeList.Add(subType);
-            var wayPoint = new GameObject("WayPoint").AddComponent<NpcVehicleWaypoint>();
-            wayPoint.transform.parent = spawner.transform;
-            wayPoint.StartPoint = Point(0, 40);
-            wayPoint.ArrivalPoint = Point(x, 40);
-            wayPoint.LeavePoint = Point(640, 40);
-            spawner.CreateNpcVehicle();
-            return spawner.GetComponentsInChildren<NpcVehicleBaseAi>(true).Single();
-        }
-
-        private static GameObject Point(float x, float y)
-        {
-            var point = new GameObject("Point");
-            point.transform.position = new Vector3(x, y, 0);
-            return point;
+            return GameObject.Find("AssetRoot/Level/Spawners/" + spawner).GetComponentsInChildren<NpcVehicleBaseAi>(true).Single();
         }
 
         private static NpcBase Guest(float x, float y)
         {
-            return SpawnerNpc.SpawnNpc(GOManager.Load("Npc/Guest"), new Vector3(x, y, 0), NpcAiController.NpcAiTypeE.Normal,
-                BehaviourController.LoadTree(BehaviourController.TreeBehE.StartBeh),
+            return SpawnerNpc.SpawnNpc(GOManager.Load("Npc/Guest"), new Vector3(x, y, 0), NpcAiController.NpcAiTypeE.Normal, null,
                 BehaviourController.LoadTree(BehaviourController.TreeBehE.DefaultForAllBeh), null, 0);
         }
 
@@ -89,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void WitnessOfAKillCallsThePoliceAndTheCopArrestsThePlayer()
         {
-            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 200);
+            var police = Vehicle("Police");
             var victim = Guest(306, 180);
             Guest(290, 180);
             victim.Kill();
@@ -109,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void WitnessCallsThePoliceAndTheCopCoversTheBodyThenLeaves()
         {
-            var police = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police, 500);
+            var police = Vehicle("Police");
             var victim = Guest(560, 80);
             var witness = Guest(590, 80);
             victim.Kill();
@@ -126,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void AmbulanceTakesTheReportedBodiesAway()
         {
-            var ambulance = Vehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Doctor, 500);
+            var ambulance = Vehicle("Ambulance");
             var bodies = Enumerable.Range(0, 4).Select(i => Guest(560 + i * 10, 80)).ToList();
             Guest(575, 110);
             bodies.ForEach(e => e.Kill());
