@@ -310,19 +310,20 @@ namespace Game.Tests
 
 		}
 
-		// The win dance's tree ends in the score message; scenes are followed through the Player's loader.
+		// The player's win dance tree ends in the score message; scenes are followed through the Player's loader.
 		[Fact]
-		public void ScoreMessageShowsTheWinScreenThenACutsceneThenTheBoard()
+		public void WinDanceShowsTheWinScreenThenACutsceneThenTheBoard()
 		{
 			string scene = null;
 			Application.SceneLoader = name => Player.Scenes.Build(scene = name);
-			Play(3);
+			var player = Play(3);
 			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
 			Frames(10, () => Game.IsWinGame);
+			EngineLoop.RunFrames(2);
 
-			Game.ShowMessage(GameController.ShowMessageE.Score);
+			Assert.Equal("PlayerWinDanceBeh", player.BaseAiComp.BehaviourTree.ExternalBehavior.name);
 			Func<string> title = () => UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().FirstOrDefault(t => t.name == "Title" && t.transform.parent.name.StartsWith("WinScreen"))?.text;
-			Frames(200, () => title() == "LEVEL COMPLETE" && !App.View.Gui.Shadow.IsShow());
+			Frames(400, () => title() == "LEVEL COMPLETE" && !App.View.Gui.Shadow.IsShow());
 			Assert.Equal("LEVEL COMPLETE", title());
 			Input.PressKey(KeyCode.Return);
 			Frames(200, () => scene == "cutscene");
@@ -337,9 +338,8 @@ namespace Game.Tests
 			Play(12);
 			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
 			Frames(10, () => Game.IsWinGame);
-			Game.ShowMessage(GameController.ShowMessageE.Score);
 			Game.LevelIsPlayable = false;
-			Frames(800, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
+			Frames(1000, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
 
 			Assert.Equal(13, SaveGameController.Instance.GetSaveGameData().PlayedLevelNum);
 			Assert.Equal(LevelManager.Levels.DevLvl01Dirt, LevelManager.Level);
