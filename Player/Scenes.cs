@@ -63,7 +63,8 @@ namespace Player
 			guiCamera.transform.position = new Vector3(tk2dCamera.NativeWidth / 2, tk2dCamera.NativeHeight / 2, -10);
 			var gui = Child(new GameObject("AssetRoot"), "Gui");
 			Child(gui, "LogoBg", typeof(tk2dSprite));
-			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow");
+			// The HUD stays hidden until a level shows it.
+			Texts(Child(gui, "GuiScore", typeof(Assets.Scripts.Controllers.Game.ScoreGui)), "ScoreText", "ScoreShadow").SetActive(false);
 			Child(gui, "Flash", typeof(tk2dSprite));
 			Child(gui, "RedLight", typeof(tk2dSprite));
 			var paper = Child(gui, "NewspaperWindow");
@@ -72,6 +73,7 @@ namespace Player
 			Texts(paper, "TitleText");
 			Child(paper, "Shadow", typeof(tk2dSprite));
 			Child(paper, "ItemIcon", typeof(tk2dSprite));
+			paper.SetActive(false);
 			var statusBar = Child(gui, "StatusBarContainer", typeof(Assets.Scripts.Controllers.Game.StatusBarController));
 			foreach (var sign in new[] { "IteractionSign", "IteractionBodySign", "ItemSign", "ReloadLevelSign" })
 			{
@@ -81,6 +83,10 @@ namespace Player
 			Texts(Child(combo, "Title"), "TitleText", "TitleShadow");
 			Texts(Child(combo, "Score"), "ScoreText", "ScoreShadow");
 			Texts(Child(combo, "PrevScore"), "ScoreText", "ScoreShadow");
+			combo.SetActive(false);
+			var credits = Child(gui, "Credits", typeof(Assets.Scripts.Controllers.Game.CreditsController));
+			Texts(Child(credits, "Background", typeof(tk2dSprite)), "Text");
+			credits.SetActive(false);
 			Texts(new GameObject("LevelObjective").AddComponent<Assets.Scripts.Controllers.UI.LevelObjectiveController>().gameObject, "Label");
 			var comboTable = new GameObject("ComboTable");
 			foreach (var banner in new[] { "Combo", "Danger", "Destructor", "FireShow", "SecretAgent" })

@@ -35,11 +35,6 @@ namespace UnityEngine
 			return _gameObject.GetComponent(type);
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return _gameObject.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return _gameObject.GetComponentInChildren<T>();
@@ -55,10 +50,6 @@ namespace UnityEngine
 			return _gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return _gameObject.GetComponentInParent<T>();
-		}
 
 		internal virtual void OnBecameActive()
 		{
@@ -176,44 +167,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Coroutine.Start(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var method = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-			var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
-			var coroutine = StartCoroutine(routine);
-			if (coroutine != null)
-			{
-				coroutine.methodName = methodName;
-			}
-			return coroutine;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutine.Stop(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Coroutine.Stop(this, c => c == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Coroutine.Stop(this, c => c.methodName == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutine.StopAll(this);
+			return Coroutine.Start(this, routine);
 		}
 	}
 }

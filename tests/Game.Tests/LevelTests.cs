@@ -21,18 +21,24 @@ namespace Game.Tests
 		public LevelTests()
 		{
 			Teardown();
+			// A windowed player: GameController.Init would otherwise record fullscreen in the saved options.
+			Screen.fullScreen = false;
 			TestSetup.ClearFrameCreator();
 			Application.SceneLoader = Player.Scenes.Build;
 		}
 
 		public void Dispose()
 		{
+			Screen.fullScreen = true;
 			Teardown();
 		}
 
 		private static void Teardown()
 		{
 			Game.GetComboController().Destruct();
+			// A level ends through ReloadLevel or QuitLevel, which forget the end message; a test may stop before.
+			typeof(GameController).GetField("_currentMessage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(Game, GameController.ShowMessageE.No);
 			UObjectsController.DestroyAllUObject();
 			NpcController.DestroyAllNpc();
 			EngineLoop.Reset();
@@ -151,6 +157,66 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void QDancesCtrlMarksTheTargetAndShiftSprints()
+		{
+			var player = Play(1);
+			var face = player.Face.GetComponent<tk2dSpriteAnimator>();
+			Input.SetKey(KeyCode.Q, true);
+			EngineLoop.RunFrames(10);
+			Assert.Equal("Dance", face.CurrentClip.name);
+			Input.SetKey(KeyCode.Q, false);
+
+			Input.SetKey(KeyCode.LeftControl, true);
+			EngineLoop.RunFrames(20);
+			Assert.True(Guest("Guest").StatusData.IsTarget);
+			Input.SetKey(KeyCode.LeftControl, false);
+
+			var start = Position(player).y;
+			Input.SetKey(KeyCode.UpArrow, true);
+			EngineLoop.RunFrames(20);
+			var walked = Position(player).y - start;
+			Input.SetKey(KeyCode.LeftShift, true);
+			EngineLoop.RunFrames(20);
+			Assert.True(player.StatusData.IsSprinting);
+			Assert.True(Position(player).y - start > walked * 2.2f);
+			Input.SetKey(KeyCode.LeftShift, false);
+			Input.SetKey(KeyCode.UpArrow, false);
+		}
+
+		[Fact]
+		public void FUsesThePolicemansHandcuffsToStunTheGuestInReach()
+		{
+			Play(1, NpcStatusData.PlayerTypeE.Policeman);
+			var guest = Guest("Guest");
+
+			Input.PressKey(KeyCode.F);
+			Frames(60, () => guest.StatusData.IsStuned);
+
+			Assert.True(guest.StatusData.IsStuned);
+		}
+
+		[Fact]
+		public void ACarriedBodyIsHiddenInTheCampfire()
+		{
+			var player = Play(1);
+			var guest = Guest("Guest");
+			Input.PressKey(KeyCode.E);
+			Frames(60, () => guest.StatusData.IsDead);
+			EngineLoop.RunFrames(30);
+			Input.PressKey(KeyCode.R);
+			Frames(120, () => player.StatusData.CarriedBody != null);
+			EngineLoop.RunFrames(60);
+			player.SetPostion(new Vector3(210, 105, Position(player).z));
+			EngineLoop.RunFrames(20);
+
+			Input.PressKey(KeyCode.R);
+			Frames(300, () => !guest.Face.gameObject.activeSelf);
+
+			Assert.False(guest.Face.gameObject.activeSelf);
+			Assert.Null(player.StatusData.CarriedBody);
+		}
+
+		[Fact]
 		public void SpaceUsesTheTrapInReach()
 		{
 			var player = Play(1);
@@ -181,6 +247,23 @@ namespace Game.Tests
 			EngineLoop.RunFrames(130);
 			Assert.Equal(36, Game.ScoreCombo);
 			Assert.Equal(Game.ScoreKills + Game.ScoreCombo + Game.ScoreTraps + Game.ScoreEscape, Game.GetScore());
+		}
+
+		// A mass-kill streak stays open 2000 fixed steps, also after an earlier streak was scored.
+		[Fact]
+		public void MassKillWindowOutlastsTheSingleKillWindow()
+		{
+			Play(1);
+			var combos = Game.GetComboController();
+			for (var streak = 1; streak <= 2; streak++)
+			{
+				combos.UpdateCombo(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				combos.UpdateCombo(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				EngineLoop.RunFrames(200);
+				Assert.Equal((streak - 1) * 100, Game.ScoreCombo);
+				combos.CompleteComboPrematurely(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill);
+				Assert.Equal(streak * 100, Game.ScoreCombo);
+			}
 		}
 
 		[Fact]
@@ -227,6 +310,60 @@ namespace Game.Tests
 
 		}
 
+		// The player's win dance tree ends in the score message; scenes are followed through the Player's loader.
+		[Fact]
+		public void WinDanceShowsTheWinScreenThenACutsceneThenTheBoard()
+		{
+			string scene = null;
+			Application.SceneLoader = name => Player.Scenes.Build(scene = name);
+			var player = Play(3);
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+			EngineLoop.RunFrames(2);
+
+			Assert.Equal("PlayerWinDanceBeh", player.BaseAiComp.BehaviourTree.ExternalBehavior.name);
+			Func<string> title = () => UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().FirstOrDefault(t => t.name == "Title" && t.transform.parent.name.StartsWith("WinScreen"))?.text;
+			Frames(400, () => title() == "LEVEL COMPLETE" && !App.View.Gui.Shadow.IsShow());
+			Assert.Equal("LEVEL COMPLETE", title());
+			Input.PressKey(KeyCode.Return);
+			Frames(200, () => scene == "cutscene");
+			Assert.Equal(Assets.Scripts.Cutscene.CutsceneController.CutscenesEn.PavementWalk, Assets.Scripts.Cutscene.EnterPointCutscene.Cutscene);
+			Frames(600, () => scene == "MainMenu" && App.View.Gui.BoardScrn != null && App.View.Gui.BoardScrn.IsShow());
+			Assert.True(App.View.Gui.BoardScrn.IsShow());
+		}
+
+		[Fact]
+		public void BoardLevel12LeadsThroughItsCutsceneToTheCreditsLevel()
+		{
+			Play(12);
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+			Game.LevelIsPlayable = false;
+			Frames(1000, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
+
+			Assert.Equal(13, SaveGameController.Instance.GetSaveGameData().PlayedLevelNum);
+			Assert.Equal(LevelManager.Levels.DevLvl01Dirt, LevelManager.Level);
+			Assert.True(GameObject.Find("AssetRoot/Gui/Credits").activeSelf);
+		}
+
+		[Fact]
+		public void TheThreeMinuteLevelIsLostWhenItsTimerRunsOut()
+		{
+			Play(18);
+			Assert.Equal("kill them all in 3 minutes", LevelManager.LevelMessage);
+			Time.timeScale = 60;
+			try
+			{
+				Frames(400, () => Game.IsLoosedGame);
+			}
+			finally
+			{
+				Time.timeScale = 1;
+			}
+			Assert.True(Game.IsLoosedGame);
+			Assert.True(Game.timeCounter >= 180);
+		}
+
 		[Fact]
 		public void PlayerKilledShowsDeadAndAKeyRestartsTheLevel()
 		{
@@ -239,7 +376,7 @@ namespace Game.Tests
 			EngineLoop.RunFrames(60);
 			Assert.True(GameObject.Find("Dead(Clone)/ContinueText") != null, "continue text");
 			Input.PressKey(KeyCode.Space);
-			Frames(400, () => Game.LevelIsPlayable && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
+			Frames(400, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow() && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
 			Assert.False(Game.IsLoosedGame);
 			Assert.Equal(6, NpcController.GetNpcCount());
 		}

@@ -98,9 +98,9 @@ namespace Game.Tests
 			EngineLoop.RunFrames(1);
 		}
 
-		private static Touch Finger(TouchPhase phase, Vector2 position, Vector2 delta = default(Vector2), int id = 0)
+		private static Touch Finger(TouchPhase phase, Vector2 position, Vector2 delta = default(Vector2))
 		{
-			return new Touch { fingerId = id, phase = phase, position = position, deltaPosition = delta };
+			return new Touch { phase = phase, position = position, deltaPosition = delta };
 		}
 
 		private static void Tap(Vector2 position)
@@ -193,14 +193,14 @@ namespace Game.Tests
 		{
 			var camera = TouchCamerasValue.GameCamera;
 			Touch(Finger(TouchPhase.Moved, new Vector2(800, 540), new Vector2(-30, 0)),
-				Finger(TouchPhase.Moved, new Vector2(1120, 540), new Vector2(30, 0), 1));
+				Finger(TouchPhase.Moved, new Vector2(1120, 540), new Vector2(30, 0)));
 			Assert.True(TouchCameraController.ScaleFactor > 2);
 			Touch();
 			EngineLoop.RunFrames(20);
 			Assert.Equal(3, camera.ZoomFactor, 1);
 
 			Touch(Finger(TouchPhase.Moved, new Vector2(830, 540), new Vector2(30, 0)),
-				Finger(TouchPhase.Moved, new Vector2(1090, 540), new Vector2(-30, 0), 1));
+				Finger(TouchPhase.Moved, new Vector2(1090, 540), new Vector2(-30, 0)));
 			Touch();
 			EngineLoop.RunFrames(20);
 			Assert.True(camera.ZoomFactor < 3);
@@ -213,7 +213,7 @@ namespace Game.Tests
 			EngineLoop.RunFrames(60);
 			var before = camera.position;
 			Touch(Finger(TouchPhase.Moved, new Vector2(800, 540), new Vector2(30, 0)),
-				Finger(TouchPhase.Moved, new Vector2(1120, 540), new Vector2(30, 0), 1));
+				Finger(TouchPhase.Moved, new Vector2(1120, 540), new Vector2(30, 0)));
 			Assert.True(TouchCameraController.HasShift);
 			Assert.Equal(before.x - 30, camera.position.x, 1);
 			Touch();

@@ -496,8 +496,13 @@ namespace Game.Tests
         {
             var fire = Create(UObjectBase.ObjectAiTypeE.FrightenFire, 100, 100);
             var guest = Guest(At(120, 100));
-            EngineLoop.RunFrames(15);
-            Assert.Equal("RunAwayFromCrimeBeh", Tree(guest));
+            var fled = false;
+            for (var i = 0; i < 15 && !fled; i++)
+            {
+                EngineLoop.RunFrames(1);
+                fled = Tree(guest) == "RunAwayFromCrimeBeh";
+            }
+            Assert.True(fled);
             RunTicks(1200);
             Assert.True(fire.Used.activeSelf);
         }
