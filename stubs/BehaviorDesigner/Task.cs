@@ -1,7 +1,7 @@
 // Stands in for Behavior Designer's task classes (BehaviorDesigner.Runtime.Tasks): Task with OnAwake / OnStart /
 // OnUpdate / OnEnd and its owner's gameObject and transform, the Action and Conditional bases the game's tasks
-// derive from, the Sequence and Selector composites, the Wait action (waitTime seconds, then Success), TaskStatus
-// and the TaskCategory / TaskIcon attributes.
+// derive from, the Sequence and Selector composites, the Wait action (waitTime seconds, then Success), the Idle action
+// (Running until the tree stops), TaskStatus and the TaskCategory / TaskIcon attributes.
 // A task starts (OnStart) when it is reached, is updated each tick until it returns Success or Failure, then ends
 // (OnEnd); stopping the tree ends the tasks that are running.
 using System;
@@ -163,6 +163,14 @@ namespace BehaviorDesigner.Runtime.Tasks
 		public override TaskStatus OnUpdate()
 		{
 			return Time.time - _startTime >= waitTime ? TaskStatus.Success : TaskStatus.Running;
+		}
+	}
+
+	public class Idle : Action
+	{
+		public override TaskStatus OnUpdate()
+		{
+			return TaskStatus.Running;
 		}
 	}
 

@@ -123,15 +123,18 @@ namespace Game.Tests
 			Assert.Equal(4, first.x % 8);
 			Assert.Equal(4, first.y % 8);
 			Assert.Equal("KillerTargetMoveBeh", _player.BaseAiComp.BehaviourTree.ExternalBehavior.name);
+			Frames(600, () => Vector2.Distance(Position(_player), first) <= 2);
+			Assert.True(Vector2.Distance(Position(_player), first) <= 2);
 
-			// Once that cell is blocked, the same tap puts the marker on the nearest walkable cell.
+			// Once that cell is blocked, a tap on it (the camera followed the killer) puts the marker on the
+			// nearest walkable cell.
 			AstarPath.active.astarData.gridGraph.GetNodes(node =>
 			{
 				node.Walkable = node.position.x != first.x * 1000 || node.position.y != first.y * 1000;
 				return true;
 			});
 			KillerTargetController.AstarRebuilded = true;
-			Tap(Screen(504, 96));
+			Tap(TouchCamerasValue.GetGameObjNormalizePos(first).ScalarMult2(new Vector2(1920, 1080)));
 			var second = MarkerPosition();
 			Assert.NotEqual(first, second);
 			Assert.True(Vector2.Distance(first, second) <= 12);
