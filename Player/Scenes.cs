@@ -54,7 +54,7 @@ namespace Player
 			{
 				var camera = new GameObject("tk2dCamera");
 				camera.tag = "MainCamera";
-				camera.AddComponent<Camera>();
+				camera.AddComponent<Camera>().orthographicSize = tk2dCamera.NativeHeight / 2;
 				camera.AddComponent<tk2dCamera>();
 			}
 			// The GUI camera shows the native layout, one unit a native pixel: touches are read through it.
