@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.Touch;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Npc;
 using UnityEngine;
@@ -308,6 +309,28 @@ namespace Game.Tests
 			Assert.True(data.IsLevelOpen(2));
 			Assert.Equal(2, data.CurrentLevelNum);
 
+		}
+
+		// The tutorial's hint arrows word their hints for the control scheme in use and go once the level is won.
+		[Fact]
+		public void TutorialArrowsHintForTheSchemeAndGoAtTheWin()
+		{
+			var scheme = TouchControlsValue.ControlsValue;
+			Play(0);
+			const string arrows = "AssetRoot/Level/Objects/TutorialArrow";
+			Assert.Equal("KILL OTHERS \nITEM WILL HELP YOU", Text(arrows + "4/Active/TextMesh"));
+			TouchControlsValue.ControlsValue = "Virtual";
+			EngineLoop.RunFrames(1);
+			Assert.Equal("USE             TO MOVE", Text(arrows + "1/Active/TextMesh"));
+			Assert.Equal("USE         TO ACTIVATE TRAP", Text(arrows + "3/Active/TextMesh2"));
+			TouchControlsValue.ControlsValue = scheme;
+			PlayerPrefs.DeleteKey("TouchControlsValue");
+
+			var shown = new[] { "1", "3", "4" }.Select(n => GameObject.Find(arrows + n)).ToList();
+			NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+			Frames(10, () => Game.IsWinGame);
+			EngineLoop.RunFrames(1);
+			Assert.All(shown, arrow => Assert.False(arrow.activeSelf));
 		}
 
 		// The player's win dance tree ends in the score message; scenes are followed through the Player's loader.
