@@ -794,6 +794,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelLightsFlicker()
+        {
+            var lights = GameObject.Find("AssetRoot/Level/Objects/Lights").GetComponentsInChildren<ParticleSystem>();
+            EngineLoop.RunFrames(300);
+            Assert.Contains(lights, l => l.name == "Tiny" && l.isPlaying);
+            Assert.Contains(lights, l => l.name == "Light" && l.isPlaying);
+        }
+
+        [Fact]
         public void PlayerInRangeSeesTheHighlightAndTheStatusText()
         {
             var player = NpcController.GetPlayer();
