@@ -1,6 +1,6 @@
 // Stands in for the Google Play Games plugin (namespaces GooglePlayGames, GooglePlayGames.BasicApi,
 // GooglePlayGames.BasicApi.SavedGame). Google Play is a service that is not rebuilt: PlayGamesPlatform.Activate()
-// makes it Social.Active with its user signed out (Social.SignInForTest signs it in for a test), achievements
+// makes it Social.Active with its user signed out (signing in fails), achievements
 // report failure through their callbacks, LoadAchievements gives none, no UI shows, and every saved-game request
 // (open, read, commit) reports a failure status.
 using System;
@@ -44,9 +44,9 @@ namespace GooglePlayGames
 			get { return _savedGame; }
 		}
 
+		// The user is never signed in.
 		public void SignOut()
 		{
-			_localUser.authenticated = false;
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)

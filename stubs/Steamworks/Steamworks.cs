@@ -1,10 +1,7 @@
 // Stands in for Steamworks.NET (namespace Steamworks), the Steam client API. Steam is a service that is not
 // rebuilt: SteamAPI says Steam is not running, no user is signed in (SteamUser.GetSteamID is the nil id), the app
-// id is 0, there are no subscribed or published items and no overlay opens. SteamUGC keeps a local item store
-// that only a test's own call fills (AddLocalItem); subscribe, unsubscribe and download change those items'
-// EItemState flags: a download installs the item from the folder it was added with.
+// id is 0, there are no subscribed or published items, SteamUGC requests fail and no overlay opens.
 using System;
-using System.Collections.Generic;
 
 namespace Steamworks
 {
@@ -31,11 +28,6 @@ namespace Steamworks
 		public static explicit operator CSteamID(ulong value)
 		{
 			return new CSteamID(value);
-		}
-
-		public static explicit operator ulong(CSteamID id)
-		{
-			return id.m_SteamID;
 		}
 
 		public override string ToString()
@@ -116,54 +108,24 @@ namespace Steamworks
 
 	public static class SteamUGC
 	{
-		private class LocalItem
-		{
-			public SteamUGCDetails_t Details;
-			public string Folder;
-			public EItemState State;
-		}
-
-		private static readonly Dictionary<PublishedFileId_t, LocalItem> _items = new Dictionary<PublishedFileId_t, LocalItem>();
-
-		// Test hook: an item of the workshop whose content is in folder, in the given state (unsubscribed by default).
-		public static void AddLocalItem(SteamUGCDetails_t details, string folder, EItemState state = EItemState.k_EItemStateNone)
-		{
-			_items[details.m_nPublishedFileId] = new LocalItem { Details = details, Folder = folder, State = state };
-		}
-
 		public static bool SubscribeItem(PublishedFileId_t id)
 		{
-			if (!_items.TryGetValue(id, out var item))
-			{
-				return false;
-			}
-			item.State |= EItemState.k_EItemStateSubscribed;
-			return true;
+			return false;
 		}
 
 		public static bool UnsubscribeItem(PublishedFileId_t id)
 		{
-			if (!_items.TryGetValue(id, out var item))
-			{
-				return false;
-			}
-			item.State = EItemState.k_EItemStateNone;
-			return true;
+			return false;
 		}
 
 		public static bool DownloadItem(PublishedFileId_t id, bool bHighPriority)
 		{
-			if (!_items.TryGetValue(id, out var item) || (item.State & EItemState.k_EItemStateSubscribed) == 0)
-			{
-				return false;
-			}
-			item.State = (item.State | EItemState.k_EItemStateInstalled) & ~EItemState.k_EItemStateNeedsUpdate;
-			return true;
+			return false;
 		}
 
 		public static uint GetItemState(PublishedFileId_t id)
 		{
-			return _items.TryGetValue(id, out var item) ? (uint)item.State : 0;
+			return 0;
 		}
 
 		public static bool GetItemInstallInfo(PublishedFileId_t id, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
@@ -171,12 +133,7 @@ namespace Steamworks
 			punSizeOnDisk = 0;
 			punTimeStamp = 0;
 			pchFolder = null;
-			if (!_items.TryGetValue(id, out var item) || (item.State & EItemState.k_EItemStateInstalled) == 0)
-			{
-				return false;
-			}
-			pchFolder = item.Folder;
-			return true;
+			return false;
 		}
 	}
 }

@@ -2,7 +2,7 @@
 // variable GAME_DATA_DIR (default ~/.local/share/Game), created on demand. There is no network, so
 // internetReachability is NotReachable. LoadLevel takes effect at the end of the frame (see EngineLoop): the
 // scene's objects, except DontDestroyOnLoad ones, are destroyed and the host's SceneLoader builds the new scene.
-// Quit calls the host's QuitHandler (by default it sets QuitRequested).
+// Quit sets QuitRequested, which the host reads.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,10 +30,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		private static readonly Action DefaultQuitHandler = () => QuitRequested = true;
-
 		public static Action<string> SceneLoader;
-		public static Action QuitHandler = DefaultQuitHandler;
 		public static bool QuitRequested { get; private set; }
 		public static RuntimePlatform platform = DesktopPlatform();
 		public static SystemLanguage systemLanguage = LanguageOf(CultureInfo.CurrentUICulture);
@@ -70,7 +67,7 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			QuitHandler?.Invoke();
+			QuitRequested = true;
 		}
 
 		private static RuntimePlatform DesktopPlatform()

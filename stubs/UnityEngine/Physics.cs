@@ -9,21 +9,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public struct LayerMask
-	{
-		public int value;
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int value)
-		{
-			return new LayerMask { value = value };
-		}
-	}
-
 	public abstract class Collider : Component
 	{
 		public bool enabled = true;

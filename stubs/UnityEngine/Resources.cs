@@ -40,7 +40,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
+		private static readonly string RootPath = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
 
 		private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();

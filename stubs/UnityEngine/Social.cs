@@ -1,8 +1,7 @@
 // Stands in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms, and
 // UnityEngine.SocialPlatforms.GameCenter). Sign-in services are not rebuilt: the active platform's user is signed
 // out, Authenticate reports failure, ReportProgress reports failure, LoadAchievements gives no achievement and no
-// achievements UI or banner shows. Social.SignInForTest() (a test hook only a test's own call uses) signs the active
-// platform's user in; Authenticate then reports success.
+// achievements UI or banner shows.
 using System;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
@@ -31,11 +30,6 @@ namespace UnityEngine
 		public static void ShowAchievementsUI()
 		{
 			Active.ShowAchievementsUI();
-		}
-
-		public static void SignInForTest()
-		{
-			((LocalUser)Active.localUser).authenticated = true;
 		}
 	}
 }
@@ -93,12 +87,12 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
-		public bool authenticated { get; internal set; }
+		public bool authenticated { get; }
 
-		// There is no sign-in service to reach: only an already signed-in user (see Social.SignInForTest) succeeds.
+		// There is no sign-in service to reach: signing in fails.
 		public void Authenticate(Action<bool> callback)
 		{
-			callback?.Invoke(authenticated);
+			callback?.Invoke(false);
 		}
 	}
 }

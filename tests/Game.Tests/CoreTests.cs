@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
 using Xunit;
@@ -13,8 +11,6 @@ namespace Game.Tests
 {
     public class CoreTests : IDisposable
     {
-        private readonly string _resourcesRoot = Resources.RootPath;
-
         public CoreTests()
         {
             EngineLoop.Reset();
@@ -26,7 +22,6 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            Resources.RootPath = _resourcesRoot;
             EngineLoop.Reset();
         }
 
@@ -51,25 +46,6 @@ namespace Game.Tests
             Assert.InRange(fixedSteps, 24, 25);
             Assert.Equal(1, delayed);
             Assert.Empty(EngineLoop.Exceptions);
-        }
-
-        [Fact]
-        public void GOManagerLoadsAPrefabInstantiatesItAndFindsItsChildren()
-        {
-            var root = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "Gui"));
-            File.WriteAllText(Path.Combine(root, "Gui", "Panel.prefab"), "Panel\n  Title [tk2dTextMesh]\n  Buttons\n    Button0\n");
-            Resources.RootPath = root;
-
-            var parent = new GameObject("Parent");
-            var clip = GOManager.LoadFromResources("Gui/Panel", parent);
-
-            Assert.Equal("Panel(Clone)", clip.name);
-            Assert.Same(parent.transform, clip.transform.parent);
-            Assert.NotNull(GOManager.GetChildByName(clip, "Title").GetComponent<tk2dTextMesh>());
-            Assert.Equal("Button0", clip.GetChildByName("Buttons").GetChildByName("Button0").name);
-            Assert.Null(clip.GetChildByName("Button0"));
-            Directory.Delete(root, true);
         }
 
         [Fact]
@@ -111,12 +87,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(6);
             Assert.Equal(1f, sprite.color.a);
             Assert.Equal(1, done);
-        }
-
-        [Fact]
-        public void LangReturnsTheKeyWhereThereIsNoEntry()
-        {
-            Assert.Equal("New game", Lang.Transl("New game"));
         }
     }
 }

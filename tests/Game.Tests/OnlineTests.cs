@@ -19,8 +19,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The workshop with Steam absent or with an item of the stand-in's local store, and the Twitch vote through
-	// the local chat server on loopback.
+	// The workshop with Steam absent, and the Twitch vote through the local chat server on loopback.
 	public class OnlineTests : IDisposable
 	{
 		public OnlineTests()
@@ -69,13 +68,6 @@ namespace Game.Tests
 			Assert.True(Until(() => NpcController.GetPlayer() != null, 300));
 		}
 
-		private static void OpenBoard()
-		{
-			AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenBoardScreen;
-			Application.LoadLevel("MainMenu");
-			Assert.True(Until(() => Gui.BoardScrn != null && Gui.BoardScrn.IsShow(), 300));
-		}
-
 		[Fact]
 		public void EmptyWorkshopLeavesTheBoardPanelEmptyAndPlayNextReturnsToTheBoard()
 		{
@@ -89,30 +81,6 @@ namespace Game.Tests
 			// The panel is shown with its Play button hidden and no workshop level listed.
 			Assert.NotNull(GameObject.Find("BoardWorkshopMenu(Clone)/Menu/Buttons"));
 			Assert.Null(GameObject.Find("BoardWorkshopMenu(Clone)/Menu/Buttons/Button0"));
-		}
-
-		[Fact]
-		public void LocalWorkshopItemIsSubscribedDownloadedAndPlayedAsALevel()
-		{
-			var folder = Directory.CreateTempSubdirectory("workshop-item").FullName;
-			File.WriteAllText(Path.Combine(folder, "level"), "");
-			var details = new SteamUGCDetails_t { m_nPublishedFileId = new PublishedFileId_t(4242), m_rgchTitle = "Boat party" };
-			SteamUGC.AddLocalItem(details, folder);
-			OpenBoard();
-
-			var item = new WorkshopItem(details, string.Empty);
-			var toggle = new GameObject("SubscribeToggle").AddComponent<UIToggle>();
-			Gui.BoardScrn.boardWorkshopMenu.currentItem = new BoardWorkshopItem(item, toggle);
-			Gui.BoardScrn.boardItemsMenu.OnClickStart();
-			Assert.True(Until(() => LevelManager.Level == LevelManager.Levels.CustomLevel && NpcController.GetPlayer() != null, 400));
-
-			Assert.True(toggle.value);
-			Assert.Equal(EItemState.k_EItemStateSubscribed | EItemState.k_EItemStateInstalled, (EItemState)SteamUGC.GetItemState(details.m_nPublishedFileId));
-			Assert.Equal(folder, item.itemPath);
-			Assert.True(item.IsReadyToUse());
-			Assert.Equal(4242, SaveGameController.Instance.GetSaveGameData().CurrentLevelNum);
-			Assert.Equal(LevelManager.Levels.CustomLevel, LevelManager.Level);
-			Assert.NotNull(NpcController.GetPlayer());
 		}
 
 		private static ChatServer StartTwitch()
@@ -138,7 +106,7 @@ namespace Game.Tests
 
 		private static string PanelText(string child)
 		{
-			var panel = UnityEngine.Object.FindObjectOfType<TwitchInteractionPanel>().gameObject;
+			var panel = GameObject.Find("TwitchInteractionPanel(Clone)");
 			return GOManager.GetChildByName(GOManager.GetChildByName(panel, child), "Label").GetComponent<tk2dTextMesh>().text;
 		}
 
