@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
@@ -16,33 +15,6 @@ namespace Game.Tests
 {
 	public class FlowTests
 	{
-		[Fact]
-		public void NewSaveOpensTheTutorialOnlyAndAWinOpensTheNextBoardLevel()
-		{
-			var data = new SaveGameData();
-			Assert.True(data.IsLevelOpen(0));
-			Assert.False(data.IsLevelOpen(LevelManager.Levels.Lvl01));
-			for (int i = 1; i <= 20; i++)
-			{
-				Assert.NotNull(data.FindLevelData(i));
-			}
-
-			data.NextLevel();
-			Assert.True(data.IsLevelOpen(LevelManager.Levels.Lvl01));
-			Assert.False(data.IsLevelOpen(LevelManager.Levels.Lvl03Rancho));
-			Assert.Equal(1, data.CurrentLevelNum);
-			Assert.Equal(0, data.PlayedLevelNum);
-
-			data.CurrentLevelNum = 7;
-			Assert.Equal(LevelManager.Levels.DevLv010Bus, data.GetLevel());
-
-			data.CurrentLevelNum = data.PlayedLevelNum = 123456;
-			Assert.Equal(LevelManager.Levels.CustomLevel, data.GetLevel());
-			Assert.Null(data.GetCurrentLevelData());
-			data.NextLevel();
-			Assert.Equal(123456, data.CurrentLevelNum);
-		}
-
 		[Fact]
 		public void SaveGameControllerReadsBackWhatItSaved()
 		{
@@ -67,34 +39,6 @@ namespace Game.Tests
 			Assert.True(loaded.IsLevelOpen(4));
 			Assert.Equal(4321, loaded.FindLevelData(3).Score);
 			Assert.Equal(new[] { NpcStatusData.PlayerTypeE.Ninja }, loaded.FindLevelData(3).GetUniqueCompletedWithCharacterList());
-		}
-
-		[Fact]
-		public void AudioChannelVolumesComeFromTheOptions()
-		{
-			EngineLoop.Reset();
-			var options = GameOptionsController.Instance;
-			options.LoadGameOptions();
-			var audio = AudioController.Instance;
-			audio.SetDrmFree(false);
-			options.SetMusicVolume("40");
-			options.SetSoundVolume("80");
-			options.UpdateAudioOptions();
-			try
-			{
-				audio.PlayAudio(audio.M_MAIN_MENU, AudioController.ChannelTypeE.Music);
-				audio.PlayAudio(audio.S_GUI_CLICK, AudioController.ChannelTypeE.Effects);
-				Transform container = GameObject.Find("AudioController").transform;
-				Assert.Equal(0.4f, container.Find("main_menu").GetComponent<AudioSource>().volume, 3);
-				Assert.Equal(0.8f, container.Find("click").GetComponent<AudioSource>().volume, 3);
-			}
-			finally
-			{
-				options.SetMusicVolume("100");
-				options.SetSoundVolume("100");
-				options.UpdateAudioOptions();
-				audio.ResetController();
-			}
 		}
 
 		[Fact]

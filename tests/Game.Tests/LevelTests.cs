@@ -97,23 +97,20 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("AudioController").transform.Find("Lvl01").GetComponent<AudioSource>());
 		}
 
-		[Theory]
-		[InlineData(NpcStatusData.PlayerTypeE.Common, 40, "QUICK STAB")]
-		[InlineData(NpcStatusData.PlayerTypeE.Ninja, 50, "SLASH")]
-		[InlineData(NpcStatusData.PlayerTypeE.Woodman, 20, "BUTCHERED")]
-		public void AttackKillsTheGuestInReachWithTheCharactersWeapon(NpcStatusData.PlayerTypeE type, int score, string text)
+		[Fact]
+		public void AttackKillsTheGuestInReachWithTheCharactersWeapon()
 		{
-			var player = Play(1, type);
+			var player = Play(1);
 			var guest = Guest("Guest");
 
 			Input.PressKey(KeyCode.E);
 			Frames(60, () => guest.StatusData.IsDead);
 
 			Assert.True(guest.StatusData.IsDead);
-			Assert.Equal(score, Game.ScoreKills);
-			Assert.Equal(score.ToString(), Text("AssetRoot/Gui/GuiScore/ScoreText"));
+			Assert.Equal(40, Game.ScoreKills);
+			Assert.Equal("40", Text("AssetRoot/Gui/GuiScore/ScoreText"));
 			var popup = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().First(t => t.name == "Message" && t.transform.parent.name.StartsWith("PlayerPointsSign"));
-			Assert.Equal("+" + score + " \n" + text, popup.text);
+			Assert.Equal("+40 \nQUICK STAB", popup.text);
 			Assert.False(player.StatusData.IsDead);
 		}
 

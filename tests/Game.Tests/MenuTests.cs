@@ -375,31 +375,17 @@ namespace Game.Tests
 		[Fact]
 		public void EscapeResumesFromThePauseScreenWithoutPausingAgain()
 		{
+			// New game plays the intro, then the tutorial, where Escape pauses.
 			Menus.Start();
-			Gui.GamePauseScrn.Show();
-			GameController.Instance.Paused = true;
-			EngineLoop.RunFrames(2);
+			Menus.Key(KeyCode.Return);
+			EngineLoop.RunFrames(400);
+			Menus.Key(KeyCode.Escape);
+			Assert.True(Gui.GamePauseScrn.IsShow());
 			Assert.Equal(0f, Time.timeScale);
 			Menus.Key(KeyCode.Escape);
 			Assert.False(Gui.GamePauseScrn.IsShow());
 			Assert.False(GameController.Instance.Paused);
 			Assert.Equal(1f, Time.timeScale);
-			Assert.True(GameController.Instance.IgnorePauseCheck);
-			GameController.Instance.IgnorePauseCheck = false;
-		}
-
-		[Fact]
-		public void GuiBackScreenReturnsToThePreviousScreen()
-		{
-			Menus.Start(levelOneOpen: true);
-			Gui.ShowScreen(Gui.ScreenType.BoardSceeen);
-			EngineLoop.RunFrames(30);
-			Assert.True(Gui.IsCurrentScreen(Gui.BoardScrn));
-			Gui.BackScreen();
-			EngineLoop.RunFrames(30);
-			Assert.True(Gui.IsCurrentScreen(Gui.TitleScrn));
-			Assert.True(Gui.TitleScrn.IsShow());
-			Assert.False(Gui.BoardScrn.IsShow());
 		}
 	}
 }

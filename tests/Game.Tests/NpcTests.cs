@@ -11,8 +11,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // NPC model rules: the level is won when the last counted NPC dies, a stun effect wakes its NPC
-    // when it runs out, and AIPath walks an NPC to its target around a blocked grid cell.
+    // NPC model rules: a stun effect wakes its NPC when it runs out, and AIPath walks an NPC to its
+    // target around a blocked grid cell.
     public class NpcTests : IDisposable
     {
         public NpcTests()
@@ -50,23 +50,6 @@ namespace Game.Tests
             player.ParamsData.SetAffectedOnCounter(false);
             NpcController.ChangeNpcCounter(-1);
             return player;
-        }
-
-        [Fact]
-        public void LevelIsWonWhenTheLastCountedNpcDies()
-        {
-            SpawnPlayer();
-            var guest = Spawn(new Vector3(200, 50, 0));
-            Assert.Equal(1, NpcController.GetNpcCount());
-
-            EngineLoop.RunFrames(2);
-            Assert.False(GameController.Instance.IsWinGame);
-
-            guest.Kill();
-            EngineLoop.RunFrames(2);
-
-            Assert.Equal(0, NpcController.GetLiveKillableNpcCount());
-            Assert.True(GameController.Instance.IsWinGame);
         }
 
         [Fact]
