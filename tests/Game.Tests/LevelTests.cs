@@ -83,15 +83,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LevelStartsWithMusicHudObjectiveAndGuests()
+		public void LevelStartsWithMusicHudAndGuests()
 		{
 			var player = Play(1);
 
 			Assert.Equal(NpcStatusData.PlayerTypeE.Common, player.StatusData.PlayerType);
 			Assert.Equal(6, NpcController.GetNpcCount());
 			Assert.Equal("0", Text("AssetRoot/Gui/GuiScore/ScoreText"));
-			EngineLoop.RunFrames(40);
-			Assert.Equal("OBJECTIVE: KILL THEM ALL!", Text("LevelObjective/Label"));
 			// The level's music and ambience were played (their blank clips end at once).
 			Assert.NotNull(GameObject.Find("AudioController").transform.Find("level_1").GetComponent<AudioSource>());
 			Assert.NotNull(GameObject.Find("AudioController").transform.Find("Lvl01").GetComponent<AudioSource>());

@@ -242,13 +242,6 @@ namespace Assets.Scripts.Controllers.Touch
 
     public static void ShowObjectiveText()
     {
-      // On desktop Init (touch only) never ran: the scene's banner is bound here, and only over a level.
-      if (_levelObjectiveController == null && GameObject.Find("LevelObjective") != null)
-      {
-        _levelObjectiveController = GameObject.Find("LevelObjective").GetComponent<LevelObjectiveController>();
-        _levelObjectiveController.Init();
-      }
-      if (_levelObjectiveController == null || !GameController.Instance.LevelIsPlayable) return;
       _levelObjectiveController.ShowObjectiveText(Lang.Transl(LevelManager.LevelMessage));
     }
   }

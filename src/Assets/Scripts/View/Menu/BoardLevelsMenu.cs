@@ -307,7 +307,7 @@ namespace Assets.Scripts.View.Menu
                 {
                     button.MouseOver();
                     UpdateActiveButtonIndex(i - 1);
-                    ScrollFro(i);
+                    ScrollFro(i++);
                     uSelected = true;
                 }
 
