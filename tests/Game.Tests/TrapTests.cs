@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Scripts;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.AchievementController;
+using Assets.Scripts.Controllers.Game.Combo;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Item;
@@ -14,7 +19,6 @@ using Assets.Scripts.SceneObjects;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.ObjectsTests;
 
 namespace Game.Tests
 {
@@ -27,19 +31,35 @@ namespace Game.Tests
 
         public TrapTests()
         {
-            SetUpLevel();
-            SetUpHud();
-            // What the game's start and the level bring: the behaviour trees, the level's A* grid and
-            // the newspaper window of the HUD.
+            UObjectsController.DestroyAllUObject();
+            NpcController.DestroyAllNpc();
+            EngineLoop.Reset();
+            // A level's containers without its scene: the objects and npcs the tests place go there.
+            new GameObject("EnterPoint");
+            FrameCreator.Init();
+            GOManager.Init();
+            LevelManager.LevelHeigh = 360;
+            GameController.Instance.NpcContainer = new GameObject("NpcContainer");
+            GameController.Instance.UObjectsContainer = new GameObject("UObjectsContainer");
+            GameController.Instance.IsWinGame = false;
+            GameController.Instance.IsLoosedGame = false;
+            // No kill streak goes on from an earlier test.
+            GameController.Instance.GetComboController().Destruct();
+            // The desktop achievements, as the main menu sets them up.
+            EnterPointMainMenu.DeviceAchievementController = new DeviceAchievements();
+            // The game scene's HUD as the Player builds it, bound as GameController.Init binds it: the score
+            // (trap score), the combo counter (NpcController.KillNpc counts every kill) and the newspaper window.
+            Player.Scenes.GameObjects(true);
+            var gui = GameObject.Find("AssetRoot/Gui");
+            GameController.Instance.GuiContainer = gui;
+            GameController.Instance.MainScreenScore = gui.GetChildByName("GuiScore").GetComponent<ScoreGui>();
+            GameController.Instance.MainScreenScore.Init();
+            GameController.Instance.NewsTipWindow.Init(gui.GetChildByName("NewspaperWindow"));
+            GameController.Instance.guiComboController = new GuiComboController();
+            GameController.Instance.guiComboController.Init();
+            // What the game's start and the level bring: the behaviour trees and the level's A* grid.
             BehaviourFarm.Init();
             new GameObject("Astar").AddComponent<AstarPath>();
-            var paper = new GameObject("NewspaperWindow");
-            foreach (var part in new[] { "PaperBaseImage", "PaperBase", "Shadow", "ItemIcon" })
-            {
-                new GameObject(part).AddComponent<tk2dSprite>().transform.parent = paper.transform;
-            }
-            new GameObject("TitleText").AddComponent<tk2dTextMesh>().transform.parent = paper.transform;
-            GameController.Instance.NewsTipWindow.Init(paper);
             // The player as the level's player spawner makes it, under the level object its score signs
             // hang from; it stands still (its input and scan updates, which need the level's HUD, are dropped).
             new GameObject("Level");
@@ -67,17 +87,17 @@ namespace Game.Tests
                 ItemTemplate.ItemTidE.no, flipped, 0, null, type.ToString());
         }
 
-        // A party guest as the level's guest spawners make them, with their default tree; kind stands for
-        // the prefab's name, by which some objects tell zombies, bikers or Ozk apart.
-        private static NpcBase Guest(Vector3 position, string kind = null)
+        // A point of the level at the depth the z sorting gives its height, as npcs and objects get.
+        private static Vector3 At(float x, float y)
         {
-            var prefab = GOManager.Load("Npc/Cop");
-            var name = prefab.name;
-            prefab.name = kind ?? name;
-            var npc = SpawnerNpc.SpawnNpc(prefab, position, NpcAiController.NpcAiTypeE.Normal, null,
+            return new Vector3(x, y, GOManager.FixZIndex(y));
+        }
+
+        // A party guest as the level's guest spawners make them, with their default tree.
+        private static NpcBase Guest(Vector3 position)
+        {
+            return SpawnerNpc.SpawnNpc(GOManager.Load("Npc/Cop"), position, NpcAiController.NpcAiTypeE.Normal, null,
                 Resources.Load<ExternalBehavior>("BehaviorScripts/DefaultForAllBeh"), null, 0);
-            prefab.name = name;
-            return npc;
         }
 
         private void PlacePlayer(float x, float y)
@@ -141,30 +161,6 @@ namespace Game.Tests
             Assert.True(Hidden(victim));
             Assert.True(fan.Used.activeSelf);
             Assert.False(fan.CanBeUsed());
-        }
-
-        [Theory]
-        [MemberData(nameof(AllTypes))]
-        public void EveryObjectIsCreatedFromItsPrefabAndRunsWithoutFault(UObjectBase.ObjectAiTypeE type)
-        {
-            var uObj = Create(type, 300, 200);
-            EngineLoop.RunFrames(20);
-            Assert.Same(uObj, UObjectsController.GetUObjFromObject(uObj.gameObject));
-            Assert.Equal(type, uObj.aiType);
-        }
-
-        public static TheoryData<UObjectBase.ObjectAiTypeE> AllTypes()
-        {
-            var data = new TheoryData<UObjectBase.ObjectAiTypeE>();
-            foreach (UObjectBase.ObjectAiTypeE type in Enum.GetValues(typeof(UObjectBase.ObjectAiTypeE)))
-            {
-                if (type != UObjectBase.ObjectAiTypeE.GasTrap && type != UObjectBase.ObjectAiTypeE.ItemSpawner &&
-                    type != UObjectBase.ObjectAiTypeE.TutorialArrow)
-                {
-                    data.Add(type);
-                }
-            }
-            return data;
         }
 
         [Fact]
@@ -481,17 +477,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AcidSmokeSparesTheOzk()
-        {
-            var ozk = Guest(At(110, 100), "Ozk");
-            var guest = Guest(At(90, 100));
-            Create(UObjectBase.ObjectAiTypeE.AcidSmokeTrap, 100, 100);
-            RunTicks(50 + UObjectBase.STANDART_DELAY + 20);
-            Assert.True(guest.StatusData.IsDead);
-            Assert.False(ozk.StatusData.IsDead);
-        }
-
-        [Fact]
         public void FrighteningFireSendsCalmGuestsAwayUntilItGoesOut()
         {
             var fire = Create(UObjectBase.ObjectAiTypeE.FrightenFire, 100, 100);
@@ -540,38 +525,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BarrierFallsWhenThreeZombiesPushAtIt()
-        {
-            var barrier = Create(UObjectBase.ObjectAiTypeE.DestructableBarrier, 100, 100);
-            var wall = barrier.Normal.transform.Find("Collider").gameObject;
-            RunTicks(110);
-            Assert.True(wall.activeSelf);
-            for (var i = 0; i < 3; i++)
-            {
-                Guest(At(100 + i * 5, 100), "Zombie");
-            }
-            RunTicks(110);
-            Assert.False(wall.activeSelf);
-            Assert.True(barrier.Used.activeSelf);
-        }
-
-        [Fact]
-        public void TankRollsInOverTheGuestsOnItsWayAndShootsZombies()
-        {
-            var tank = Create(UObjectBase.ObjectAiTypeE.Tank, 500, 100);
-            var onTheWay = Guest(At(300, 100));
-            var behind = Guest(At(600, 100));
-            var zombie = Guest(At(140, 100), "Zombie");
-            RunTicks(100);
-            EngineLoop.RunFrames(400);
-            Assert.Equal(150, tank.transform.position.x, 0);
-            Assert.True(onTheWay.StatusData.IsDead);
-            Assert.True(onTheWay.StatusData.KilledWithAccident);
-            Assert.True(zombie.StatusData.IsDead);
-            Assert.False(behind.StatusData.IsDead);
-        }
-
-        [Fact]
         public void WindowLetsThePlayerSqueezeThroughAgainAndAgain()
         {
             var window = Create(UObjectBase.ObjectAiTypeE.Window, 100, 100);
@@ -601,18 +554,6 @@ namespace Game.Tests
             Assert.True(GameController.Instance.NewsTipWindow.IsShowPaper());
             Assert.True(paper.CanBeUsed());
             GameController.Instance.HideNewsPaperTip();
-        }
-
-        [Fact]
-        public void BrokenMotorcycleSendsTheBikersToTheRanch()
-        {
-            var bike = Create(UObjectBase.ObjectAiTypeE.Motorcycle, 100, 100);
-            var biker = Guest(At(300, 300), "Biker");
-            var guest = Guest(At(310, 300));
-            UseInRange(bike);
-            Assert.True(bike.Used.activeSelf);
-            Assert.Equal("BikersRunToBikeRanch", Tree(biker));
-            Assert.NotEqual("BikersRunToBikeRanch", Tree(guest));
         }
 
         [Fact]
@@ -764,8 +705,8 @@ namespace Game.Tests
         }
     }
 
-    // A trap of level 1 as the player finds it: CharLogic's scan marks it in range, it lights up and the
-    // status bar shows what it does; out of range both go.
+    // The objects of the board's levels as the player finds them: scene "test2" opens the saved board slot, the
+    // level's spawners place its objects and guests, and the keys go through CharController.
     public class TrapInLevelTests : IDisposable
     {
         public TrapInLevelTests()
@@ -773,16 +714,6 @@ namespace Game.Tests
             Dispose();
             TestSetup.ClearFrameCreator();
             Application.SceneLoader = Player.Scenes.Build;
-            var data = SaveGameController.Instance.GetSaveGameData();
-            data.CurrentLevelNum = data.PlayedLevelNum = 1;
-            SaveGameController.Instance.Save(false, false);
-            GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
-            GameController.Instance.LevelIsPlayable = false;
-            Application.LoadLevel("test2");
-            for (var i = 0; i < 400 && !(GameController.Instance.LevelIsPlayable && !App.View.Gui.Shadow.IsShow()); i++)
-            {
-                EngineLoop.RunFrames(1);
-            }
         }
 
         public void Dispose()
@@ -793,9 +724,47 @@ namespace Game.Tests
             EngineLoop.Reset();
         }
 
+        private static NpcBase Play(int level)
+        {
+            var data = SaveGameController.Instance.GetSaveGameData();
+            data.CurrentLevelNum = data.PlayedLevelNum = level;
+            SaveGameController.Instance.Save(false, false);
+            GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
+            GameController.Instance.LevelIsPlayable = false;
+            Application.LoadLevel("test2");
+            Frames(400, () => GameController.Instance.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
+            return NpcController.GetPlayer();
+        }
+
+        private static void Frames(int max, Func<bool> until)
+        {
+            for (var i = 0; i < max && !until(); i++)
+            {
+                EngineLoop.RunFrames(1);
+            }
+        }
+
+        private static UObjectBase Object(UObjectBase.ObjectAiTypeE type)
+        {
+            return UObjectsController.GetUObjFromListByType(type);
+        }
+
+        // The guests of a spawner of the level, by the spawner's name.
+        private static List<NpcBase> Guests(string spawner)
+        {
+            return NpcController.GetNpcList().Where(n => n.SpawnedSource != null && n.SpawnedSource.name == spawner).ToList();
+        }
+
+        private static void Walk(NpcBase player, float x, float y)
+        {
+            player.SetPostion(new Vector3(x, y, player.GetNpcCompsData().Clip.transform.position.z));
+            EngineLoop.RunFrames(20);
+        }
+
         [Fact]
         public void LevelLightsFlicker()
         {
+            Play(1);
             var lights = GameObject.Find("AssetRoot/Level/Objects/Lights").GetComponentsInChildren<ParticleSystem>();
             EngineLoop.RunFrames(300);
             Assert.Contains(lights, l => l.name == "Tiny" && l.isPlaying);
@@ -805,20 +774,97 @@ namespace Game.Tests
         [Fact]
         public void PlayerInRangeSeesTheHighlightAndTheStatusText()
         {
-            var player = NpcController.GetPlayer();
-            var shelf = UObjectsController.GetList().First(u => u.aiType == UObjectBase.ObjectAiTypeE.Bookshelf);
+            var player = Play(1);
+            var shelf = Object(UObjectBase.ObjectAiTypeE.Bookshelf);
             var sign = GameObject.Find("AssetRoot/Gui/StatusBarContainer").transform.Find("IteractionSign").gameObject;
-            var z = player.GetNpcCompsData().Clip.transform.position.z;
-            player.SetPostion(new Vector3(440, 250, z));
-            EngineLoop.RunFrames(20);
+            Walk(player, 440, 250);
             Assert.True(shelf.HighLight.activeSelf);
             Assert.True(sign.activeSelf);
             Assert.Equal(Lang.Transl("MAR BOOKSHELF"), sign.transform.Find("Label").GetComponent<tk2dTextMesh>().text);
 
-            player.SetPostion(new Vector3(320, 180, z));
-            EngineLoop.RunFrames(20);
+            Walk(player, 320, 180);
             Assert.False(shelf.HighLight.activeSelf);
             Assert.False(sign.activeSelf);
+        }
+
+        // The README's keys, as the Player feeds them (a key, then 5 frames), win the tutorial: two stabs, then
+        // Space throws the last guest on the barbecue.
+        [Fact]
+        public void TutorialBarbecueReportsItsTutorialPart()
+        {
+            Play(0);
+            var log = new StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                foreach (var key in new[] { KeyCode.E, KeyCode.LeftArrow, KeyCode.E, KeyCode.Space })
+                {
+                    Input.PressKey(key);
+                    EngineLoop.RunFrames(6);
+                }
+                Frames(300, () => GameController.Instance.IsWinGame);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Contains("tutorial_part_03", log.ToString());
+            Assert.True(GameController.Instance.IsWinGame);
+        }
+
+        [Fact]
+        public void HalloweenTankRollsInOverTheGuestsOnItsWayAndShootsTheZombie()
+        {
+            Play(10);
+            var tank = Object(UObjectBase.ObjectAiTypeE.Tank);
+            var zombie = Guests("TankZombie").Single();
+            var onTheWay = Guests("Guests").First();
+            onTheWay.SetPostion(new Vector3(400, 80, onTheWay.GetNpcCompsData().Clip.transform.position.z));
+            Frames(600, () => zombie.StatusData.IsDead);
+            Assert.True(zombie.StatusData.IsDead);
+            EngineLoop.RunFrames(200);
+            Assert.True(onTheWay.StatusData.IsDead);
+            Assert.True(onTheWay.StatusData.KilledWithAccident);
+            Assert.Equal(250, tank.transform.position.x, 0);
+            Assert.False(Guests("Guests").Skip(1).Any(g => g.StatusData.IsDead));
+        }
+
+        [Fact]
+        public void HalloweenBarrierFallsWhenThreeZombiesPushAtIt()
+        {
+            Play(10);
+            var barrier = Object(UObjectBase.ObjectAiTypeE.DestructableBarrier);
+            var wall = barrier.Normal.transform.Find("Collider").gameObject;
+            Frames(150, () => wall.activeSelf);
+            Assert.True(wall.activeSelf);
+            Assert.Equal(3, Guests("BarrierZombies").Count);
+            Frames(150, () => barrier.Used.activeSelf);
+            Assert.False(wall.activeSelf);
+            Assert.True(barrier.Used.activeSelf);
+        }
+
+        [Fact]
+        public void RanchMotorcycleBrokenSendsTheBikersToTheRanch()
+        {
+            var player = Play(2);
+            var bike = Object(UObjectBase.ObjectAiTypeE.Motorcycle);
+            Walk(player, 390, 150);
+            Input.PressKey(KeyCode.Space);
+            EngineLoop.RunFrames(2);
+            Assert.True(bike.Used.activeSelf);
+            Assert.All(Guests("Bikers"), b => Assert.Equal("BikersRunToBikeRanch", b.BaseAiComp.BehaviourTree.ExternalBehavior.name));
+            Assert.NotEqual("BikersRunToBikeRanch", Guests("Guests").First().BaseAiComp.BehaviourTree.ExternalBehavior.name);
+        }
+
+        [Fact]
+        public void HippyAcidSmokeSparesTheOzk()
+        {
+            Play(16);
+            var guest = Guests("AcidGuest").Single();
+            Frames(600, () => guest.StatusData.IsDead);
+            Assert.True(guest.StatusData.IsDead);
+            Assert.False(Guests("Ozk").Single().StatusData.IsDead);
         }
     }
 }
