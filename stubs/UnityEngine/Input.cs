@@ -1,7 +1,9 @@
 // Stands in for the Unity engine: Input, fed by the host. PressKey(k) holds k down for the next frame
 // (GetKeyDown and GetKey true then, GetKeyUp the frame after); SetKey holds or releases a key from the next
-// frame on; SetTouches gives the touches of the next frame, and a touch also acts as mouse button 0 at its
-// position, as Unity's simulateMouseWithTouches does. Axes "Horizontal"/"Vertical" read the arrow keys and WASD
+// frame on; SetTouches gives the touches of the next frame, and a finger that is down (Began or Moved) stays
+// down at its place in the frames after (as Moved with no delta: the game tells only Began and Ended apart)
+// until the next SetTouches; a touch also acts as mouse button 0 at its position, as Unity's
+// simulateMouseWithTouches does. Axes "Horizontal"/"Vertical" read the arrow keys and WASD
 // (no smoothing).
 using System;
 using System.Collections.Generic;
@@ -105,7 +107,8 @@ namespace UnityEngine
 					}
 				}
 			}
-			_touches = _pendingTouches ?? new Touch[0];
+			_touches = _pendingTouches ?? _touches.Where(t => t.phase == TouchPhase.Began || t.phase == TouchPhase.Moved)
+				.Select(t => new Touch { position = t.position, phase = TouchPhase.Moved }).ToArray();
 			_pendingTouches = null;
 			if (_touches.Length > 0)
 			{

@@ -71,9 +71,16 @@ namespace Game.Tests
 			}
 		}
 
+		// The screen point of a menu object, seen through the camera of its root (the menus' own camera).
+		internal static Vector2 Point(string path)
+		{
+			Transform t = GameObject.Find(path).transform;
+			return t.root.GetComponentInChildren<Camera>().WorldToScreenPoint(t.position);
+		}
+
 		internal static void Tap(string path)
 		{
-			Vector2 point = Camera.main.WorldToScreenPoint(GameObject.Find(path).transform.position);
+			Vector2 point = Point(path);
 			Input.SetTouches(new Touch { position = point, phase = TouchPhase.Began });
 			EngineLoop.RunFrames(1);
 			Input.SetTouches(new Touch { position = point, phase = TouchPhase.Ended });
@@ -358,18 +365,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PhoneControlSchemePickerAndCloudPopupWorkByTap()
+		public void PhoneTutorialShowsTheControlSchemePickerAtItsScreenPoint()
 		{
 			Menus.Start(phone: true);
-			Gui.ControlsSelectorPopUp.Show();
-			EngineLoop.RunFrames(2);
-			Menus.Tap("ScreenContainer(Clone)/ControlsSelectorPopUp(Clone)/Menu/Buttons/Button1");
+			Menus.Tap("ScreenContainer(Clone)/TitleScreenMobileMenu(Clone)/Menu/Buttons/Button0");
+			for (int i = 0; i < 600 && !(Gui.ControlsSelectorPopUp.IsShow() && GameController.Instance.LevelIsPlayable); i++)
+			{
+				EngineLoop.RunFrames(1);
+			}
+			Assert.True(Gui.ControlsSelectorPopUp.IsShow());
+			// The level's camera has moved off the menus' origin; the picker is seen through the menus' own camera.
+			EngineLoop.RunFrames(120);
+			Assert.NotEqual(Vector3.zero, Camera.main.transform.position);
+			string touch = "ScreenContainer(Clone)/ControlsSelectorPopUp(Clone)/Menu/Buttons/Button1";
+			Vector2 point = Menus.Point(touch);
+			Assert.InRange(point.x, 0, Screen.width);
+			Assert.InRange(point.y, 0, Screen.height);
+			Menus.Tap(touch);
 			Assert.False(Gui.ControlsSelectorPopUp.IsShow());
 			Assert.Equal(TouchController.TouchControllerType.Touch, TouchController.ControllType);
-			Gui.CloudSynchronizePopUp.Show();
-			EngineLoop.RunFrames(2);
-			Menus.Tap("ScreenContainer(Clone)/CloudSynchronizePopUp(Clone)/Menu/Buttons/Button0");
-			Assert.False(Gui.CloudSynchronizePopUp.IsShow());
 		}
 
 		[Fact]

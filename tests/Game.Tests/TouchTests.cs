@@ -92,6 +92,12 @@ namespace Game.Tests
 			return new Vector2(x * 3, y * 3);
 		}
 
+		// The screen point of a touch button, seen through the touch GUI's own camera.
+		private static Vector2 GuiPoint(GameObject button)
+		{
+			return GameObject.Find("TouchGUI/Camera").GetComponent<Camera>().WorldToScreenPoint(button.transform.position);
+		}
+
 		private static void Touch(params Touch[] touches)
 		{
 			Input.SetTouches(touches);
@@ -234,9 +240,10 @@ namespace Game.Tests
 			Assert.True(shelf.HighLight.activeSelf);
 			Assert.NotEqual(home, button.transform.position);
 
-			GameObject.Find("TouchGUI").GetComponent<KillerTouchGui>().MoveableUsePress();
-			EngineLoop.RunFrames(2);
-			GameObject.Find("TouchGUI").GetComponent<KillerTouchGui>().MoveableUseRelease();
+			// A tap on the button (seen through the touch GUI's own camera) is not a tap in the level.
+			Tap(GuiPoint(button));
+			Assert.True(TouchGuiController.IsGuiSelected);
+			Assert.False(Marker().activeSelf);
 			Assert.False(shelf.CanBeUsed());
 			EngineLoop.RunFrames(20);
 			Assert.Equal(home, button.transform.position);
@@ -253,10 +260,10 @@ namespace Game.Tests
 			Assert.True(attack.transform.parent.Find("Dance").gameObject.activeSelf);
 
 			var guest = Guest("Guest");
-			var buttons = GameObject.Find("TouchGUI").GetComponent<KillerTouchGui>();
-			buttons.AttackPress();
+			// A finger held on the button.
+			Touch(Finger(TouchPhase.Began, GuiPoint(attack)));
 			Frames(60, () => guest.StatusData.IsDead);
-			buttons.AttackRelese();
+			Touch(Finger(TouchPhase.Ended, GuiPoint(attack)));
 			Assert.True(guest.StatusData.IsDead);
 		}
 

@@ -144,13 +144,18 @@ namespace App.Core.ButtonsManager
 		}
 
 		/// <summary>
-		/// True when the world point lies in the button's collider (x and y only).
+		/// True when the screen point lies in the button's collider (x and y only), seen through the
+		/// camera of the button's root (the menus' own camera, which the level never moves), else
+		/// through the main camera.
 		/// </summary>
-		public bool HitTest(Vector3 point)
+		public bool HitTest(Vector3 pointer)
 		{
 			if (!CanBeActive) return false;
 			Collider collider = _clip.GetComponent<Collider>();
 			if (collider == null || !collider.enabled) return false;
+			Camera camera = _clip.transform.root.GetComponentInChildren<Camera>() ?? Camera.main;
+			if (camera == null) return false;
+			Vector3 point = camera.ScreenToWorldPoint(pointer);
 			Bounds bounds = collider.bounds;
 			return point.x >= bounds.min.x && point.x <= bounds.max.x && point.y >= bounds.min.y && point.y <= bounds.max.y;
 		}

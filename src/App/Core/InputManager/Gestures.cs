@@ -7,10 +7,11 @@ using UnityEngine;
 namespace App.Core.InputManager
 {
 	/// <summary>
-	/// Pointer gestures for the GestureButtons: each frame the mouse or first touch is turned into
-	/// a world point through the main camera. A button under a moving pointer gets the highlight
-	/// (MouseOver) and loses it when the pointer leaves (unless the current menu keeps it, see
-	/// MenuContext.touchDeselect); a press released on the same button is a tap (Click).
+	/// Pointer gestures for the GestureButtons: each frame the mouse or first touch is tested
+	/// against the buttons, each seen through its own camera (see GestureButton.HitTest). A button
+	/// under a moving pointer gets the highlight (MouseOver) and loses it when the pointer leaves
+	/// (unless the current menu keeps it, see MenuContext.touchDeselect); a press released on the
+	/// same button is a tap (Click).
 	/// </summary>
 	public static class Gestures
 	{
@@ -52,14 +53,10 @@ namespace App.Core.InputManager
 			_lastPointer = pointer;
 			if (!moved && !down && !up && !Input.GetMouseButton(0)) return;
 
-			Camera camera = Camera.main;
-			if (camera == null) return;
-			Vector3 point = camera.ScreenToWorldPoint(pointer);
-
 			GestureButton over = null;
 			foreach (GestureButton button in _buttons)
 			{
-				if (button.Visible && button.Active && button.HitTest(point))
+				if (button.Visible && button.Active && button.HitTest(pointer))
 				{
 					over = button;
 					break;
