@@ -10,9 +10,8 @@
 //   screen        print the text of every active tk2dTextMesh and UILabel, with the object's path; a text on a
 //                 button also gives its colour and the screen point that taps the button, and so does an
 //                 active NGUI button without a text (the touch buttons); then the game camera's place and zoom,
-//                 and the level's characters (sprites)
-//                 with their place in the level, their animation and whether they are dead, carry a body or
-//                 are hidden
+//                 and the level's characters (sprites) with their place, their animation and whether they are
+//                 dead, carry a body or are hidden
 //   chat USER TEXT  viewer USER writes TEXT in the Twitch chat (the local chat server of stubs/TwitchChat,
 //                 started here; the game's chat client is pointed at it through TWITCH_CHAT_SERVER)
 //   quit          end (so do the end of input and Application.Quit)

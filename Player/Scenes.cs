@@ -12,8 +12,8 @@ namespace Player
 			switch (name)
 			{
 				case "MainMenu":
-					// The camera the GUI is seen through (touch points are turned into world points
-					// through Camera.main): the tk2d camera shows its native height, one unit a native pixel.
+					// The game camera (a level zooms and moves it; the menus have their own camera in
+					// ScreenContainer): the tk2d camera shows its native height, one unit a native pixel.
 					var camera = new GameObject("tk2dCamera");
 					camera.tag = "MainCamera";
 					camera.AddComponent<Camera>().orthographicSize = tk2dCamera.NativeHeight / 2;
