@@ -10,8 +10,8 @@
 //   screen        print the text of every active tk2dTextMesh and UILabel, with the object's path; a text on a
 //                 button also gives its colour and the screen point that taps the button, and so does an
 //                 active NGUI button without a text (the touch buttons); then the game camera's place and zoom,
-//                 and the level's characters (sprites) with their place, their animation and whether they are
-//                 dead, carry a body or are hidden
+//                 and the level's characters (sprites) with their place, their animation, whether they are
+//                 dead, carry a body or are hidden, and their behaviour tree (what they are up to)
 //   chat USER TEXT  viewer USER writes TEXT in the Twitch chat (the local chat server of stubs/TwitchChat,
 //                 started here; the game's chat client is pointed at it through TWITCH_CHAT_SERVER)
 //   quit          end (so do the end of input and Application.Quit)
@@ -168,9 +168,9 @@ namespace Player
 			foreach (var npc in Assets.Scripts.Controllers.Npc.NpcController.GetNpcList())
 			{
 				var p = npc.GetNpcCompsData().Clip.transform.position;
-				Console.WriteLine("{0} {1} at {2:0} {3:0} {4}{5}{6}{7}", npc.StatusData.NpcAiType, npc.SpawnedSource?.name, p.x, p.y,
+				Console.WriteLine("{0} {1} at {2:0} {3:0} {4}{5}{6}{7} ({8})", npc.StatusData.NpcAiType, npc.SpawnedSource?.name, p.x, p.y,
 					npc.GetNpcCompsData().AnimatorComp.CurrentClip?.name, npc.StatusData.IsDead ? " dead" : "", npc.StatusData.CarriedBody != null ? " carrying a body" : "",
-					npc.Face.gameObject.activeSelf ? "" : " hidden");
+					npc.Face.gameObject.activeSelf ? "" : " hidden", npc.BaseAiComp?.BehaviourTree?.ExternalBehavior?.name);
 			}
 		}
 
