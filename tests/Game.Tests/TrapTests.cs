@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Controllers.Audio;
+using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.Controllers.Game.Combo;
@@ -47,6 +48,8 @@ namespace Game.Tests
             GameController.Instance.GetComboController().Destruct();
             // The desktop achievements, as the main menu sets them up.
             EnterPointMainMenu.DeviceAchievementController = new DeviceAchievements();
+            // The options, as the game's entry point loads them (the HUD's texts read the language).
+            GameOptionsController.Instance.LoadGameOptions();
             // The game scene's HUD as the Player builds it, bound as GameController.Init binds it: the score
             // (trap score), the combo counter (NpcController.KillNpc counts every kill) and the newspaper window.
             Player.Scenes.GameObjects(true);
@@ -663,12 +666,12 @@ namespace Game.Tests
         public void PushedBarrelLetsABearOut()
         {
             var barrel = Create(UObjectBase.ObjectAiTypeE.BarrelBear, 100, 100);
-            barrel.gameObject.GetComponentsInChildren<SpawnerNpc>(true)[0].Pathes = new[] { "Npc/Cop" };
             var count = NpcController.GetNpcList().Count;
             UseInRange(barrel);
             EngineLoop.RunFrames(10);
             RunTicks(100 + 5);
             Assert.Equal(count + 1, NpcController.GetNpcList().Count);
+            Assert.Equal(NpcStatusData.GenderE.Creature, NpcController.GetNpcList().Last().StatusData.Gender);
         }
 
         [Fact]
