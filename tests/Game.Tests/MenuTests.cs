@@ -4,6 +4,7 @@ using App.View;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Touch;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Npc;
@@ -300,6 +301,7 @@ namespace Game.Tests
 		public void BoardShowsTheLevelScoreAndPlaysTheChosenLevelAndCharacter()
 		{
 			Menus.Start(levelOneOpen: true);
+			PlayerPrefs.SetInt("Ninja", 1);
 			SaveGameController.Instance.GetSaveGameData().FindLevelData(1).Score = 1234;
 			Menus.Key(KeyCode.Return);
 			EngineLoop.RunFrames(40);
@@ -310,13 +312,14 @@ namespace Game.Tests
 			Menus.Key(KeyCode.Return);
 			Assert.True(Gui.BoardScrn.boardItemsMenu.IsShow());
 			Assert.Equal(1, SaveGameController.Instance.GetSaveGameData().CurrentLevelNum);
+			// The locked Policeman is passed over to the unlocked Ninja, who is picked and plays.
 			Menus.Key(KeyCode.RightArrow);
-			Assert.Equal(NpcStatusData.PlayerTypeE.Common, GameController.CurrentPlayerType);
 			Menus.Key(KeyCode.Return);
 			Menus.Key(KeyCode.Return);
 			EngineLoop.RunFrames(60);
 			Assert.True(Gui.IsCurrentScreen(Gui.GameScrn));
 			Assert.Equal(LevelManager.Levels.Lvl01, AppLoaderMainMenu.enterPoint.Level);
+			Assert.Equal(NpcStatusData.PlayerTypeE.Ninja, NpcController.GetPlayer().StatusData.PlayerType);
 		}
 
 		[Fact]

@@ -175,7 +175,7 @@ namespace Assets.Scripts.View.Menu
                 // Play is only appended once, so a repeat pick reuses the same entry.
                 _menuButton7.MouseOver();
             }
-            else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
+            else if (TouchController.ControllType == TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
             {
                 _menuButtons.Remove(_menuButton7);
             }
@@ -297,8 +297,8 @@ namespace Assets.Scripts.View.Menu
         }
 
         /// <summary>
-        /// Returns the character for the first selected button. With none selected, or Play or Back
-        /// selected, it falls back to Common.
+        /// Returns the character for the first selected button. With none selected it is Common; with
+        /// Play or Back selected it stays the character picked last.
         /// </summary>
         public NpcStatusData.PlayerTypeE GetItemFromActiveMenu()
         {
@@ -317,7 +317,7 @@ namespace Assets.Scripts.View.Menu
             {
                 return itemList[uCurrentIndex];
             }
-            return NpcStatusData.PlayerTypeE.Common;
+            return GameController.CurrentPlayerType;
         }
 
         public string GetDescritionFromPlayerType()
