@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
+using Assets.Scripts;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
@@ -87,6 +91,33 @@ namespace Game.Tests
             Assert.True(RunUntil(() => GameController.Instance.IsLoosedGame, 300));
             Assert.Null(NpcController.GetPlayer().GetNpcCompsData().Clip);
             Assert.True(RunUntil(police.IsParked, 300));
+
+            // The retry starts without the alarm: a win with nobody alarmed opens the Ninja.
+            ((IList)typeof(AchievementController).GetField("_unlocked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AchievementController.Instance)).Clear();
+            PlayerPrefs.DeleteKey("Ninja");
+            Input.PressKey(KeyCode.Space);
+            Assert.True(RunUntil(() => GameController.Instance.LevelIsPlayable && !NpcController.GetPlayer().StatusData.IsArrested, 400));
+            NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+            Assert.True(RunUntil(() => GameController.Instance.IsWinGame, 10));
+            Assert.True(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Ninja));
+        }
+
+        // A cop called before the last kill comes during the win dance and arrests nobody.
+        [Fact]
+        public void ACopCalledBeforeTheWinDoesNotArrestTheWinner()
+        {
+            var victim = Guest(306, 180);
+            Guest(290, 180);
+            victim.Kill();
+            Assert.True(RunUntil(() => !Vehicle("Police").IsParked(), 400));
+            NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);
+            Assert.True(RunUntil(() => GameController.Instance.IsWinGame, 10));
+
+            Assert.True(RunUntil(() => NpcController.GetCop() != null, 400));
+            Assert.Equal("ArrestTargetBeh", NpcController.GetCop().BaseAiComp.BehaviourTree.ExternalBehavior.name);
+            RunUntil(() => _player.StatusData.IsArrested, 600);
+            Assert.False(_player.StatusData.IsArrested);
+            Assert.False(GameController.Instance.IsLoosedGame);
         }
 
         [Fact]

@@ -135,6 +135,7 @@ namespace Assets.Scripts.Controllers.Game
 			Instance._score_escape = 0;
 			Instance.timeCounter = 0;
 			Instance.FinishTime = 0;
+			AchievementController.AchievementController.Instance.StartLevel();
 			_instance.MainScreenScore.UpdateScore();
 			// Removing before adding keeps exactly one registration of each per-frame callback
 			// when Init runs again after a reload; adding alone would stack them and speed up the

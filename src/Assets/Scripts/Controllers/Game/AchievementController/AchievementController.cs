@@ -27,7 +27,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
 		private readonly Dictionary<EClientGameState, int> _counters = new Dictionary<EClientGameState, int>();
 		private readonly List<EClientGameState> _unlocked = new List<EClientGameState>();
-		// Per-level state, cleared when a level is finished or the player dies.
+		// Per-level state, cleared where a level starts (StartLevel).
 		private bool _alarmRaised;
 		private bool _trapUsed;
 
@@ -49,10 +49,6 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 					return;
 				case EClientGameState.UseTrap:
 					_trapUsed = true;
-					break;
-				case EClientGameState.Die:
-					_alarmRaised = false;
-					_trapUsed = false;
 					break;
 				case EClientGameState.EscapeFromCop:
 					if (AddCount(EClientGameState.EscapeCop5Times) >= ESCAPE_COP_TIMES)
@@ -94,6 +90,10 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			{
 				Unlock(EClientGameState.CompleteLevelWithoutAlarm);
 			}
+		}
+
+		public void StartLevel()
+		{
 			_alarmRaised = false;
 			_trapUsed = false;
 		}
