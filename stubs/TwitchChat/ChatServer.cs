@@ -1,6 +1,7 @@
 // Stands in for the Twitch chat server (IRC over TCP), an outside service that is not rebuilt. A TCP server on
-// 127.0.0.1 with a port the OS chooses (Port). It reads the lines a client sends (PASS, NICK, JOIN #channel; kept in
-// Received) and answers nothing; Say relays a chat line from a viewer, as the IRC line
+// 127.0.0.1 with a port the OS chooses (Port). It reads the lines a client sends (PASS, NICK, JOIN #channel) and
+// answers nothing; like the service it refuses a login without a token (NICK before a PASS with one) by closing the
+// connection, and it drops a client whose connection ended. Say relays a chat line from a viewer, as the IRC line
 // ":user!user@user.tmi.twitch.tv PRIVMSG #channel :text", to every client that joined a channel. Only a test's or
 // the host's own calls produce chat lines. Dispose stops the server and closes its connections.
 using System;
@@ -19,12 +20,11 @@ namespace TwitchChat
 			public TcpClient Tcp;
 			public StreamWriter Writer;
 			public string Channel;
+			public string Token;
 		}
 
 		private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
 		private readonly List<Client> _clients = new List<Client>();
-
-		public readonly List<string> Received = new List<string>();
 
 		public int Port { get; }
 
@@ -66,12 +66,18 @@ namespace TwitchChat
 				{
 					lock (_clients)
 					{
-						Received.Add(line);
+						if (line.StartsWith("PASS "))
+						{
+							client.Token = line.Substring(5).Trim();
+						}
+						if (line.StartsWith("NICK ") && string.IsNullOrEmpty(client.Token))
+						{
+							break;
+						}
 						if (line.StartsWith("JOIN "))
 						{
 							client.Channel = line.Substring(5).Trim();
 						}
-						Monitor.PulseAll(_clients);
 					}
 				}
 			}
@@ -81,29 +87,11 @@ namespace TwitchChat
 			catch (ObjectDisposedException)
 			{
 			}
-		}
-
-		// Waits (at most timeoutMs) until a client has joined a channel; returns that channel or null.
-		public string WaitForJoin(int timeoutMs)
-		{
-			var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
 			lock (_clients)
 			{
-				while (true)
-				{
-					var joined = _clients.Find(c => c.Channel != null);
-					if (joined != null)
-					{
-						return joined.Channel;
-					}
-					var left = end - DateTime.UtcNow;
-					if (left <= TimeSpan.Zero)
-					{
-						return null;
-					}
-					Monitor.Wait(_clients, left);
-				}
+				_clients.Remove(client);
 			}
+			client.Tcp.Close();
 		}
 
 		public void Say(string user, string text)

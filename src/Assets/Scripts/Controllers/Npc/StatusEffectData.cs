@@ -25,7 +25,9 @@ namespace Assets.Scripts.Controllers.Npc
             SawTouch,
             Poisoned,
             Rapid,
-            Slowdown
+            Slowdown,
+            TwitchSpeedUp,
+            TwitchSpeedDown
         }
 
         public const int MASSACRE_DURATION = 600;
@@ -85,8 +87,10 @@ namespace Assets.Scripts.Controllers.Npc
                 case EffectTidE.Overweighten:
                     return 0.6f;
                 case EffectTidE.ContantSpeedUp:
+                case EffectTidE.TwitchSpeedUp:
                     return 1.2f;
                 case EffectTidE.ContantSpeedDown:
+                case EffectTidE.TwitchSpeedDown:
                     return 0.8f;
                 case EffectTidE.SprintRun:
                     return 1.7f;

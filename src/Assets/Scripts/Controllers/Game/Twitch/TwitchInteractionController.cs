@@ -133,7 +133,7 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 		{
 			NpcBase player = NpcController.GetPlayer();
 			List<NpcBase> targets = index == 2 ? NpcController.GetNpcList().Where(n => n != player).ToList() : new List<NpcBase> { player };
-			StatusEffectData.EffectTidE effect = index == 1 ? StatusEffectData.EffectTidE.ContantSpeedDown : StatusEffectData.EffectTidE.ContantSpeedUp;
+			StatusEffectData.EffectTidE effect = index == 1 ? StatusEffectData.EffectTidE.TwitchSpeedDown : StatusEffectData.EffectTidE.TwitchSpeedUp;
 			foreach (NpcBase npc in targets)
 			{
 				if (on)
