@@ -99,7 +99,7 @@ namespace Assets.Scripts.Controllers.Game.SaveGame
 		//debug function
 		public void CreateCopy()
 		{
-			System.IO.File.Move(Application.persistentDataPath + "/savedGames.gd", Application.persistentDataPath + "/savedGames.gd.tmp." + UnityEngine.Random.Range(0,100));
+			System.IO.File.Move(Application.persistentDataPath + "/savedGames.gd", Application.persistentDataPath + "/savedGames.gd.tmp." + UnityEngine.Random.Range(0,100), true);
 		}
 
 		/// <summary>
