@@ -63,6 +63,7 @@ namespace Game.Tests
 			var data = SaveGameController.Instance.GetSaveGameData();
 			data.CurrentLevelNum = data.PlayedLevelNum = 1;
 			SaveGameController.Instance.Save(false, false);
+			GameController.CurrentPlayerType = Assets.Scripts.Npc.NpcStatusData.PlayerTypeE.Common;
 			Application.LoadLevel("test2");
 			Assert.True(Until(() => AppLoaderMainMenu.enterPoint != null && AppLoaderMainMenu.enterPoint.gameObject == GameObject.Find("EnterPoint"), 5));
 			onSceneStart?.Invoke();

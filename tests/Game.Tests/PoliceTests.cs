@@ -31,6 +31,7 @@ namespace Game.Tests
             Application.SceneLoader = Player.Scenes.Build;
             var data = SaveGameController.Instance.GetSaveGameData();
             data.CurrentLevelNum = data.PlayedLevelNum = 1;
+            SaveGameController.Instance.Save(false, false);
             GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
             Application.LoadLevel("test2");
             RunUntil(() => GameController.Instance.LevelIsPlayable, 300);
