@@ -301,6 +301,8 @@ namespace Game.Tests
 		public void BoardShowsTheLevelScoreAndPlaysTheChosenLevelAndCharacter()
 		{
 			Menus.Start(levelOneOpen: true);
+			// No level is playable on the menus (the menus' GUI callbacks run only then), whatever a test before left.
+			GameController.Instance.LevelIsPlayable = false;
 			PlayerPrefs.SetInt("Ninja", 1);
 			SaveGameController.Instance.GetSaveGameData().FindLevelData(1).Score = 1234;
 			Menus.Key(KeyCode.Return);
@@ -312,9 +314,8 @@ namespace Game.Tests
 			Menus.Key(KeyCode.Return);
 			Assert.True(Gui.BoardScrn.boardItemsMenu.IsShow());
 			Assert.Equal(1, SaveGameController.Instance.GetSaveGameData().CurrentLevelNum);
-			// The locked Policeman is passed over to the unlocked Ninja, who is picked and plays.
-			Menus.Key(KeyCode.RightArrow);
-			Menus.Key(KeyCode.Return);
+			// The unlocked Ninja is clicked and Return confirms Play, which the pick highlighted: the Ninja plays.
+			Menus.Tap("ScreenContainer(Clone)/BoardItemsMenu(Clone)/Menu/Buttons/Button2");
 			Menus.Key(KeyCode.Return);
 			EngineLoop.RunFrames(60);
 			Assert.True(Gui.IsCurrentScreen(Gui.GameScrn));

@@ -78,7 +78,12 @@ namespace App.Core.InputManager
 			{
 				GestureButton tapped = _pressed;
 				_pressed = null;
-				if (tapped != null && tapped == over) tapped.Click();
+				if (tapped != null && tapped == over)
+				{
+					// A tap highlights what it clicks: a menu reads its choice from the highlight.
+					if (!tapped.Selected) tapped.MouseOver();
+					tapped.Click();
+				}
 			}
 		}
 
