@@ -4,6 +4,7 @@ using App.View;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Touch;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Npc;
@@ -307,6 +308,9 @@ namespace Game.Tests
 		public void BoardShowsTheLevelScoreAndPlaysTheChosenLevelAndCharacter()
 		{
 			Menus.Start(levelOneOpen: true);
+			// No level is playable on the menus (the menus' GUI callbacks run only then), whatever a test before left.
+			GameController.Instance.LevelIsPlayable = false;
+			PlayerPrefs.SetInt("Ninja", 1);
 			SaveGameController.Instance.GetSaveGameData().FindLevelData(1).Score = 1234;
 			Menus.Key(KeyCode.Return);
 			EngineLoop.RunFrames(40);
@@ -317,13 +321,13 @@ namespace Game.Tests
 			Menus.Key(KeyCode.Return);
 			Assert.True(Gui.BoardScrn.boardItemsMenu.IsShow());
 			Assert.Equal(1, SaveGameController.Instance.GetSaveGameData().CurrentLevelNum);
-			Menus.Key(KeyCode.RightArrow);
-			Assert.Equal(NpcStatusData.PlayerTypeE.Common, GameController.CurrentPlayerType);
-			Menus.Key(KeyCode.Return);
+			// The unlocked Ninja is clicked and Return confirms Play, which the pick highlighted: the Ninja plays.
+			Menus.Tap("ScreenContainer(Clone)/BoardItemsMenu(Clone)/Menu/Buttons/Button2");
 			Menus.Key(KeyCode.Return);
 			EngineLoop.RunFrames(60);
 			Assert.True(Gui.IsCurrentScreen(Gui.GameScrn));
 			Assert.Equal(LevelManager.Levels.Lvl01, AppLoaderMainMenu.enterPoint.Level);
+			Assert.Equal(NpcStatusData.PlayerTypeE.Ninja, NpcController.GetPlayer().StatusData.PlayerType);
 		}
 
 		[Fact]
