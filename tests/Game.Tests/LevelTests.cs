@@ -46,7 +46,7 @@ namespace Game.Tests
 		}
 
 		// Board slot `level` with `player`, saved as the board saves it before the game screen opens.
-		private static NpcBase Play(int level, NpcStatusData.PlayerTypeE player = NpcStatusData.PlayerTypeE.Common)
+		internal static NpcBase Play(int level, NpcStatusData.PlayerTypeE player = NpcStatusData.PlayerTypeE.Common)
 		{
 			var data = SaveGameController.Instance.GetSaveGameData();
 			data.CurrentLevelNum = data.PlayedLevelNum = level;
@@ -59,7 +59,7 @@ namespace Game.Tests
 			return NpcController.GetPlayer();
 		}
 
-		private static void Frames(int max, Func<bool> until)
+		internal static void Frames(int max, Func<bool> until)
 		{
 			for (var i = 0; i < max && !until(); i++)
 			{

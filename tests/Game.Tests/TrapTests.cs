@@ -729,22 +729,12 @@ namespace Game.Tests
 
         private static NpcBase Play(int level)
         {
-            var data = SaveGameController.Instance.GetSaveGameData();
-            data.CurrentLevelNum = data.PlayedLevelNum = level;
-            SaveGameController.Instance.Save(false, false);
-            GameController.CurrentPlayerType = NpcStatusData.PlayerTypeE.Common;
-            GameController.Instance.LevelIsPlayable = false;
-            Application.LoadLevel("test2");
-            Frames(400, () => GameController.Instance.LevelIsPlayable && !App.View.Gui.Shadow.IsShow());
-            return NpcController.GetPlayer();
+            return LevelTests.Play(level);
         }
 
         private static void Frames(int max, Func<bool> until)
         {
-            for (var i = 0; i < max && !until(); i++)
-            {
-                EngineLoop.RunFrames(1);
-            }
+            LevelTests.Frames(max, until);
         }
 
         private static UObjectBase Object(UObjectBase.ObjectAiTypeE type)
