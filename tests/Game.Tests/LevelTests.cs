@@ -192,7 +192,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ACarriedBodyIsHiddenInTheCampfire()
+		public void ACarriedBodyBurntInTheCampfireCannotBePickedUpAgain()
 		{
 			var player = Play(1);
 			var guest = Guest("Guest");
@@ -209,6 +209,12 @@ namespace Game.Tests
 			Frames(300, () => !guest.Face.gameObject.activeSelf);
 
 			Assert.False(guest.Face.gameObject.activeSelf);
+			Assert.Null(player.StatusData.CarriedBody);
+			// The burnt body is no body to pick up again.
+			EngineLoop.RunFrames(20);
+			Assert.Null(NpcController.GetBodytoPick());
+			Input.PressKey(KeyCode.R);
+			EngineLoop.RunFrames(60);
 			Assert.Null(player.StatusData.CarriedBody);
 		}
 

@@ -528,16 +528,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WindowLetsThePlayerSqueezeThroughAgainAndAgain()
-        {
-            var window = Create(UObjectBase.ObjectAiTypeE.Window, 100, 100);
-            PlacePlayer(105, 100);
-            Assert.True(UObjectsController.CompareToStatus(window, UObjectsController.UObjStatus.door));
-            UseInRange(window);
-            Assert.True(window.CanBeUsed());
-        }
-
-        [Fact]
         public void PhoneMakesThePlayerCallForAWhile()
         {
             var phone = Create(UObjectBase.ObjectAiTypeE.Telephone, 100, 100);
@@ -848,6 +838,50 @@ namespace Game.Tests
             Assert.True(bike.Used.activeSelf);
             Assert.All(Guests("Bikers"), b => Assert.Equal("BikersRunToBikeRanch", b.BaseAiComp.BehaviourTree.ExternalBehavior.name));
             Assert.NotEqual("BikersRunToBikeRanch", Guests("Guests").First().BaseAiComp.BehaviourTree.ExternalBehavior.name);
+        }
+
+        // Space at the yacht's tower with a guest beside the player: it falls on everyone in reach but him.
+        [Fact]
+        public void UsedTrapSparesThePlayer()
+        {
+            var player = Play(5);
+            var guest = Guests("Guests").First();
+            Walk(player, 100, 110);
+            guest.SetPostion(new Vector3(110, 120, guest.GetNpcCompsData().Clip.transform.position.z));
+            Input.PressKey(KeyCode.Space);
+            Frames(300, () => guest.StatusData.IsDead);
+            EngineLoop.RunFrames(60);
+            Assert.True(guest.StatusData.IsDead);
+            Assert.False(player.StatusData.IsDead);
+            Assert.False(GameController.Instance.IsLoosedGame);
+        }
+
+        // The bull the player angers runs him over: no kill, no combo.
+        [Fact]
+        public void PlayersDeathCountsNoKill()
+        {
+            var player = Play(2);
+            Walk(player, 138, 101);
+            Input.PressKey(KeyCode.Space);
+            Frames(600, () => player.StatusData.IsDead);
+            Assert.True(player.StatusData.IsDead);
+            Assert.Equal(0, GameController.Instance.GetKilled());
+            Assert.False(GameController.Instance.guiComboController.Clip.activeSelf);
+        }
+
+        // Space at the Vegas window takes the killer through it to the far side, and again back.
+        [Fact]
+        public void SqueezeEndsOnTheWindowsOtherSide()
+        {
+            var player = Play(3);
+            Assert.True(UObjectsController.CompareToStatus(Object(UObjectBase.ObjectAiTypeE.Window), UObjectsController.UObjStatus.door));
+            Walk(player, 548, 180);
+            Input.PressKey(KeyCode.Space);
+            EngineLoop.RunFrames(100);
+            Assert.True(player.GetNpcCompsData().Clip.transform.position.x > 570);
+            Input.PressKey(KeyCode.Space);
+            EngineLoop.RunFrames(100);
+            Assert.True(player.GetNpcCompsData().Clip.transform.position.x < 550);
         }
 
         [Fact]

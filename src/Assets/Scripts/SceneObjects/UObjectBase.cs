@@ -548,16 +548,18 @@ namespace Assets.Scripts.SceneObjects
 
         /// <summary>
         /// The victim is whoever is between the player and the object: the body the player carries
-        /// (dropped into the trap) or an npc standing there. Sets Weapon.LastVictim.
+        /// (lowered into the trap, covered and hidden) or an npc standing there. Sets Weapon.LastVictim.
         /// </summary>
         public bool CheckVictimBetweenPlayerAndTrapAndInflictDamage()
         {
             NpcBase player = NpcController.GetPlayer();
-            if (player.StatusData.CarriedBody != null)
+            NpcBase body = player.StatusData.CarriedBody;
+            if (body != null)
             {
-                StatusEffectController.RemoveInTurn(player, StatusEffectData.EffectTidE.Overweighten);
-                player.BaseAiComp.DropCarriedBody();
-                UObjectsController.ShowHideBodyTraps(false);
+                player.BaseAiComp.LieDownBodyAndHide(body, null);
+                Weapon.LastVictim = body;
+                Weapon.VictimsCount++;
+                return true;
             }
             Vector3 position = Vector3.Lerp(player.GetReyCastPosition(), GetRaycastPosition(), 0.5f);
             DamageController.PlayDamageInPosition(position, Weapon);

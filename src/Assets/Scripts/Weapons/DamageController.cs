@@ -186,6 +186,11 @@ namespace Assets.Scripts.Weapons
             {
                 victim.BaseAiComp.HideBody();
             }
+            // The player's death scores nothing.
+            if (victim.StatusData.IsPlayer)
+            {
+                return;
+            }
             foreach (System.Action act in weapon.OnKillList.ToList())
             {
                 act();

@@ -309,6 +309,11 @@ namespace Assets.Scripts.Controllers.Npc
                 return;
             }
             npc.Kill();
+            // The player's own death is no kill.
+            if (npc.StatusData.IsPlayer)
+            {
+                return;
+            }
             GameController.Instance.AddKilled();
             GameController.Instance.GetComboController().UpdateCombo(ComboBase.ComboTypeE.SingleKill);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.AchievementController;
+using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Item;
 using Assets.Scripts.SceneObjects;
@@ -188,13 +189,17 @@ namespace Assets.Scripts.Controllers.UObjects
         }
 
         /// <summary>
-        /// A trap the player uses (not a door, not a harmless object such as a newspaper) counts for
-        /// the UseTrap achievement.
+        /// The player is never a victim of an object he uses. A trap the player uses (not a door, not a
+        /// harmless object such as a newspaper) counts for the UseTrap achievement.
         /// </summary>
         private static int UseByPlayer(List<UObjectBase> used)
         {
             foreach (UObjectBase uObj in used)
             {
+                if (!uObj.Weapon.MaskId.Contains(NpcController.GetPlayerId()))
+                {
+                    uObj.Weapon.MaskId.Add(NpcController.GetPlayerId());
+                }
                 uObj.Use();
                 if (!CompareToStatus(uObj, UObjStatus.door) && uObj.SuspicionsValueAdd > 0)
                 {
