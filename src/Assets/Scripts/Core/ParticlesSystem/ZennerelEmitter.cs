@@ -27,6 +27,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
         private ZennerelEmitter _parentEmitter;
         private bool _isChild;
         private bool _isInited;
+        private bool _isStopChecked;
         private float _emissionRateCurr = 1;
         private float _customTimerCnt;
 
@@ -172,13 +173,12 @@ namespace Assets.Scripts.Core.ParticlesSystem
         {
             if (!_particlesPools.ContainsKey(sample) || _particlesPools[sample] == null)
                 return;
-            // Removing a null entry while indexing forward skips the element that moves into its
-            // place.
             for (int i = 0; i < _particlesPools[sample].Count; i++)
             {
                 if (_particlesPools[sample][i] == null)
                 {
                     _particlesPools[sample].Remove(_particlesPools[sample][i]);
+                    i--;
                 }
                 else
                 {
@@ -216,6 +216,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
                 if (_particlesPools[sample][i] == null)
                 {
                     _particlesPools[sample].Remove(_particlesPools[sample][i]);
+                    i--;
                 }
                 else if (_particlesPools[sample][i].activeInHierarchy == false)
                 {
@@ -237,9 +238,9 @@ namespace Assets.Scripts.Core.ParticlesSystem
 
         private void InitEmmiter()
         {
-            // Initialisation is skipped entirely unless a cutscene is playing. While it is
-            // skipped, _isInited stays false and UpdateLogic does nothing.
-            if (!CutsceneController.IsCutscenePlaying) return;
+            // Initialisation is skipped while a cutscene is playing. While it is skipped,
+            // _isInited stays false and UpdateLogic does nothing.
+            if (CutsceneController.IsCutscenePlaying) return;
 
             _isInited = true;
             if (Application.isPlaying) //in editor dont init it becouse its break gizmo 
@@ -489,11 +490,11 @@ namespace Assets.Scripts.Core.ParticlesSystem
 
         private void CheckOnStopActions()
         {
-            // This runs on every FixedUpdate while the emitter is stopped, not only at the moment
-            // it stops. OnStopAction and OnStopAllAction therefore repeat each tick until they are
-            // set to null or the object is destroyed.
-            if (EmmData.state == false)
+            // This runs on the first FixedUpdate after the emitter stops, and again only after
+            // PlayEmitter has started it anew.
+            if (EmmData.state == false && !_isStopChecked)
             {
+                _isStopChecked = true;
                 if (OnStopAction != null)
                 {
                     OnStopAction();
@@ -593,8 +594,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
         }
 
         /// <summary>
-        /// Only this emitter takes the given state; the children are toggled instead, so they flip
-        /// relative to their current value.
+        /// This emitter and its child emitters all take the given state.
         /// </summary>
         public void FlipParams(bool state)
         {
@@ -606,7 +606,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
                     ZennerelEmitter chEm = child.gameObject.GetComponent<ZennerelEmitter>();
                     if (chEm != null)
                     {
-                        chEm.FlipParams();
+                        chEm.FlipParams(state);
                     }
                 }
             }
@@ -862,8 +862,8 @@ namespace Assets.Scripts.Core.ParticlesSystem
                 gameObject.transform.Rotate(0, 0, -speedVal);
 
                 pNew.PartData.SpeedYFloat = PartData.SpeedFloat;
-                // This initial ZOrder and the SortByFirst offset are overwritten further down by
-                // the value computed from the emitter z and the variation index.
+                // The SortByFirst offset is added to the value computed further down from the
+                // emitter z and the variation index.
                 pNew.PartData.ZOrder = 0;
                 pNew.PartData.DestroyOnBorder = EmmData.DestroyOnBorder;
                 if (PartData.SortByFirst)
@@ -899,8 +899,8 @@ namespace Assets.Scripts.Core.ParticlesSystem
                     newParticle.transform.localScale = new Vector3(-1, 1, 1);
                 }
                 // Each sprite variation gets its own depth step of 0.01. Example: with the emitter
-                // at z = 5, variation 2 gets a ZOrder of 5.02.
-                pNew.PartData.ZOrder = gameObject.transform.position.z + ((PartData._countVariation) * 0.01f);
+                // at z = 5, variation 2 gets a ZOrder of 5.02, plus the SortByFirst offset.
+                pNew.PartData.ZOrder += gameObject.transform.position.z + ((PartData._countVariation) * 0.01f);
                 if (spriteScr != null)
                 {
                     if (PartData.StartScaleType == ParticleData.StartScaleE.Random && PartData.ParticleRandomSize != Vector2.zero)
@@ -1003,6 +1003,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
             EmmData.DelayCount = EmmData.DelayOffset;
             EmmData.simulate_editor = true;
             EmmData.state = true;
+            _isStopChecked = false;
             if (EmmData.PrewarmEmission)
             {
                 _emissionRateCurr = EmmData.EmissionRate;
