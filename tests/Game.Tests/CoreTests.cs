@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.FrameManager;
 using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Core.ParticlesSystem;
 using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
 using Xunit;
@@ -45,6 +47,42 @@ namespace Game.Tests
             Assert.Equal(30, normal);
             Assert.InRange(fixedSteps, 24, 25);
             Assert.Equal(1, delayed);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        // GUI callbacks run each frame while no level is playable (menus, the win screen).
+        [Fact]
+        public void FrameCreatorRegistersAGuiCallbackOnceAndKeepsItsNormalUpdate()
+        {
+            int gui = 0, both = 0;
+            Action onGui = () => gui++;
+            Action onBoth = () => both++;
+            GameController.Instance.LevelIsPlayable = false;
+            FrameCreator.AddGUI(onGui);
+            FrameCreator.AddGUI(onGui);
+            FrameCreator.AddNormal(onBoth);
+            FrameCreator.AddGUI(onBoth);
+
+            EngineLoop.RunFrames(3);
+            FrameCreator.RemoveGUI(onGui);
+            FrameCreator.RemoveGUI(onBoth);
+            FrameCreator.RemoveNormal(onBoth);
+
+            Assert.Equal(3, gui);
+            Assert.Equal(6, both);
+        }
+
+        // A trap's smoke emitter (tractor, barrel, smoke grenade) plays during the level, with no cutscene.
+        [Fact]
+        public void EmitterPlayingOutsideACutsceneEmitsItsParticles()
+        {
+            var smoke = new GameObject("Smoke").AddComponent<ZennerelEmitter>();
+            smoke.PartData.sprite = new[] { GOManager.Load("Particles/SwimmingPoolWater") };
+            smoke.PlayEmitter();
+
+            EngineLoop.RunFrames(30);
+
+            Assert.InRange(smoke.CurrentParticleCount, 2, 3);
             Assert.Empty(EngineLoop.Exceptions);
         }
 

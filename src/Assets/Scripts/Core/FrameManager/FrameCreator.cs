@@ -72,9 +72,9 @@ namespace Assets.Scripts.Core.FrameManager
 			        {
                         delayedMethod.Act.Invoke();
 			        }
-			        catch
+			        catch (Exception e)
 			        {
-                        Debug.Log("Can`t invoke: " + delayedMethod.Info);
+                        Debug.Log("Can`t invoke: " + delayedMethod.Info + " " + e);
 			        }
                     Instance._actionListDelayed.Remove(delayedMethod);
                     i--;

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Core.FrameManager
 {
 	/// <summary>
 	/// Counts calls and fires on the call where the counter equals Delay, so Delay 2 runs on calls
-	/// 1, 4, 7 and so on.
+	/// 3, 6, 9 and so on, and Delay 0 on every call.
 	/// </summary>
 	public class FrameManagerAction: MonoBehaviour
 	{
@@ -34,8 +34,10 @@ namespace Assets.Scripts.Core.FrameManager
 				_counter = 0;
 				FrameAction.Invoke();
 			}
-			// Incremented after the reset too, so the counter is 1 after a firing, not 0.
-			_counter++;
+			else
+			{
+				_counter++;
+			}
 		}
 	}
 }

@@ -16,8 +16,8 @@ namespace Assets.Scripts.Core.GameObjectManager
         /// </summary>
         public enum FacingDirection
         {
-            UP = 270,
-            DOWN = 90,
+            UP = 90,
+            DOWN = 270,
             LEFT = 180,
             RIGHT = 0
         }
@@ -123,7 +123,7 @@ namespace Assets.Scripts.Core.GameObjectManager
             string path = current.name + "/" + prevPath;
             if (current.transform.parent != null)
             {
-                path = GetPath(current.transform.parent.gameObject, prevPath) + path;
+                path = GetPath(current.transform.parent.gameObject) + path;
             }
             return path;
         }
@@ -147,7 +147,7 @@ namespace Assets.Scripts.Core.GameObjectManager
 
         /// <summary>
         /// Atan2 gives degrees counterclockwise from +X; for a target straight above and facing UP,
-        /// 90 minus 270 gives -180.
+        /// 90 minus 90 gives 0.
         /// </summary>
         public static Quaternion FaceObject(Vector2 startingPosition, Vector2 targetPosition, FacingDirection facing)
         {
