@@ -63,8 +63,8 @@ public class ChaseTargetUObj : Conditional
 
         _npc.Npc.LaunchAnimation(_animationWalk);
         TouchKiller.Walk = true;
-        // Speed is re-evaluated every 0.1 seconds while moving; the arrival callback removes the
-        // check.
+        // Speed is re-evaluated every 0.1 seconds while moving; the arrival callback, or OnEnd when
+        // the tree ends the task first, removes the check.
         FrameCreator.AddFixed(CheckRunState, 0.1f);
             _npc.Npc.GoToDynamicTarget(
         () =>
@@ -133,5 +133,10 @@ public class ChaseTargetUObj : Conditional
             return TaskStatus.Failure;
         }
         return _actIsCompleted ? TaskStatus.Success : TaskStatus.Running;
+    }
+
+    public override void OnEnd()
+    {
+        FrameCreator.RemoveFixed(CheckRunState);
     }
 }

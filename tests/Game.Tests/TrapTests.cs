@@ -239,6 +239,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LogsWithNoOneAtTheDropPointStayUsable()
+        {
+            var logs = Create(UObjectBase.ObjectAiTypeE.Logs, 100, 100);
+            UseInRange(logs);
+            EngineLoop.RunFrames(10);
+            Assert.True(logs.CanBeUsed());
+            Assert.True(logs.Normal.activeSelf);
+            Assert.False(logs.Active.activeSelf);
+        }
+
+        [Fact]
         public void ToiletWithoutAVictimDoesNotFlush()
         {
             var toilet = Create(UObjectBase.ObjectAiTypeE.Toilet, 100, 100);
@@ -418,7 +429,7 @@ namespace Game.Tests
         {
             var car = Create(UObjectBase.ObjectAiTypeE.OutsideVehicleLeftToRightFast, 400, 100);
             var start = car.transform.position;
-            var guest = Guest(At(150, 100));
+            var guest = Guest(At(650, 100));
             Assert.False(car.CanBeUsed());
             Time.timeScale = 10;
             for (var i = 0; i < 400 && car.transform.position == start; i++)
@@ -867,6 +878,20 @@ namespace Game.Tests
             Assert.True(player.StatusData.IsDead);
             Assert.Equal(0, GameController.Instance.GetKilled());
             Assert.False(GameController.Instance.guiComboController.Clip.activeSelf);
+        }
+
+        // R held on past the pick-up (`hold R`, `wait 60`) picks the stabbed guest up once and keeps him.
+        [Fact]
+        public void HeldPickUpKeyPicksTheBodyUpOnce()
+        {
+            var player = Play(1);
+            Input.PressKey(KeyCode.E);
+            EngineLoop.RunFrames(30);
+            Input.SetKey(KeyCode.R, true);
+            EngineLoop.RunFrames(60);
+            Input.SetKey(KeyCode.R, false);
+            EngineLoop.RunFrames(5);
+            Assert.NotNull(player.StatusData.CarriedBody);
         }
 
         // Space at the Vegas window takes the killer through it to the far side, and again back.

@@ -108,7 +108,7 @@ namespace Assets.Scripts.Char
             get
             {
                 bool one = CheckGamepad() && _gamepad.Action2.WasPressed;
-                bool kb = Input.GetKey(KeyCode.R);
+                bool kb = Input.GetKeyDown(KeyCode.R);
                 bool touch = TouchKiller.PickUp;
                 return one || kb || touch;
             }

@@ -88,9 +88,13 @@ namespace Assets.Scripts.Char
             this.Npc.ParamsData.IsCharController = true;
 
             // Reuses an existing CharacterController on the clip and only adds one when none is
-            // present, so calling Init twice does not stack components.
-            this._pers = this.Npc.GetNpcCompsData().Clip.GetComponent<CharacterController>() ??
-                         this.Npc.GetNpcCompsData().Clip.AddComponent<CharacterController>();
+            // present, so calling Init twice does not stack components. The check uses the engine's
+            // == so that a destroyed component counts as none.
+            this._pers = this.Npc.GetNpcCompsData().Clip.GetComponent<CharacterController>();
+            if (this._pers == null)
+            {
+                this._pers = this.Npc.GetNpcCompsData().Clip.AddComponent<CharacterController>();
+            }
 
             this.Npc.SetHighLight(true);
             this._isInit = true;

@@ -418,7 +418,7 @@ namespace Assets.Scripts.Npc
             {
                 _npcCompsData.CharController.center = _defaultCharControllPos;
                 _npcCompsData.Clip.transform.rotation =
-                    new Quaternion(_npcCompsData.Clip.transform.rotation.x, _npcCompsData.Clip.transform.rotation.y, 0, 0);
+                    Quaternion.Euler(_npcCompsData.Clip.transform.eulerAngles.x, _npcCompsData.Clip.transform.eulerAngles.y, 0);
             }
             return true;
         }
@@ -926,11 +926,13 @@ namespace Assets.Scripts.Npc
             var p2 = new Vector2(_rayVisionTarget.transform.position.x, _rayVisionTarget.transform.position.y + 25);
 
             var lineWidth = Vector2.Distance(_npcCompsData.SignAncor.transform.position, p2);
-            // Dimensions and rotation are set on RayToDeadBody without a null check, even though
-            // showing and hiding it check for null.
-            _npcCompsData.RayToDeadBody.dimensions = new Vector2(lineWidth, 1);
-            _npcCompsData.RayToDeadBody.transform.rotation = GOManager.FaceObject(_npcCompsData.SignAncor.transform.position,
-                p2, GOManager.FacingDirection.RIGHT);
+            // Like showing and hiding it, sizing and turning RayToDeadBody checks for null.
+            if (_npcCompsData.RayToDeadBody != null)
+            {
+                _npcCompsData.RayToDeadBody.dimensions = new Vector2(lineWidth, 1);
+                _npcCompsData.RayToDeadBody.transform.rotation = GOManager.FaceObject(_npcCompsData.SignAncor.transform.position,
+                    p2, GOManager.FacingDirection.RIGHT);
+            }
             _rayVisionCnt++;
             if (_rayVisionCnt > 30)
             {
@@ -987,6 +989,7 @@ namespace Assets.Scripts.Npc
                 LaunchAnimation(AnimationTypeE.GetUp);
                 _npcCompsData.AnimatorComp.AnimationCompleted = ((sprite, clip) =>
                 {
+                    _npcCompsData.AnimatorComp.AnimationCompleted = null;
                     WakeUpAction();
                     LaunchAnimation(AnimationTypeE.Stand);
                 });

@@ -48,11 +48,15 @@ namespace Assets.Scripts.SceneObjects
       this.HighLight.SetActive(false);
       this.Active.SetActive(true);
       this.Normal.SetActive(false);
-      // With no victim available the logs stay in the Active state and no animation callbacks are
-      // wired.
+      // With no victim available the logs go back to their usable Normal state and the killer asks
+      // for a victim; no animation callbacks are wired.
       bool flag = this.IsAvailableVictim();
       if (!flag)
+      {
+        this.Reset();
+        NpcController.GetPlayer().GetDialogController().ShowDialogTextAndRemoveOnTimer(Lang.Transl("I need a victim"), 50);
         return;
+      }
       // Damage fires on the clip's animation event, so the hit lands on the frame the logs fall,
       // not when the player presses use.
       this._logsActiveComp.AnimationEventTriggered = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>) ((a, b, c) => this.InflictDamage());

@@ -87,9 +87,9 @@ namespace Assets.Scripts.SceneObjects
 
     public void DriveIn()
     {
-      // The duration is an integer Random.Range(4, 6), so it is 4 or 5 seconds, never 6. Despite
-      // the class name, it moves 1000 units in the negative x direction.
-      HOTween.To((object) this.transform, (float) UnityEngine.Random.Range(4, 6), new TweenParms().Prop("localPosition", (object) new Vector3(-1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
+      // The duration is an integer Random.Range(4, 6), so it is 4 or 5 seconds, never 6. Like its
+      // class name says, it moves 1000 units right of the start.
+      HOTween.To((object) this.transform, (float) UnityEngine.Random.Range(4, 6), new TweenParms().Prop("localPosition", (object) new Vector3(1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
     }
 
     private void ResetPosition()

@@ -91,15 +91,21 @@ namespace Assets.Scripts.SceneObjects
 		{
 			// Clears the fade-in handler so that the last fade-out ends the loop; the object is
 			// then marked used.
-			redLightAlpha.OnFadeIn = null;
-			redLightAlpha.OnFadeOut = () =>
-			{
+			// redLightAlpha is set only when a RedLight child exists; without one the fire goes out
+			// at once.
+			if (redLightAlpha != null) {
+				redLightAlpha.OnFadeIn = null;
+				redLightAlpha.OnFadeOut = () =>
+				{
+					InProgress.SetActive (false);
+					Used.SetActive (true);
+				};
+
+				redLightAlpha.FadeOut (0, 10);
+			} else {
 				InProgress.SetActive (false);
 				Used.SetActive (true);
-			};
-
-			// redLightAlpha is set only when a RedLight child exists.
-			redLightAlpha.FadeOut (0, 10);
+			}
 			Normal.SetActive (false);
 			Active.SetActive (false);
 			AudioController.Instance.StopAudio(AudioController.Instance.S_FIRE);

@@ -14,14 +14,17 @@ namespace Assets.Scripts.Weapons
         public Vector2 InstPostitionOffset = new Vector2();
 
         /// <summary>
-        /// Path values without a case, such as OilSlickInst, get a bare descriptor. Its Path is the
-        /// first enum member and its DamageType is Knife, the first WeaponTypeE member.
+        /// Each path gets its resource path and the weapon that resource uses.
         /// </summary>
         public static WeaponInstDescriptior ConstructInst(Weapon.WeaponInstPathE instType)
         {
             var inst = new WeaponInstDescriptior();
             switch (instType)
             {
+                case Weapon.WeaponInstPathE.OilSlickInst:
+                    inst.Path = instType;
+                    inst.DamageType = Weapon.WeaponTypeE.OilSlick;
+                    break;
                 case Weapon.WeaponInstPathE.ElectricitySlickInst:
                     inst.Path = instType;
                     // Only the electricity slick is shifted, by (-20, -15).
