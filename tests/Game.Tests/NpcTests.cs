@@ -69,6 +69,25 @@ namespace Game.Tests
             Assert.Null(StatusEffectController.GetInList(npc, StatusEffectData.EffectTidE.Stun));
         }
 
+        // A touch player stunned on his way to the tapped marker: the tree ends the chase and its speed
+        // check with it, so the stunned killer's path speed stays 0.
+        [Fact]
+        public void StunEndsTheTouchPlayersChaseAndItsSpeedCheck()
+        {
+            using (new TouchTests())
+            {
+                var player = NpcController.GetPlayer();
+                var tap = new Vector2(1512, 288);
+                Input.SetTouches(new Touch { phase = TouchPhase.Began, position = tap });
+                EngineLoop.RunFrames(1);
+                Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = tap });
+                EngineLoop.RunFrames(20);
+                player.BaseAiComp.StoonNpc(300);
+                EngineLoop.RunFrames(60);
+                Assert.Equal(0f, player.GetNpcCompsData().AiPathScript.Speed);
+            }
+        }
+
         [Fact]
         public void AIPathWalksAroundABlockedCell()
         {
