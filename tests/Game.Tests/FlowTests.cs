@@ -96,6 +96,9 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			EnterPointMainMenu.DeviceAchievementController = new DeviceAchievements();
+			// Achievements and opened characters outlast a test: an earlier one may have unlocked it already.
+			((System.Collections.IList)typeof(AchievementController).GetField("_unlocked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(AchievementController.Instance)).Clear();
+			PlayerPrefs.DeleteKey("Woodman");
 			Assert.False(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Woodman));
 			AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill15PeopleInRow);
 			Assert.True(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Woodman));

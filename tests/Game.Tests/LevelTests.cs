@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using Assets.Scripts;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Touch;
@@ -403,6 +405,43 @@ namespace Game.Tests
 			Frames(400, () => Game.LevelIsPlayable && !App.View.Gui.Shadow.IsShow() && NpcController.GetPlayer() != null && !NpcController.GetPlayer().StatusData.IsDead);
 			Assert.False(Game.IsLoosedGame);
 			Assert.Equal(6, NpcController.GetNpcCount());
+		}
+
+		// A lone kill whose streak ran out leaves no count behind: a kill much later is a lone kill again.
+		[Fact]
+		public void AKillAfterALoneKillsStreakRanOutScoresNoCombo()
+		{
+			Play(1);
+			var guests = NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).Take(2).ToList();
+			NpcController.KillNpc(guests[0]);
+			EngineLoop.RunFrames(130);
+			NpcController.KillNpc(guests[1]);
+			EngineLoop.RunFrames(130);
+			Assert.Equal(0, Game.ScoreCombo);
+		}
+
+		// The streak achievements come at 5, 10 and 15 kills in a row; Kill15PeopleInRow opens the Woodman.
+		[Fact]
+		public void FifteenKillsInARowOpenTheWoodman()
+		{
+			Play(1);
+			var unlocked = (System.Collections.IList)typeof(AchievementController).GetField("_unlocked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(AchievementController.Instance);
+			unlocked.Clear();
+			PlayerPrefs.DeleteKey("Woodman");
+			try
+			{
+				for (var kill = 1; kill <= 15; kill++)
+				{
+					Assert.False(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Woodman));
+					Game.GetComboController().UpdateCombo(Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.SingleKill);
+				}
+				Assert.True(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Woodman));
+			}
+			finally
+			{
+				unlocked.Clear();
+				PlayerPrefs.DeleteKey("Woodman");
+			}
 		}
 	}
 }
