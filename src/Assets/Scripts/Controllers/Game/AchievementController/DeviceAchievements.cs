@@ -11,6 +11,9 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
         private TaskExecutor _taskManager = new TaskExecutor();
         public Dictionary<SteamStatsAndAchievements.EClientGameState, string> AchievementDictionary = new Dictionary<SteamStatsAndAchievements.EClientGameState, string>();
         public bool IsInit = false;
+        // What the last answered load said of each achievement: the service may answer after the asking call returns.
+        private Dictionary<string, double> _loadedProgress = new Dictionary<string, double>();
+        private Dictionary<string, bool> _loadedCompleted = new Dictionary<string, bool>();
 
         public DeviceAchievements()
         {
@@ -103,9 +106,10 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                     {
                         foreach (var a in achievements)
                             if (a.id == id)
-                                result = a.percentCompleted;
+                                _loadedProgress[id] = a.percentCompleted;
                     }
                 });
+                _loadedProgress.TryGetValue(id, out result);
             }
             return result;
         }
@@ -121,9 +125,10 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                     {
                         foreach (var a in achievements)
                             if (a.id == id)
-                                result = a.completed;
+                                _loadedCompleted[id] = a.completed;
                     }
                 });
+                _loadedCompleted.TryGetValue(id, out result);
             }
             return result;
         }

@@ -36,10 +36,9 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
         {
             if (Authenticated)
             {
-                m_saving = false;
                 ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName,
                     DataSource.ReadCacheOrNetwork,
-                    ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+                    ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { m_saving = false; SavedGameOpened(status, game); });
             }
         }
 
@@ -48,10 +47,9 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
             if (Authenticated)
             {
                 Debug.Log(("Saving progress to the cloud... filename: " + m_saveName));
-                m_saving = true;
                 ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName,
                     DataSource.ReadCacheOrNetwork,
-                    ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+                    ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { m_saving = true; SavedGameOpened(status, game); });
             }
             else
             {
@@ -85,6 +83,9 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
         {
             if (status == SavedGameRequestStatus.Success)
             {
+                // A slot opened for the first time holds no save yet.
+                if (data.Length == 0)
+                    return;
                 SaveGameController.Instance.SetTempSaveGameData(ByteArrayToObject(data));
                 App.View.Gui.CloudSynchronizePopUp.Show();
             }
