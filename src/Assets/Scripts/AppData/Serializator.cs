@@ -63,7 +63,6 @@ namespace Assets.Scripts.AppData
         {
             if (textFile == null) return default(T);
 
-            var fs = new FileStream(_path, FileMode.Open);
             var obj = default(T);
             try
             {
@@ -77,10 +76,6 @@ namespace Assets.Scripts.AppData
             {
                 Debug.Log("Failed to deserialize. Reason: " + e.Message);
                 throw;
-            }
-            finally
-            {
-                fs.Close();
             }
             return obj;
         }

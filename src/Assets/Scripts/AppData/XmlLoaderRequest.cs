@@ -71,17 +71,16 @@ namespace Assets.Scripts.AppData
         /// </param>
         private void Complete(WWW www)
         {
+            _isStartLoad = false;
             if (ReferenceEquals(www.error, null))
             {
                 if (_onComplete != null)
                 {
-                    _isStartLoad = false;
                     _onComplete(www.text);
                 }
             }
             else if (_onError != null)
             {
-                _isStartLoad = false;
                 _onError();
             }
         }

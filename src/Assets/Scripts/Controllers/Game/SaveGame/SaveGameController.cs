@@ -70,7 +70,7 @@ namespace Assets.Scripts.Controllers.Game.SaveGame
 				BinaryFormatter bf = new BinaryFormatter();
 				//Application.persistentDataPath is a string, so if you wanted you can put that into debug.log if you want to know where save games are located
 				string file = Application.persistentDataPath + "/savedGames.gd.tmp";
-				FileStream fs = File.Create(file);
+				using FileStream fs = File.Create(file);
 				bf.Serialize(fs, saveGame);
 				fs.Close();
 				saveSucceeded = true;
@@ -114,7 +114,7 @@ namespace Assets.Scripts.Controllers.Game.SaveGame
 				{
 					BinaryFormatter bf = new BinaryFormatter();
 					//Application.persistentDataPath is a string, so if you wanted you can put that into debug.log if you want to know where save games are located
-					FileStream file = File.Open(Application.persistentDataPath + "/savedGames.gd", FileMode.Open);
+					using FileStream file = File.Open(Application.persistentDataPath + "/savedGames.gd", FileMode.Open);
 					saveGame = (SaveGameData) bf.Deserialize(file);
 					file.Close();
 
