@@ -285,6 +285,7 @@ namespace Assets.Scripts.Controllers.Engine
         private const string LANGUAGE_KEY = "language";
 
         private const string TWITCH_KEY = "twitch";
+        private const string TWITCH_OFFLINE_KEY = "twitch_offline";
         private const string TWITCH_OAUTH_KEY = "twitch_oauth";
         private const string TWITCH_NICKNAME_KEY = "twitch_nickname";
         private const string TWITCH_CHAT_KEY = "twitch_chat";
@@ -580,6 +581,7 @@ namespace Assets.Scripts.Controllers.Engine
             language.Load(LANGUAGE_KEY, defLanguage);
 
             twitch.Load(TWITCH_KEY, defTwitch);
+            twitchOffline.Load(TWITCH_OFFLINE_KEY, defTwitchOffline);
             twitchOauth.Load(TWITCH_OAUTH_KEY, defTwitchOauth);
             twitchNickname.Load(TWITCH_NICKNAME_KEY, defTwitchNickname);
             twitchChat.Load(TWITCH_CHAT_KEY, defTwitchChat);
@@ -609,6 +611,7 @@ namespace Assets.Scripts.Controllers.Engine
             language.Save();
 
             twitch.Save();
+            twitchOffline.Save();
             twitchOauth.Save();
             twitchNickname.Save();
             twitchChat.Save();

@@ -591,8 +591,8 @@ namespace Assets.Scripts.Controllers.Game
 						int score = (int)(Mathf.Floor(Instance._score) + Mathf.Floor(Instance.TimeScore));
 						levelData.Score = score;
 
-						// 320 seconds is the limit the code uses for the three-minute achievement.
-						if (_instance.FinishTime < 320 && LevelManager.CompareToStatus(_instance.currentLevelNum, LevelManager.LevelStatusE.CanBeCompletedIn3Min))
+						// 180 seconds: the three minutes of the achievement.
+						if (_instance.FinishTime < 180 && LevelManager.CompareToStatus(_instance.currentLevelNum, LevelManager.LevelStatusE.CanBeCompletedIn3Min))
 						{
 							AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.CompleteLevelIn3Min);
 						}

@@ -30,7 +30,9 @@ namespace Assets.Scripts.Controllers.Npc
         {
             Clip = clip;
             SignNormalAnimator = GameObjectManager.GOManager.GetChildByName(Clip, "SignNormal").GetComponent<tk2dSpriteAnimator>();
-            SignNormalAnimator.gameObject.AddComponent<PhoneSignHandler>();
+            // A clone of an initialised clip already carries its handler.
+            if (SignNormalAnimator.GetComponent<PhoneSignHandler>() == null)
+                SignNormalAnimator.gameObject.AddComponent<PhoneSignHandler>();
             SignSliced = GameObjectManager.GOManager.GetChildByName(Clip, "SignSliced").GetComponent<tk2dSlicedSprite>();
             SignText = GameObjectManager.GOManager.GetChildByName(Clip, "SignText").GetComponent<tk2dTextMesh>();
             EmmitersContainer = GameObjectManager.GOManager.GetChildByName(Clip, "Emmiters");
@@ -103,9 +105,9 @@ namespace Assets.Scripts.Controllers.Npc
         private void UpdateEmmiters()
         {
             SirenEmmiter.SetActive(_signData.SignEmmiterType == SignBase.SignEmmiterTypeE.Siren);
-            // Fires only once the bar is full. Ceil on both sides means 0.14*100 = 14 matches
-            // width 14 despite float error.
-            MaxSuspEmmiter.SetActive((_signData.SignEmmiterType == SignBase.SignEmmiterTypeE.MaxSusp) && (Mathf.Ceil(SignSliced.dimensions.x) >= Mathf.Ceil(_signData.DimensionsOnePercent.x * 100)));
+            // Fires only once the bar is full: the width is DimensionsOnePercent.x times the suspicion,
+            // which stops at 100, so a full bar is exactly DimensionsOnePercent.x * 100.
+            MaxSuspEmmiter.SetActive((_signData.SignEmmiterType == SignBase.SignEmmiterTypeE.MaxSusp) && (SignSliced.dimensions.x >= _signData.DimensionsOnePercent.x * 100));
             if ((_signData.SignEmmiterType != SignBase.SignEmmiterTypeE.Siren) && (_signData.SignEmmiterType != SignBase.SignEmmiterTypeE.MaxSusp))
             {
                 GameObjectManager.GOManager.DeactivateAllChilds(EmmitersContainer);

@@ -71,6 +71,7 @@ namespace Assets.Scripts.Controllers.Touch
 
     private static void HideLight(GameObject go)
     {
+      if (!_canPlay) return;
       FadeOut(go, _time, 0, (() => ShowLight(go)));
     }
 

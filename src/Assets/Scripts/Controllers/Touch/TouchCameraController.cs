@@ -56,7 +56,7 @@ namespace Assets.Scripts.Controllers.Touch
 
       // Small movement is ignored, for example an average of 1.0 with a pinch of 1.5 is below
       // 1.75.
-      if (deltaAvg < TOUCH_TOLERANCE && delta < TOUCH_TOLERANCE)
+      if (deltaAvg < TOUCH_TOLERANCE && Mathf.Abs(delta) < TOUCH_TOLERANCE)
       {
         Action = DoubleTouch.No;
         return;

@@ -119,10 +119,10 @@ namespace Assets.Scripts.Controllers.Touch
           _firstShowOriginalItem = true;
           _btnUseItem.SetActive(_killer.GetInventory().HaveAnyAvaibleItem());
         }
-        // Action buttons need Virtual control and no open news paper. Because of the ||, they hide
-        // only when the killer is both stunned and exhausted.
+        // Action buttons need Virtual control, no open news paper and a killer neither stunned nor
+        // exhausted.
         bool flag = !GameController.Instance.NewsTipWindow.IsShowPaper() 
-                    && TouchController.ControllType == TouchController.TouchControllerType.Virtual && (!_killer.StatusData.IsStuned || !_killer.StatusData.IsExhausted);
+                    && TouchController.ControllType == TouchController.TouchControllerType.Virtual && (!_killer.StatusData.IsStuned && !_killer.StatusData.IsExhausted);
         _btnShift.SetActive(flag);
         _btnDance.SetActive(flag);
         _btnAttack.SetActive(flag);
