@@ -85,6 +85,7 @@ namespace Assets.Scripts.Controllers.Game.Combo
         {
             if (killCount <= 1)
             {
+                timerDuration = comboAddTime;
                 killCount = 0;
                 return;
             }
