@@ -50,7 +50,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.Die, "GPGS_ACHIEVEMENT_UNBOWED");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillCallingCop, "GPGS_ACHIEVEMENT_HEY_STOP");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillVegasThieves, "GPGS_ACHIEVEMENT_RETRIBUTION");
-            AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.CompleteGame, "GPGS_ACHIEVEMENT_COMPLETE_GAME");
+            AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.CompleteGame, "GPGS_ACHIEVEMENT_MMMANIAC");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.LoseLevelWith1Alive, "GPGS_ACHIEVEMENT_LOSER");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.GetAssKickingForDance, "GPGS_ACHIEVEMENT_IM_SEXY_AND_I_KNOW_IT");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillStuned, "GPGS_ACHIEVEMENT_SWEET_DREAMS");

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.Die, "com.veltato.partyhard.achievement.unbowed");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillCallingCop, "com.veltato.partyhard.achievement.hey_stop");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillVegasThieves, "com.veltato.partyhard.achievement.retribution");
-            AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.CompleteGame, "com.veltato.partyhard.achievement.complete_game");
+            AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.CompleteGame, "com.veltato.partyhard.achievement.mmmaniac");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.LoseLevelWith1Alive, "com.veltato.partyhard.achievement.loser");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.GetAssKickingForDance, "com.veltato.partyhard.achievement.im_sexy_and_i_know_it");
             AchievementDictionary.Add(SteamStatsAndAchievements.EClientGameState.KillStuned, "com.veltato.partyhard.achievement.sweet_dreams");
