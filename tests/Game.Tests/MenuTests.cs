@@ -206,6 +206,7 @@ namespace Game.Tests
 			Menus.Key(KeyCode.Return);
 			Menus.Key(KeyCode.Return);
 			string rows = "ScreenContainer(Clone)/VideoAudioOptions(Clone)/Menu/Buttons/";
+			Assert.Equal("1280X720", Menus.Text(rows + "Button0/Submenu"));
 			Assert.Equal("70", Menus.Text(rows + "Button3/Submenu"));
 			Assert.Equal("60", Menus.Text(rows + "Button4/Submenu"));
 			File.Delete(Menus.Data("PlayerPrefs.txt"));
@@ -335,6 +336,7 @@ namespace Game.Tests
 		{
 			Menus.Start(phone: true, levelOneOpen: true);
 			Assert.True(TouchController.TouchMobileMode);
+			Assert.Equal("OPTIONS", Menus.Text("ScreenContainer(Clone)/TitleScreenMobileMenu(Clone)/Menu/Buttons/Button1"));
 			Menus.Tap("ScreenContainer(Clone)/TitleScreenMobileMenu(Clone)/Menu/Buttons/Button1");
 			Assert.True(Gui.TitleScrn.optionsMenuMobile.IsShow());
 			string options = "ScreenContainer(Clone)/OptionsMenuMobile(Clone)/Menu/Buttons/";

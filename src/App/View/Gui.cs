@@ -263,6 +263,7 @@ namespace App.View
             {
                 bool needLoad = false;
                 ScreenComponent screenSomponent = null;
+                Func<bool> loadCompleteFunc = null;
                 // This check always passes after the early return above.
                 if (_prevScrens.Count > 0)
                 {
@@ -273,11 +274,12 @@ namespace App.View
                         // Uses the no-argument NeedLoadContent, because the back path has no data
                         // to pass. Only the overlay's first callback is given; OnCompleteShow is
                         // attached from inside BackScreenAction instead.
+                        loadCompleteFunc = screenSomponent.IsCompleteLoadContent;
                         needLoad = screenSomponent.NeedLoadContent();
                     }
                 }
 
-                Shadow.ShowAndHide(BackScreenAction, null, needLoad,null);
+                Shadow.ShowAndHide(BackScreenAction, null, needLoad, loadCompleteFunc);
             }
             else
             {

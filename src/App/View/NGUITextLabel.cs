@@ -83,6 +83,8 @@ namespace App.View
 			}
 			
 			_textMesh.text = text;	
+
+			if (roundCoords) RoundCoords();
 		}
 
 		public string GetText()
@@ -102,6 +104,7 @@ namespace App.View
 		{
 			_container	= null;
 			_textMesh 	= null;
+			_isInit		= false;
 		}
 
 

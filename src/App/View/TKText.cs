@@ -114,6 +114,7 @@ namespace App.View
 		{
 			_container	= null;
 			_textMesh 	= null;
+			_isInit		= false;
 		}
 
 		/// <summary>
@@ -122,6 +123,7 @@ namespace App.View
 		/// </summary>
 		public int CountChars()
 		{
+			if (!_isInit)	return 0;
 			return _textMesh.maxChars;
 		}
 
@@ -146,6 +148,7 @@ namespace App.View
 
 		public void SetMaxChars(int max)
 		{
+			if (!_isInit)	return;
 			_textMesh.maxChars = max;
 		}
 

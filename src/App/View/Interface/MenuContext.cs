@@ -90,11 +90,12 @@ namespace App.View.Interface
 			this.UpdateMenu(true);
 			this._menuButtonsGO.Clear();
 			// Both lists are set to null after clearing, so any later call that reads them throws
-			// until they are rebuilt.
+			// until they are rebuilt; the per-frame UpdateMenuState is removed with them.
 			this._menuButtonsGO = null;
 			this._menuButtons.Clear();
 			this._menuButtons = null;
 			this._buttonsContainer = null;
+			Assets.Scripts.Core.FrameManager.FrameCreator.RemoveGUI(new Action(this.UpdateMenuState));
 		}
 
 		/// <summary>

@@ -152,8 +152,9 @@ namespace Assets.Scripts.View.Menu
             else if (uSaveGameData.CurrentLevelNum == 6 && uSaveGameData.IsLevelOpen(LevelManager.Levels.DevLv010Bus))
             {
                 _menuButtons[3].SetActivate(true);
-                // Selection may have moved after the activations above, so the player type is read
-                // again.
+                // The selection is moved to the first active button after the activations above,
+                // and the player type is read again from there.
+                SelectFirstActive();
                 CheckPlayer();
             }
             SelectFirstActive();
@@ -175,7 +176,7 @@ namespace Assets.Scripts.View.Menu
                 // Play is only appended once, so a repeat pick reuses the same entry.
                 _menuButton7.MouseOver();
             }
-            else if (TouchController.ControllType == TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
+            else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
             {
                 _menuButtons.Remove(_menuButton7);
             }

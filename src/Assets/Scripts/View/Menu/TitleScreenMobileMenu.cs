@@ -51,7 +51,7 @@ namespace Assets.Scripts.View.Menu
             this._menuButtons.Add(btnContinue);
 
             GestureButton btnOptions = new GestureButton(this._menuButtonsGO[1], new System.Action(this.OnClickOptions));
-            btnOptions.SetLabel(Lang.Transl(string.Empty).ToUpper());
+            btnOptions.SetLabel(Lang.Transl("Options").ToUpper());
             btnOptions.SetLabelColors(Gui.GuiTextGreen, Gui.GuiTextBlue);
             this._menuButtons.Add(btnOptions);
 

@@ -33,8 +33,8 @@ namespace Assets.Scripts.View.Menu
 		}
 
 		/// <summary>
-		/// Buttons are built only on the first show, so later shows reuse the same submenus and the
-		/// values they read at construction.
+		/// Buttons are built only on the first show, so later shows reuse the same submenus, which
+		/// read the stored values again.
 		/// </summary>
 		protected override void OnShow()
 		{
@@ -44,8 +44,12 @@ namespace Assets.Scripts.View.Menu
 				this.CreateButtons();
 			}
 			MenuInputManager.Instance.SetMenuContext(this);
-            // Submenus are not re-read here, unlike the mobile menu, so a value changed elsewhere
-            // while this menu is alive is not picked up.
+            // Submenus are re-read here, as in the mobile menu, so a value changed elsewhere
+            // while this menu is alive is picked up.
+            foreach (SubmenuContext item in this._submenuList)
+            {
+                item.ReadCurrentValueFromGameOptions();
+            }
             this.UpdateMenu(false);
             this.SelectFirstActive();
 		}

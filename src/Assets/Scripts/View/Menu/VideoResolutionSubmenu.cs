@@ -25,8 +25,10 @@ namespace Assets.Scripts.View.Menu
 			this.availableValueList.Add("1280x720");
 			this.availableValueList.Add("1600x900");
 			this.availableValueList.Add("1920x1080");
-			// Unlike the other submenus, the label is not set from currentValue here.
+			// The label shows the stored resolution, also one outside the list, which leaves
+			// currentValue unset.
 			this.ReadCurrentValueFromGameOptions();
+			base.SetNewLabel(GameOptionsController.Instance.Resolution);
 			GestureButton item = new GestureButton(this._menuButtonsGO[0], new System.Action(this.PreviousValue), null, null);
 			item.SetLabel(Lang.Transl(string.Empty).ToUpper());
 			this._menuButtons.Add(item);
