@@ -224,7 +224,7 @@ public class NpcBaseAi : MonoBehaviour
         Npc.AddLog("unInvestigatedBody Passed");
         // Any witness reaction resets the no-alarm achievements.
         AchievementController.AchievementController.Instance.ResetAchievement(AchievementController.SteamStatsAndAchievements.EClientGameState.KillWithoutAlarm);
-        AchievementController.AchievementController.Instance.ProcessAchievement(AchievementController.SteamStatsAndAchievements.EClientGameState.CompleteLevelWithoutAlarm);
+        AchievementController.AchievementController.Instance.ResetAchievement(AchievementController.SteamStatsAndAchievements.EClientGameState.CompleteLevelWithoutAlarm);
         Npc.AddLog("OnSpotedBody");
         
         // Pending animation callbacks and the target are dropped and the tree is stopped before a

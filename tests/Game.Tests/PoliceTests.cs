@@ -80,9 +80,13 @@ namespace Game.Tests
             var police = Vehicle("Police");
             var victim = Guest(306, 180);
             Guest(290, 180);
+            ((IList)typeof(AchievementController).GetField("_unlocked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AchievementController.Instance)).Clear();
+            PlayerPrefs.DeleteKey("Ninja");
             victim.Kill();
 
             Assert.True(RunUntil(NpcController.IsSomeoneCallingCops, 120));
+            // The alarm spoils the level without alarm: it opens no Ninja.
+            Assert.False(EnterPointMainMenu.DeviceAchievementController.IsOpenCharacter(NpcStatusData.PlayerTypeE.Ninja));
             Assert.True(RunUntil(() => NpcController.GetCop() != null, 400));
             Assert.Same(_player, GameController.Instance.PoliceArrestNpc);
             // The cop walks up to the player, who is stopped and pointed at.
@@ -94,8 +98,6 @@ namespace Game.Tests
             Assert.True(RunUntil(police.IsParked, 300));
 
             // The retry starts without the alarm: a win with nobody alarmed opens the Ninja.
-            ((IList)typeof(AchievementController).GetField("_unlocked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AchievementController.Instance)).Clear();
-            PlayerPrefs.DeleteKey("Ninja");
             Input.PressKey(KeyCode.Space);
             Assert.True(RunUntil(() => GameController.Instance.LevelIsPlayable && !NpcController.GetPlayer().StatusData.IsArrested, 400));
             NpcController.GetNpcList().Where(n => !n.StatusData.IsPlayer).ToList().ForEach(NpcController.KillNpc);

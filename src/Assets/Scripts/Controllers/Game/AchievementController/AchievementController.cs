@@ -36,17 +36,10 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			get { return _instance; }
 		}
 
-		/// <summary>
-		/// CompleteLevelWithoutAlarm is reported when a witness raises the alarm: it spoils that
-		/// achievement for the level.
-		/// </summary>
 		public void ProcessAchievement(EClientGameState type)
 		{
 			switch (type)
 			{
-				case EClientGameState.CompleteLevelWithoutAlarm:
-					_alarmRaised = true;
-					return;
 				case EClientGameState.UseTrap:
 					_trapUsed = true;
 					break;
@@ -71,8 +64,15 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			}
 		}
 
+		/// <summary>
+		/// A witness raising the alarm resets CompleteLevelWithoutAlarm: it is spoilt for the level.
+		/// </summary>
 		public void ResetAchievement(EClientGameState type)
 		{
+			if (type == EClientGameState.CompleteLevelWithoutAlarm)
+			{
+				_alarmRaised = true;
+			}
 			_counters[type] = 0;
 		}
 
