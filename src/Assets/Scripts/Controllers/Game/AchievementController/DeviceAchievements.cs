@@ -12,8 +12,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
         public Dictionary<SteamStatsAndAchievements.EClientGameState, string> AchievementDictionary = new Dictionary<SteamStatsAndAchievements.EClientGameState, string>();
         public bool IsInit = false;
         // What the last answered load said of each achievement: the service may answer after the asking call returns.
-        private Dictionary<string, double> _loadedProgress = new Dictionary<string, double>();
-        private Dictionary<string, bool> _loadedCompleted = new Dictionary<string, bool>();
+        private Dictionary<string, UnityEngine.SocialPlatforms.IAchievement> _loaded = new Dictionary<string, UnityEngine.SocialPlatforms.IAchievement>();
 
         public DeviceAchievements()
         {
@@ -106,10 +105,11 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                     {
                         foreach (var a in achievements)
                             if (a.id == id)
-                                _loadedProgress[id] = a.percentCompleted;
+                                _loaded[id] = a;
                     }
                 });
-                _loadedProgress.TryGetValue(id, out result);
+                if (_loaded.ContainsKey(id))
+                    result = _loaded[id].percentCompleted;
             }
             return result;
         }
@@ -125,10 +125,11 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                     {
                         foreach (var a in achievements)
                             if (a.id == id)
-                                _loadedCompleted[id] = a.completed;
+                                _loaded[id] = a;
                     }
                 });
-                _loadedCompleted.TryGetValue(id, out result);
+                if (_loaded.ContainsKey(id))
+                    result = _loaded[id].completed;
             }
             return result;
         }
