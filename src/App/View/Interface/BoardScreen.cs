@@ -338,17 +338,17 @@ namespace App.View.Interface
         {
             scoreValue.SetText(score.ToString().ToUpper());
 
-            float miu = Mathf.Floor((float)(time / 60));
+            float minutes = Mathf.Floor((float)(time / 60));
             int sec = time % 60;
             int hour = 0;
 
-            if (miu >= 60)
+            if (minutes >= 60)
             {
-                hour = (int)Mathf.Floor(miu / 60);
-                miu -= hour * 60;
+                hour = (int)Mathf.Floor(minutes / 60);
+                minutes -= hour * 60;
             }
 
-            string timeText = hour.ToString("00") + ":" + miu.ToString("00") + ":" + sec.ToString("00");
+            string timeText = hour.ToString("00") + ":" + minutes.ToString("00") + ":" + sec.ToString("00");
             timeValue.SetText(timeText.ToUpper());
         }
 
