@@ -57,10 +57,10 @@ namespace Assets.Scripts.View.Menu
         public override void ReadCurrentValueFromGameOptions()
         {
             int num = 0;
-            string fxVolume = GameOptionsController.Instance.GetTwitchPauseDuration();
+            string pauseDuration = GameOptionsController.Instance.GetTwitchPauseDuration();
             foreach (string str in this.availableValueList)
             {
-                if (str.Equals(fxVolume))
+                if (str.Equals(pauseDuration))
                 {
                     this.currentIndex = num;
                     this.currentValue = this.availableValueList[this.currentIndex];
