@@ -90,13 +90,13 @@ namespace Assets.Scripts.View.Menu
             _menuButtons.Add(button2);
             _menuButtonsGO[1].SetActive(Social.localUser.authenticated);
 
-            var button4 = new GestureButton(_menuButtonsGO[2], OnClickBack);
-            _backButton = button4;
+            var backButton = new GestureButton(_menuButtonsGO[2], OnClickBack);
+            _backButton = backButton;
 
-            button4.SetLabel(Lang.Transl("back").ToUpper());
-            button4.SetLabelColors(GuiTextUltraGreen, GuiTextBlue);
-            button4.SetActiveLabelColors(GuiTextUltraGreen, GuiTextBlue);
-            _menuButtons.Add(button4);
+            backButton.SetLabel(Lang.Transl("back").ToUpper());
+            backButton.SetLabelColors(GuiTextUltraGreen, GuiTextBlue);
+            backButton.SetActiveLabelColors(GuiTextUltraGreen, GuiTextBlue);
+            _menuButtons.Add(backButton);
 
             buttonsCreated = true;
         }
@@ -170,13 +170,12 @@ namespace Assets.Scripts.View.Menu
         #region Place your util function here
 
         /// <summary>
-        /// Toggles the sign-in state. The flag below is true when the user is signed out, so its
-        /// name reads the opposite way.
+        /// Toggles the sign-in state.
         /// </summary>
         private void LoginLogout()
         {
-            bool isLogedIn = !Social.localUser.authenticated;
-            if (isLogedIn)
+            bool isLoggedOut = !Social.localUser.authenticated;
+            if (isLoggedOut)
             {
                 // If the achievement controller has not been initialized, this click only starts
                 // the initialization and returns. The user has to press again to authenticate.
