@@ -248,12 +248,12 @@ namespace Assets.Scripts.View.Menu
         /// Locked buttons are disabled and greyed out; open buttons keep the colours already set,
         /// so this only ever locks and never unlocks.
         /// </summary>
-        private void CheckLockButton(bool isOpen, GestureButton _cutButtons)
+        private void CheckLockButton(bool isOpen, GestureButton button)
         {
             if (!isOpen)
             {
-                _cutButtons.SetActivate(false);
-                _cutButtons.SetLabelColors(Gui.GuiTextNA, Gui.GuiTextNABG);
+                button.SetActivate(false);
+                button.SetLabelColors(Gui.GuiTextNA, Gui.GuiTextNABG);
             }
         }
     }
