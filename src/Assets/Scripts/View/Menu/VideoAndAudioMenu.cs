@@ -101,21 +101,21 @@ namespace Assets.Scripts.View.Menu
 
 			// Back is also stored as _backButton so the back input reaches it without the row
 			// being selected.
-			GestureButton item6 = new GestureButton(this._menuButtonsGO[5], new System.Action(this.OnClickBack), null, null);
-			item6.SetLabel(Lang.Transl("Back").ToUpper());
-			item6.SetLabelColors(GuiTextGreen, GuiTextBlue);
-			this._menuButtons.Add(item6);
-			this._backButton = item6;
-			GameObject childByName = GOManager.GetChildByName(this._clip, "Menu");
-			GameObject childByName2 = GOManager.GetChildByName(childByName, "InfoSigns");
-			GameObject childByName3 = GOManager.GetChildByName(childByName2, "InfoSignSelect");
-			tk2dSpriteAnimator component = GOManager.GetChildByName(childByName3, "UObjSign").GetComponent<tk2dSpriteAnimator>();
+			GestureButton backButton = new GestureButton(this._menuButtonsGO[5], new System.Action(this.OnClickBack), null, null);
+			backButton.SetLabel(Lang.Transl("Back").ToUpper());
+			backButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+			this._menuButtons.Add(backButton);
+			this._backButton = backButton;
+			GameObject menu = GOManager.GetChildByName(this._clip, "Menu");
+			GameObject infoSigns = GOManager.GetChildByName(menu, "InfoSigns");
+			GameObject infoSignSelect = GOManager.GetChildByName(infoSigns, "InfoSignSelect");
+			tk2dSpriteAnimator selectAnimator = GOManager.GetChildByName(infoSignSelect, "UObjSign").GetComponent<tk2dSpriteAnimator>();
 			// Plays the animation named after the current device's advance and back buttons, so
 			// the hints match the input in use.
-			component.Play(InputButtonSignController.Instance.GetAdvanceButton());
-			GameObject childByName4 = GOManager.GetChildByName(childByName2, "InfoSignBack");
-			tk2dSpriteAnimator component2 = GOManager.GetChildByName(childByName4, "UObjSign").GetComponent<tk2dSpriteAnimator>();
-			component2.Play(InputButtonSignController.Instance.GetBackButton());
+			selectAnimator.Play(InputButtonSignController.Instance.GetAdvanceButton());
+			GameObject infoSignBack = GOManager.GetChildByName(infoSigns, "InfoSignBack");
+			tk2dSpriteAnimator backAnimator = GOManager.GetChildByName(infoSignBack, "UObjSign").GetComponent<tk2dSpriteAnimator>();
+			backAnimator.Play(InputButtonSignController.Instance.GetBackButton());
 			// Set last, so an exception partway through leaves the flag false and the next show
 			// rebuilds everything.
 			this.buttonsCreated = true;
