@@ -43,12 +43,12 @@ namespace Assets.Scripts.View.Windows
 			
 			// Text and shadow share the same string, with swapped blue tones for the shadow
 			// effect.
-			var tkAdsText = GOManager.GetChildByName(_clip, "Label").GetComponent<tk2dTextMesh>();
-			var tkAdsTextShadow = GOManager.GetChildByName(_clip, "LabelShadow").GetComponent<tk2dTextMesh>();
+			var tkText = GOManager.GetChildByName(_clip, "Label").GetComponent<tk2dTextMesh>();
+			var tkTextShadow = GOManager.GetChildByName(_clip, "LabelShadow").GetComponent<tk2dTextMesh>();
 
-			tkAdsText.color = Gui.GuiPupUpBlueShadow;
-			tkAdsTextShadow.color = Gui.GuiTextBlue;
-			tkAdsText.text = tkAdsTextShadow.text = Lang.Transl("would you like to load your previous save from storage").ToUpper()+"?";
+			tkText.color = Gui.GuiPupUpBlueShadow;
+			tkTextShadow.color = Gui.GuiTextBlue;
+			tkText.text = tkTextShadow.text = Lang.Transl("would you like to load your previous save from storage").ToUpper()+"?";
 			
 			var loadFromCloudButton = new GestureButton(_menuButtonsGO[1], LoadFromCloudClick);
 			loadFromCloudButton.SetLabel(Lang.Transl("ok").ToUpper());
