@@ -31,34 +31,34 @@ namespace Assets.Scripts.View.Menu
 
         protected override void CreateButtons()
         {
-            GestureButton b = new GestureButton(_menuButtonsGO[0], OnClickButton0, null, null);
-            b.SetLabel(Lang.Transl("Cancel").ToUpper());
-            b.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
-            b.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            GestureButton cancelButton = new GestureButton(_menuButtonsGO[0], OnClickButton0, null, null);
+            cancelButton.SetLabel(Lang.Transl("Cancel").ToUpper());
+            cancelButton.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            cancelButton.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
             // Each button is bound to a hardware-mapped sign: cancel to back, main menu to
             // advance, desktop to the additional action.
-            b.SetAnimation(InputButtonSignController.Instance.GetBackButton()); 
+            cancelButton.SetAnimation(InputButtonSignController.Instance.GetBackButton()); 
 
             // Cancel is registered as the back button, so the back input dismisses the popup
             // instead of quitting.
-            _backButton = b;
-            _menuButtons.Add(b);
+            _backButton = cancelButton;
+            _menuButtons.Add(cancelButton);
 
-            GestureButton e = new GestureButton(_menuButtonsGO[1], OnClickButton1, null, null);
-            e.SetLabel(Lang.Transl("Main Menu").ToUpper());
-            e.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
-            e.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
-            e.SetAnimation(InputButtonSignController.Instance.GetAdvanceButton());
-            _forvardButton = e;
-            _menuButtons.Add(e);
+            GestureButton mainMenuButton = new GestureButton(_menuButtonsGO[1], OnClickButton1, null, null);
+            mainMenuButton.SetLabel(Lang.Transl("Main Menu").ToUpper());
+            mainMenuButton.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            mainMenuButton.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            mainMenuButton.SetAnimation(InputButtonSignController.Instance.GetAdvanceButton());
+            _forvardButton = mainMenuButton;
+            _menuButtons.Add(mainMenuButton);
 
-            GestureButton f = new GestureButton(_menuButtonsGO[2], OnClickButton2, null, null);
-            f.SetLabel(Lang.Transl("Desktop").ToUpper());
-            f.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
-            f.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
-            f.SetAnimation(InputButtonSignController.Instance.GetAdditionalActionButton());
-            _forvardButton2 = f;
-            _menuButtons.Add(f);
+            GestureButton desktopButton = new GestureButton(_menuButtonsGO[2], OnClickButton2, null, null);
+            desktopButton.SetLabel(Lang.Transl("Desktop").ToUpper());
+            desktopButton.SetLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            desktopButton.SetActiveLabelColors(Color.white, Gui.GuiPupUpUltramarineShadow);
+            desktopButton.SetAnimation(InputButtonSignController.Instance.GetAdditionalActionButton());
+            _forvardButton2 = desktopButton;
+            _menuButtons.Add(desktopButton);
 
             buttonsCreated = true;
             UpdateMenu(false);        

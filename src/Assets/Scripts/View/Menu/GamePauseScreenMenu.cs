@@ -29,29 +29,29 @@ namespace Assets.Scripts.View.Menu
 
         protected override void CreateButtons()
         {
-            GestureButton b = new GestureButton(_menuButtonsGO[0], OnClickContinue, null, null);
-            b.SetLabel(Lang.Transl("Resume").ToUpper());
-            b.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
-            b.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
-            _menuButtons.Add(b);
+            GestureButton resumeButton = new GestureButton(_menuButtonsGO[0], OnClickContinue, null, null);
+            resumeButton.SetLabel(Lang.Transl("Resume").ToUpper());
+            resumeButton.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
+            resumeButton.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
+            _menuButtons.Add(resumeButton);
 
-            GestureButton h = new GestureButton(_menuButtonsGO[1], OnClickRestart, null, null);
-            h.SetLabel(Lang.Transl("Restart").ToUpper());
-            h.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
-            h.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
-            _menuButtons.Add(h);
+            GestureButton restartButton = new GestureButton(_menuButtonsGO[1], OnClickRestart, null, null);
+            restartButton.SetLabel(Lang.Transl("Restart").ToUpper());
+            restartButton.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
+            restartButton.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
+            _menuButtons.Add(restartButton);
 
-            GestureButton e = new GestureButton(_menuButtonsGO[2], OnClickOptions, null, null);
-            e.SetLabel(Lang.Transl("Options").ToUpper());
-            e.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
-            e.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
-            _menuButtons.Add(e);
+            GestureButton optionsButton = new GestureButton(_menuButtonsGO[2], OnClickOptions, null, null);
+            optionsButton.SetLabel(Lang.Transl("Options").ToUpper());
+            optionsButton.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
+            optionsButton.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
+            _menuButtons.Add(optionsButton);
 
-            GestureButton f = new GestureButton(_menuButtonsGO[3], OnClickQuit, null, null);
-            f.SetLabel(Lang.Transl("Quit").ToUpper());
-            f.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
-            f.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
-            _menuButtons.Add(f);
+            GestureButton quitButton = new GestureButton(_menuButtonsGO[3], OnClickQuit, null, null);
+            quitButton.SetLabel(Lang.Transl("Quit").ToUpper());
+            quitButton.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
+            quitButton.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
+            _menuButtons.Add(quitButton);
 
             buttonsCreated = true;
 
