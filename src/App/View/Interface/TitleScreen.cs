@@ -26,8 +26,8 @@ namespace App.View.Interface {
         /// Each menu exists in a desktop and a mobile variant; only the one matching
         /// TouchMobileMode is shown and given input.
         /// </summary>
-        public MenuContext titleScreenMenu = new TitleScreenMenu() as MenuContext;
-        public MenuContext titleScreenMobileMenu = new TitleScreenMobileMenu() as MenuContext;
+        public MenuContext titleScreenMenu = new TitleScreenMenu();
+        public MenuContext titleScreenMobileMenu = new TitleScreenMobileMenu();
         public MenuContext optionsMenu = new OptionsMenu();
         public MenuContext optionsMenuMobile = new OptionsMenuMobile();
         public MenuContext videoAudioOptionsMenu = new VideoAndAudioMenu();

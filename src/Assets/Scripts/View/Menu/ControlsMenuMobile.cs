@@ -99,7 +99,7 @@ namespace Assets.Scripts.View.Menu
 			HOTween.To(_menuButtonsGO[0].transform, 0, new TweenParms().Prop("localScale", new Vector3(.95f, .95f, .95f)).Ease(EaseType.Linear));
 			// Navigation waits for the press animation to finish, so the screen stays visible for
 			// those 0.1 s.
-			HOTween.To(_menuButtonsGO[0].transform, 0, new TweenParms().Delay(.1f).Prop("localScale", Vector3.one).Ease(EaseType.Linear).OnComplete((TweenDelegate.TweenCallback)delegate()
+			HOTween.To(_menuButtonsGO[0].transform, 0, new TweenParms().Delay(.1f).Prop("localScale", Vector3.one).Ease(EaseType.Linear).OnComplete(delegate()
 			{
 				TitleScrn.controlsMenuMobile.Hide();
 
