@@ -24,7 +24,7 @@ namespace Assets.Scripts.View.Menu
     /// </summary>
     public class BoardItemsMenu : MenuContext
     {
-        private GestureButton _menuButton7;
+        private GestureButton _playButton;
         private Dictionary<int, NpcStatusData.PlayerTypeE> itemList = new Dictionary<int, NpcStatusData.PlayerTypeE>();
         private Dictionary<NpcStatusData.PlayerTypeE, string> description = new Dictionary<NpcStatusData.PlayerTypeE, string>();
         private TaskExecutor taskManager = new TaskExecutor();
@@ -80,10 +80,10 @@ namespace Assets.Scripts.View.Menu
 
             // Play is kept out of _menuButtons here, so index 5 in that list is Back until
             // SetCharacterToPlay appends Play.
-            _menuButton7 = new GestureButton(_menuButtonsGO[5], new System.Action(PlayButtonAction), null);
-            _menuButton7.SetLabel(Lang.Transl("play").ToUpper());
-            _menuButton7.SetLabelColors(Color.white, Color.black);
-            _menuButton7.SetActiveLabelColors(Color.white, Color.black);
+            _playButton = new GestureButton(_menuButtonsGO[5], new System.Action(PlayButtonAction), null);
+            _playButton.SetLabel(Lang.Transl("play").ToUpper());
+            _playButton.SetLabelColors(Color.white, Color.black);
+            _playButton.SetActiveLabelColors(Color.white, Color.black);
 
             var uButton = new GestureButton(_menuButtonsGO[6], new System.Action(OnClickBack), null);
             _menuButtons.Add(uButton);
@@ -169,16 +169,16 @@ namespace Assets.Scripts.View.Menu
             if (TouchController.ControllType == TouchController.TouchControllerType.Physical)
             {
                 DeselectButtons();
-                if (!_menuButtons.Contains(_menuButton7))
+                if (!_menuButtons.Contains(_playButton))
                 {
-                    _menuButtons.Add(_menuButton7);
+                    _menuButtons.Add(_playButton);
                 }
                 // Play is only appended once, so a repeat pick reuses the same entry.
-                _menuButton7.MouseOver();
+                _playButton.MouseOver();
             }
-            else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_menuButton7))
+            else if (TouchController.ControllType != TouchController.TouchControllerType.Physical && _menuButtons.Contains(_playButton))
             {
-                _menuButtons.Remove(_menuButton7);
+                _menuButtons.Remove(_playButton);
             }
         }
 
