@@ -113,11 +113,11 @@ namespace Assets.Scripts.View.Menu
             _menuButtons.Add(languageJp);
 
             // The back button at index 8 goes last, after the eight language buttons.
-            var button3 = new GestureButton(_menuButtonsGO[8], OnClickBack);
-            button3.SetLabel(Lang.Transl("Back").ToUpper());
-            button3.SetLabelColors(GuiTextGreen, GuiTextBlue);
-            _menuButtons.Add(button3);
-            _backButton = button3;
+            var backButton = new GestureButton(_menuButtonsGO[8], OnClickBack);
+            backButton.SetLabel(Lang.Transl("Back").ToUpper());
+            backButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+            _menuButtons.Add(backButton);
+            _backButton = backButton;
 
             buttonsCreated = true;
         }

@@ -131,12 +131,12 @@ namespace Assets.Scripts.View.Menu
 
             // Back is at index 10; OnClickBack animates that index, so the two must stay in step
             // if buttons are added.
-            var button3 = new GestureButton(_menuButtonsGO[10], OnClickBack);
-            button3.SetLabel(Lang.Transl("Back").ToUpper());
-            button3.SetLabelColors(GuiTextUltraGreen, GuiTextBlue);
-            button3.SetActiveLabelColors(GuiTextUltraGreen, GuiTextBlue);
-            _menuButtons.Add(button3);
-            _backButton = button3;
+            var backButton = new GestureButton(_menuButtonsGO[10], OnClickBack);
+            backButton.SetLabel(Lang.Transl("Back").ToUpper());
+            backButton.SetLabelColors(GuiTextUltraGreen, GuiTextBlue);
+            backButton.SetActiveLabelColors(GuiTextUltraGreen, GuiTextBlue);
+            _menuButtons.Add(backButton);
+            _backButton = backButton;
 
             buttonsCreated = true;
         }
