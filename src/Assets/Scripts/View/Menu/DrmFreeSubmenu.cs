@@ -63,8 +63,8 @@ namespace Assets.Scripts.View.Menu
         protected override void ApplyChanges()
         {
             // Any value other than exactly "On" turns the setting off.
-            bool isVfOn = currentValue.Equals("On");
-            AudioController.Instance.SetDrmFree(isVfOn);
+            bool isOn = currentValue.Equals("On");
+            AudioController.Instance.SetDrmFree(isOn);
         }         
     }
 }

@@ -79,8 +79,8 @@ namespace Assets.Scripts.View.Menu
         protected override void ApplyChanges()
         {
             // Any value other than "Low" applies the high setting.
-            var l = currentValue.Equals("Low");
-            EnterPointMainMenu.DeviceShaderManager.SetGraphicsLevel(l);
+            var isLow = currentValue.Equals("Low");
+            EnterPointMainMenu.DeviceShaderManager.SetGraphicsLevel(isLow);
         }
     }
 }
