@@ -63,15 +63,12 @@ namespace App.View.Interface
         public void ShowError(string errorText, bool goToMain = true)
         {
             _errorCodeLabel.SetText(errorText);
-            // Copied into a local captured by the click delegate, which keeps the flag chosen for
-            // this call.
-            bool gotoMain = goToMain;
             // Clearing first leaves only one handler, so repeated ShowError calls never stack
             // several HideAndReturn runs on one click.
             _okButton.onClick.Clear();
             _okButton.onClick.Add(new EventDelegate(delegate
             {
-                HideAndReturn(gotoMain);
+                HideAndReturn(goToMain);
             }));
             Show();
         }
