@@ -245,10 +245,10 @@ namespace App.View.Interface {
         /// </summary>
         internal void PlatformCorection()
         {
-            GameObject bg1 = GOManager.GetChildByName(this._clip, "MenuRoom");
-            if (bg1 != null)
+            GameObject menuRoom = GOManager.GetChildByName(this._clip, "MenuRoom");
+            if (menuRoom != null)
             {
-                bg1.SetActive(true);
+                menuRoom.SetActive(true);
             }
         }
     }
