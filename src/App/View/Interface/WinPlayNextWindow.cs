@@ -98,7 +98,7 @@ namespace App.View.Interface {
             playNextLabel.SetText(Lang.Transl("play").ToUpper());
             EventDelegate.Add(_playNextButton.onClick, PlayNextEvent);
 
-            // Gamepad hints start hidden; SelectLikeDislikeButtons shows them when a controller is
+            // Gamepad hints start hidden; UpdateXboxButtons shows them when a controller is
             // active.
             _xboxBtnB = GOManager.GetChildByName(_mainMenuButton.gameObject, "XboxBtnB");
             _xboxBtnB.SetActive(false);
@@ -234,7 +234,7 @@ namespace App.View.Interface {
 
             
 
-            SelectLikeDislikeButtons();
+            UpdateXboxButtons();
             this.menu.Show();
         }
 
@@ -262,7 +262,7 @@ namespace App.View.Interface {
         /// Both gamepad hints are shown when InControl reports a real active device, and hidden
         /// otherwise.
         /// </summary>
-        private void SelectLikeDislikeButtons()
+        private void UpdateXboxButtons()
         {
             if (_xboxBtnA != null)
             {
