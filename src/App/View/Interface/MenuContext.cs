@@ -109,11 +109,9 @@ namespace App.View.Interface
 			{
 				visibility.Add(true);
 			}
-			int visibleCount = 0;
 			for (int j = 0; j < this._menuButtonsCount; j++)
 			{
 				GOManager.SetActive(this._menuButtonsGO[j], visibility[j]);
-				visibleCount += ((!visibility[j]) ? 0 : 1);
 			}
 		}
 

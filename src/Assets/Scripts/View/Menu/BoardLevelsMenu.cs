@@ -217,11 +217,8 @@ namespace Assets.Scripts.View.Menu
         {
             var uData = SaveGameController.Instance.GetSaveGameData();
 
-            int uIndex = 0;
-
             for (int i = 1; i <= VISIBLE_LEVEL_COUNT; i++)
             {
-                uIndex = i - 1;
                 bool uIsUnlocked = uData.IsLevelOpen(levelList[i]);
                 _menuButtons[i - 1].SetActivate(uIsUnlocked);
             }
