@@ -18,31 +18,31 @@ namespace Assets.Scripts.Controllers.Game.Combo
         /// </summary>
         public void UpdateCombo(ComboBase.ComboTypeE type, string stype = "")
         {
-            foreach (ComboBase xt in _comboList)
+            foreach (ComboBase combo in _comboList)
             {
-                if (xt.IsComboByTypeSubType(type,stype))
+                if (combo.IsComboByTypeSubType(type,stype))
                 {
-                    xt.AddKill();
+                    combo.AddKill();
                     return;
                 }
             }
 
             // Combos are created with new, not AddComponent, though they derive from
             // MonoBehaviour.
-            ComboBase newXt = CreateComboByType(type);
-            newXt.Init(type, stype);
-            newXt.AddKill();
-            _comboList.Add(newXt);
+            ComboBase newCombo = CreateComboByType(type);
+            newCombo.Init(type, stype);
+            newCombo.AddKill();
+            _comboList.Add(newCombo);
             
         }
 
         public void CompleteComboPrematurely(ComboBase.ComboTypeE type, string stype = "")
         {
-            foreach (ComboBase xt in _comboList)
+            foreach (ComboBase combo in _comboList)
             {
-                if (xt.IsComboByTypeSubType(type, stype))
+                if (combo.IsComboByTypeSubType(type, stype))
                 {
-                    xt.CompleteCombo();
+                    combo.CompleteCombo();
                 }
             }
         }
