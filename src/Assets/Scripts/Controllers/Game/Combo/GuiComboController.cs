@@ -62,23 +62,23 @@ namespace Assets.Scripts.Controllers.Game.Combo
         /// A count that does not exceed the current one means a new streak: the old value moves to
         /// the "previous" display and the counter restarts at 1.
         /// </summary>
-        public void UpdateComboMult(int text)
+        public void UpdateComboMult(int mult)
         {
             // Registered again on every call; whether repeats are merged depends on FrameCreator.
             FrameCreator.AddNormal(CheckHideComboMult);
 
-            if (text > comboMultCount)
+            if (mult > comboMultCount)
             {
-                comboMultCount = text;
+                comboMultCount = mult;
             }
             else
             {
                 UpdatePrevComboMult();
-                comboMultCount = text = 1;
+                comboMultCount = mult = 1;
             }
 
-            comboMult.SetText(text + "X");
-            comboMultShadow.SetText(text + "X");
+            comboMult.SetText(mult + "X");
+            comboMultShadow.SetText(mult + "X");
             Clip.SetActive(true);
             lastTime = Time.frameCount;
         }
