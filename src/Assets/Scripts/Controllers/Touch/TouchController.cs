@@ -81,14 +81,14 @@ namespace Assets.Scripts.Controllers.Touch
           _gamepad = InputManager.ActiveDevice;
           if (_gamepad.LeftBumper.IsPressed || _gamepad.RightBumper.IsPressed)
           {
-            float vec1 = _gamepad.LeftBumper.Value;
-            float vec2 = _gamepad.RightBumper.Value;
+            float leftBumper = _gamepad.LeftBumper.Value;
+            float rightBumper = _gamepad.RightBumper.Value;
             // When both bumpers read equal, zoom is left unchanged.
-            if (vec1 == vec2) return;
-            if (vec1 > 0)
-              TouchCameraController.SetCameraZoom(vec1/15f, true);
+            if (leftBumper == rightBumper) return;
+            if (leftBumper > 0)
+              TouchCameraController.SetCameraZoom(leftBumper/15f, true);
             else
-              TouchCameraController.SetCameraZoom(-vec2/15f, true);
+              TouchCameraController.SetCameraZoom(-rightBumper/15f, true);
           }
          }
       }
