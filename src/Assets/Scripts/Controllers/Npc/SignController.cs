@@ -43,11 +43,11 @@ namespace Assets.Scripts.Controllers.Npc
             GameObjectManager.GOManager.SetZ(container.gameObject, -2);
             _signUpperContainer.Init(container, npc);
 
-            GameObject container1 = GameObjectManager.GOManager.Instantiate(_signUpperContainer.Clip);
-            container1.gameObject.name = "LowerSign";
-            GameObjectManager.GOManager.SetParent(_npc.GetNpcCompsData().SignAncor, container1.gameObject);
-            GameObjectManager.GOManager.SetZ(container1.gameObject, -5);            
-            _signLowerContainer.Init(container1);
+            GameObject lowerContainer = GameObjectManager.GOManager.Instantiate(_signUpperContainer.Clip);
+            lowerContainer.gameObject.name = "LowerSign";
+            GameObjectManager.GOManager.SetParent(_npc.GetNpcCompsData().SignAncor, lowerContainer.gameObject);
+            GameObjectManager.GOManager.SetZ(lowerContainer.gameObject, -5);            
+            _signLowerContainer.Init(lowerContainer);
         }
 
         /// <summary>
