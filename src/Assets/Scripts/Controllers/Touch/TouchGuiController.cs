@@ -121,14 +121,14 @@ namespace Assets.Scripts.Controllers.Touch
         }
         // Action buttons need Virtual control, no open news paper and a killer neither stunned nor
         // exhausted.
-        bool flag = !GameController.Instance.NewsTipWindow.IsShowPaper() 
+        bool showActionButtons = !GameController.Instance.NewsTipWindow.IsShowPaper() 
                     && TouchController.ControllType == TouchController.TouchControllerType.Virtual && (!_killer.StatusData.IsStuned && !_killer.StatusData.IsExhausted);
-        _btnShift.SetActive(flag);
-        _btnDance.SetActive(flag);
-        _btnAttack.SetActive(flag);
-        _btnRun.SetActive(flag);
-        _btnUse.SetActive(flag);
-        _btnPickUp.SetActive(flag);
+        _btnShift.SetActive(showActionButtons);
+        _btnDance.SetActive(showActionButtons);
+        _btnAttack.SetActive(showActionButtons);
+        _btnRun.SetActive(showActionButtons);
+        _btnUse.SetActive(showActionButtons);
+        _btnPickUp.SetActive(showActionButtons);
         // Pick-up is enabled while a body is carried or one is in reach.
         _pickupState = (_killer.StatusData.CarriedBody != null || NpcController.GetPlayerLogic().GetBodyToPickUp() != null) ? 
                         UIButtonColor.State.Normal : UIButtonColor.State.Disabled;
