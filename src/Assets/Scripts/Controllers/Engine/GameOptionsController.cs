@@ -572,7 +572,7 @@ namespace Assets.Scripts.Controllers.Engine
             screenWidth.Load(SCREEN_WIDTH_KEY, defWidth);
             screenHeight.Load(SCREEN_HEIGHT_KEY, defHeight);
             // Rebuilds the "WIDTHxHEIGHT" resolution string from the loaded dimensions.
-            GetResolutionStr(screenWidth.GetValue(), screenHeight.GetValue());
+            SetResolutionStr(screenWidth.GetValue(), screenHeight.GetValue());
             fullscreen.Load(FULLSCREEN_KEY, defFullscreen);
 
             musicVolume.Load(MUSIC_VOLUME_KEY, defMusicVolume);
@@ -652,7 +652,7 @@ namespace Assets.Scripts.Controllers.Engine
             screenHeight.SetValue(vHeight);
         }
 
-        private void GetResolutionStr(int width, int height)
+        private void SetResolutionStr(int width, int height)
         {
             resolution = width + "x" + height;
         }
