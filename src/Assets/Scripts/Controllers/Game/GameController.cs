@@ -110,7 +110,7 @@ namespace Assets.Scripts.Controllers.Game
 			_instance.UpdateUObjectsZIndex();
 			_instance.UpdateObjectsZIndex();
 
-			_instance.PlayLevel1Music();
+			_instance.PlayLevelMusic();
 
 			_instance._cantTriggerPause = false;
 			_instance.PlayerCanControll = false;
@@ -705,7 +705,7 @@ namespace Assets.Scripts.Controllers.Game
 
 		#region Level Initialization
 
-		public void PlayLevel1Music()
+		public void PlayLevelMusic()
 		{
 			int currentLevel = SaveGameController.Instance.GetSaveGameData().PlayedLevelNum;
 
