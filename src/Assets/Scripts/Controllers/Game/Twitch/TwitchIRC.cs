@@ -85,12 +85,12 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 					_writer.WriteLine("PONG" + line.Substring(4));
 					continue;
 				}
-				int command = line.IndexOf(" PRIVMSG ");
-				int text = line.IndexOf(" :", command + 1);
-				if (line.StartsWith(":") && command > 0 && text > 0)
+				int commandIndex = line.IndexOf(" PRIVMSG ");
+				int textIndex = line.IndexOf(" :", commandIndex + 1);
+				if (line.StartsWith(":") && commandIndex > 0 && textIndex > 0)
 				{
 					string nick = line.Substring(1, line.IndexOf('!') - 1);
-					TwitchInteractionController.Instance.Vote(nick, line.Substring(text + 2));
+					TwitchInteractionController.Instance.Vote(nick, line.Substring(textIndex + 2));
 				}
 			}
 		}
