@@ -52,13 +52,13 @@ namespace Assets.Scripts.Controllers.Game
         /// Leaving the level is tied to the end of the background fade, so the menu opens only
         /// after the credits fade out.
         /// </summary>
-        private void FadeOut(GameObject _go)
+        private void FadeOut(GameObject go)
         {
-            Alpha alpha = new Alpha(_go);
+            Alpha alpha = new Alpha(go);
             alpha.SetAlpha(0.5);
             alpha.OnFadeOut = () =>
             {
-                _go.SetActive(false);
+                go.SetActive(false);
                 GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenBoardScreen, "MainMenu");
             };
             alpha.FadeOut();
