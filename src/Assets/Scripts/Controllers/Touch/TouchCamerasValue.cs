@@ -100,8 +100,8 @@ namespace Assets.Scripts.Controllers.Touch
       // With no current NGUI camera, the point is returned unchanged.
       if (UICamera.currentCamera != null)
       {
-        Vector3 tempOld = GuiCamera.WorldToScreenPoint(position);
-        Vector3 convPosition = UICamera.currentCamera.ScreenToWorldPoint(tempOld);
+        Vector3 screenPoint = GuiCamera.WorldToScreenPoint(position);
+        Vector3 convPosition = UICamera.currentCamera.ScreenToWorldPoint(screenPoint);
         return convPosition;
       }
       return position;
