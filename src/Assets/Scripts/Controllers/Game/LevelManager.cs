@@ -128,7 +128,7 @@ namespace Assets.Scripts.Controllers.Game
                 var randomGen = new System.Random();
                 // 1 + Next(Count - 1) gives an index from 1 to Count - 1, so Random itself can
                 // never be picked. CustomLevel can be picked and falls to the default case.
-                level = (Levels)(int)Enum.Parse(typeof(Levels), levelsForPlayer[1 + randomGen.Next(levelsForPlayer.Count - 1)], true);
+                level = (Levels)Enum.Parse(typeof(Levels), levelsForPlayer[1 + randomGen.Next(levelsForPlayer.Count - 1)], true);
             }
             return level;
         }

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Controllers.Game
 
         public void AddPointsToLine(int score, string text, PlayerPoints.PointsTypeE pointsType = PlayerPoints.PointsTypeE.regular)
         {
-            var playerPointsObject = UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.PlayerPoints) as PlayerPoints;
+            var playerPointsObject = UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.PlayerPoints);
             playerPointsObject.Init();
             if (pointsType.Equals(PlayerPoints.PointsTypeE.regular))
             {

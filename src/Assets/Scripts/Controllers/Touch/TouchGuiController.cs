@@ -177,7 +177,7 @@ namespace Assets.Scripts.Controllers.Touch
     {
       if (_scrnInventory != null)
       {
-        Vector3 posicion = (Vector3)TouchCamerasValue.CorrectCameraToGui(_scrnInventory.transform.position);
+        Vector3 posicion = TouchCamerasValue.CorrectCameraToGui(_scrnInventory.transform.position);
         // A small z offset puts the button just apart from the inventory screen.
         posicion.z += 0.025f;
         _btnUseItem.transform.position = posicion;
