@@ -318,8 +318,7 @@ namespace Assets.Scripts.Controllers.Game
                 return 0;
             }
             var bount = lvl.GetComponent<tk2dSprite>().GetBounds();
-            var heigh = (int)(2 * bount.extents.y);
-            return heigh;
+            return (int)(2 * bount.extents.y);
         }
 
         /// <summary>

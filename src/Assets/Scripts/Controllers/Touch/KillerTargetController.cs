@@ -148,8 +148,7 @@ namespace Assets.Scripts.Controllers.Touch
             int row = node.position.y / 1000;
             col = (col - 4) / 8;
             row = R_MAX - (row - 4) / 8;
-            int id = GetNodeIdByLocation(col, row);
-            return id;
+            return GetNodeIdByLocation(col, row);
         }
 
         private static void GetNodeCR(GraphNode node, out int col, out int row)

@@ -25,8 +25,7 @@ namespace Assets.Scripts.Controllers.Touch
 
     public static void Init() 
     {
-      GameObject go = GameObject.Find("PoliceLights");
-      Instanse = go;
+      Instanse = GameObject.Find("PoliceLights");
       Blue = GOManager.GetChildByName(Instanse, "Blue");
       Blue.SetActive(false);
       Red = GOManager.GetChildByName(Instanse, "Red");
