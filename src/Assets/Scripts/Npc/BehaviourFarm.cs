@@ -55,7 +55,7 @@ namespace Assets.Scripts.Npc
 
             // Each NPC gets its own copy. The name is reset because Unity's Instantiate appends
             // "(Clone)", and the pool and RunNewBehTree match trees by name.
-            externalBeh = (ExternalBehavior) UnityEngine.Object.Instantiate((UnityEngine.Object) externalBeh);
+            externalBeh = UnityEngine.Object.Instantiate(externalBeh);
             if (externalBeh != null) externalBeh.name = val.ToString();
 
             return externalBeh;

@@ -1143,7 +1143,7 @@ namespace Assets.Scripts.Npc
         public void ShowVerticalRoadBloodTraceAndHideBody()
         {
             BaseAiComp.HideBody();
-            var temp = (tk2dBaseSprite)UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.BoodtraceVertical);
+            var temp = UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.BoodtraceVertical);
             _npcCompsData.Clip.SetParent(temp.gameObject);
             temp.gameObject.SetZ(0.05f);
         }
@@ -1151,7 +1151,7 @@ namespace Assets.Scripts.Npc
         public void ShowHorizontalRoadBloodTraceAndHideBody()
         {
             BaseAiComp.HideBody();
-            var temp = (tk2dBaseSprite)UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.BoodtraceHorizontal);
+            var temp = UnityEngine.Object.Instantiate(NpcCompsFarm.Instance.BoodtraceHorizontal);
             _npcCompsData.Clip.SetParent(temp.gameObject);
             temp.gameObject.SetZ(0.05f);
         }
