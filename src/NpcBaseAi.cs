@@ -354,13 +354,13 @@ public class NpcBaseAi : MonoBehaviour
         {
             // The tree reads "Target" as a list of AI components, so the target is wrapped in a
             // one-element list.
-            var b = new List<NpcBaseAi> {targetNpc.BaseAiComp};
+            var targetList = new List<NpcBaseAi> {targetNpc.BaseAiComp};
             BehaviourController.LoadAndRunTree(srcNpc.BaseAiComp, BehaviourController.TreeBehE.AggressiveWitness);
             // The variable is set only if the loaded tree declares it; trees without "Target" are
             // left untouched instead of failing.
             if (srcNpc.BaseAiComp.BehaviourTree.GetAllVariables().Count(a => a.Name == "Target") > 0)
             {
-                srcNpc.BaseAiComp.BehaviourTree.SetVariableValue("Target", b);
+                srcNpc.BaseAiComp.BehaviourTree.SetVariableValue("Target", targetList);
             }
         });
     }
@@ -370,11 +370,11 @@ public class NpcBaseAi : MonoBehaviour
         // The tree is loaded before the variable is set, because the variable lookup reads the
         // newly loaded tree.
         BehaviourController.LoadAndRunTree(this, BehaviourController.TreeBehE.RuntoReportForCop);
-        var b = new List<NpcBaseAi> {targetNpc.BaseAiComp};
+        var killerList = new List<NpcBaseAi> {targetNpc.BaseAiComp};
         // Same guard as for "Target": only trees that declare "Killer" receive the killer.
         if (Npc.BaseAiComp.BehaviourTree.GetAllVariables().Count(e => e.Name == "Killer") > 0)
         {
-            Npc.BaseAiComp.BehaviourTree.SetVariableValue("Killer", b);
+            Npc.BaseAiComp.BehaviourTree.SetVariableValue("Killer", killerList);
         }
     }
 
@@ -434,10 +434,10 @@ public class NpcBaseAi : MonoBehaviour
                 npcVeh.SetDriveOutCondition(NpcVehicleBaseAi.DriveOutConditionE.OnAllSpawnedNpcNull);
             }
 
-            int vcnt = NpcController.GetNpcList().Count(e => NpcStatusDataController.CompareToStatus(e, NpcStatusDataController.StatusE.ReportedButNotCovered));
+            int uncoveredBodyCnt = NpcController.GetNpcList().Count(e => NpcStatusDataController.CompareToStatus(e, NpcStatusDataController.StatusE.ReportedButNotCovered));
             // More than three reported but uncovered bodies on the map bring in an ambulance
             // check.
-            if (vcnt > 3)
+            if (uncoveredBodyCnt > 3)
             {
                 GameController.Instance.CheckAmbulance();
             }
@@ -545,11 +545,11 @@ public class NpcBaseAi : MonoBehaviour
         {
             if (gameObject.GetInstanceID() != hitColliders[i].gameObject.GetInstanceID())
             {
-                var gj = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
-                if (gj != null && !gj.StatusData.IsPlayer)
+                var npc = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
+                if (npc != null && !npc.StatusData.IsPlayer)
                 {
-                    exceptedNpcList.Add(gj);
-                    NpcController.SetCollidersActive(gj, false);
+                    exceptedNpcList.Add(npc);
+                    NpcController.SetCollidersActive(npc, false);
                 }
             }
         }
@@ -562,16 +562,16 @@ public class NpcBaseAi : MonoBehaviour
         {
             if (gameObject.GetInstanceID() != hitColliders[i].gameObject.GetInstanceID())
             {
-                var gj = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
-                if (NpcStatusDataController.CompareToStatus(gj, NpcStatusDataController.StatusE.CanBeArrested) &&
+                var npc = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
+                if (NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanBeArrested) &&
                     RaycastHelper.RaycastPingOneObject(
                     Npc.GetReyCastPosition(),
-                    gj.GetReyCastPosition(),
+                    npc.GetReyCastPosition(),
                     hitColliders[i].transform,
                     6656) && 
-                    gj.StatusData.IsPlayer && !gj.StatusData.Invisible)
+                    npc.StatusData.IsPlayer && !npc.StatusData.Invisible)
                 {
-                    foundKiller = gj;
+                    foundKiller = npc;
                     Npc.AddLog("SearchKiller just player found");
                     break;
                 }
@@ -580,9 +580,9 @@ public class NpcBaseAi : MonoBehaviour
         RaycastHelper.RaycastColor = Color.yellow;
         // Restores the colliders switched off above; the list is cleared afterwards because the
         // second pass reuses it.
-        foreach (var gj in exceptedNpcList)
+        foreach (var npc in exceptedNpcList)
         {
-            NpcController.SetCollidersActive(gj, true);
+            NpcController.SetCollidersActive(npc, true);
         }
         exceptedNpcList.Clear();
         // SpotedKiller is overwritten on every search, so a failed search clears a previously
@@ -595,11 +595,11 @@ public class NpcBaseAi : MonoBehaviour
         {
             if (gameObject.GetInstanceID() != hitColliders[i].gameObject.GetInstanceID())
             {
-                var gj = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
-                if (!NpcStatusDataController.CompareToStatus(gj, NpcStatusDataController.StatusE.CanBeArrested))
+                var npc = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
+                if (!NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanBeArrested))
                 {
-                    exceptedNpcList.Add(gj);
-                    NpcController.SetCollidersActive(gj, false);
+                    exceptedNpcList.Add(npc);
+                    NpcController.SetCollidersActive(npc, false);
                 }
             }
         }
@@ -612,30 +612,30 @@ public class NpcBaseAi : MonoBehaviour
         {
             if (gameObject.GetInstanceID() != hitColliders[i].gameObject.GetInstanceID())
             {
-                var gj = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
-                if (NpcStatusDataController.CompareToStatus(gj, NpcStatusDataController.StatusE.CanBeFoundAsKiller) &&
+                var npc = NpcController.GetNpcFromObject(hitColliders[i].gameObject);
+                if (NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanBeFoundAsKiller) &&
                     RaycastHelper.RaycastPingOneObject(
                         Npc.GetReyCastPosition(),
-                        gj.GetReyCastPosition(),
+                        npc.GetReyCastPosition(),
                         hitColliders[i].transform,
                         6656)
                     )
                 {
                     float dist1 = Vector2.Distance(body.GetReyCastPosition(), Npc.GetReyCastPosition());
-                    float dist2 = Vector2.Distance(body.GetReyCastPosition(), gj.GetReyCastPosition());
-                    if (dist1 < minDist && dist2 < 35f && !gj.StatusData.Invisible)
+                    float dist2 = Vector2.Distance(body.GetReyCastPosition(), npc.GetReyCastPosition());
+                    if (dist1 < minDist && dist2 < 35f && !npc.StatusData.Invisible)
                     {
                         minDist = dist1;
-                        foundKiller = gj;
+                        foundKiller = npc;
                         Npc.AddLog("SearchKiller killer near body");
                     }
                 }
             }
         }
         
-        foreach (var gj in exceptedNpcList)
+        foreach (var npc in exceptedNpcList)
         {
-            NpcController.SetCollidersActive(gj, true);
+            NpcController.SetCollidersActive(npc, true);
         }
         
         Npc.StatusData.SpotedKiller = foundKiller;
@@ -1134,15 +1134,14 @@ public class NpcBaseAi : MonoBehaviour
         if (Npc.StatusData.IsStatic || Npc.StatusData.KilledWithAccident) return;
         Npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
         
-        // A fixed 10-unit step forward in the direction the NPC faces, not random despite the
-        // name.
-        float randOffsetX = 10;
+        // A fixed 10-unit step forward in the direction the NPC faces.
+        float offsetX = 10;
         if (Npc.StatusData.IsFlipped)
         {
-            randOffsetX = -10;
+            offsetX = -10;
         }
-        var randOffset = new Vector3(randOffsetX, 0, 0);
-        var wantPos = Npc.GetNpcCompsData().Clip.transform.position + randOffset;
+        var offset = new Vector3(offsetX, 0, 0);
+        var wantPos = Npc.GetNpcCompsData().Clip.transform.position + offset;
         HOTween.To(Npc.GetNpcCompsData().Clip.transform, 0.6f, new TweenParms().Prop("position", wantPos).Ease(EaseType.Linear).OnComplete(() =>
         {
             act?.Invoke(this);
