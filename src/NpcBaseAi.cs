@@ -482,10 +482,9 @@ public class NpcBaseAi : MonoBehaviour
     {
         Npc.AddLog("TargetSelfToNextBody: ");
         NpcBase foundBody = null;
-         var sortedList = new List<NpcBase>();
         // Bodies are sorted by distance from this NPC, so the nearest reported but uncovered body
         // is taken.
-        sortedList = new List<NpcBase>(
+        var sortedList = new List<NpcBase>(
             GameController.Instance.GetInvestigationBodyList().OrderBy(e => { 
                 return Vector3.Distance(e.GetNpcCompsData().Clip.transform.position, Npc.GetNpcCompsData().Clip.transform.position);
             })
