@@ -896,14 +896,14 @@ namespace Assets.Scripts.Npc
             _npcCompsData.NpcSpot.gameObject.SetActive(false);
         }
 
-        public void ShowVisionRayToTarget(GameObject targetVector)
+        public void ShowVisionRayToTarget(GameObject target)
         {
-            if(targetVector == null)
+            if(target == null)
             {
                 return;
             }
             _rayVisionCnt = 0;
-            _rayVisionTarget = targetVector;
+            _rayVisionTarget = target;
             _showVisionRay = true;
             if(_npcCompsData.RayToDeadBody != null)
             {
