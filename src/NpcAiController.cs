@@ -191,9 +191,9 @@ public class NpcAiController
         var pType = GameController.CurrentPlayerType;
         var bundlePath = string.Empty;
         // The labels are translated once here and captured by the kill callbacks below.
-        var _quickStabString = Lang.Transl("quick stab");
-        var _slashString = Lang.Transl("slash");
-        var _butcheredString = Lang.Transl("butchered");
+        var quickStabString = Lang.Transl("quick stab");
+        var slashString = Lang.Transl("slash");
+        var butcheredString = Lang.Transl("butchered");
         switch (pType)
         {
             case NpcStatusData.PlayerTypeE.Common:
@@ -201,7 +201,7 @@ public class NpcAiController
 
                 npc.CurrWeapon = new Weapon(Weapon.WeaponTypeE.Knife, Vector2.zero);
                 // Each knife kill adds 40 points labelled "quick stab".
-                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, _quickStabString));
+                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, quickStabString));
                 // The player's own clip id is masked so the weapon does not hit its holder.
                 npc.CurrWeapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());
                 break;
@@ -219,7 +219,7 @@ public class NpcAiController
                 var bundleLibCop = bundleCop.GetComponent<tk2dSpriteAnimation>();
                 NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.Library = bundleLibCop;
                 npc.CurrWeapon = new Weapon(Weapon.WeaponTypeE.Knife, Vector2.zero);
-                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, _quickStabString));
+                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, quickStabString));
                 npc.CurrWeapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());
                 break;
             case NpcStatusData.PlayerTypeE.Girl:
@@ -230,7 +230,7 @@ public class NpcAiController
                 var bundleLibGirl = bundleGirl.GetComponent<tk2dSpriteAnimation>();
                 NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.Library = bundleLibGirl;
                 npc.CurrWeapon = new Weapon(Weapon.WeaponTypeE.Knife, Vector2.zero);
-                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, _quickStabString));
+                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(40, quickStabString));
                 npc.CurrWeapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());
                 break;
             case NpcStatusData.PlayerTypeE.Ninja:
@@ -244,7 +244,7 @@ public class NpcAiController
                 var bundleLibNinja = bundleNinja.GetComponent<tk2dSpriteAnimation>();
                 NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.Library = bundleLibNinja;
                 npc.CurrWeapon = new Weapon(Weapon.WeaponTypeE.Sword, Vector2.zero);
-                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(50, _slashString));
+                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(50, slashString));
                 npc.CurrWeapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());
                 break;
             case NpcStatusData.PlayerTypeE.Woodman:
@@ -259,7 +259,7 @@ public class NpcAiController
                 NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.Library = bundleLibSawMan;
                 npc.CurrWeapon = new Weapon(Weapon.WeaponTypeE.Saw, Vector2.zero);
                 // Saw kills score 20, less than the knife's 40 or the sword's 50.
-                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(20, _butcheredString));
+                npc.CurrWeapon.OnKillList.Add(() => GameController.Instance.AddScore(20, butcheredString));
                 npc.CurrWeapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());
                 break;
         }
