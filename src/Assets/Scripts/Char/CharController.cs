@@ -44,8 +44,8 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool bIsOne = CheckGamepad() && _gamepad.LeftStickX.Value != 0;
-                float hor = bIsOne ? _gamepad.LeftStickX.Value : Input.GetAxis("Horizontal");
+                bool stickMoved = CheckGamepad() && _gamepad.LeftStickX.Value != 0;
+                float hor = stickMoved ? _gamepad.LeftStickX.Value : Input.GetAxis("Horizontal");
                 float shiftX = TouchKiller.Shift.x;
                 return shiftX != 0 ? shiftX : hor;
             }
@@ -55,8 +55,8 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool bIsOne = CheckGamepad() && _gamepad.LeftStickY.Value != 0;
-                float vert = bIsOne ? _gamepad.LeftStickY.Value : Input.GetAxis("Vertical");
+                bool stickMoved = CheckGamepad() && _gamepad.LeftStickY.Value != 0;
+                float vert = stickMoved ? _gamepad.LeftStickY.Value : Input.GetAxis("Vertical");
                 float shiftY = TouchKiller.Shift.y;
                 return shiftY != 0 ? shiftY : vert;
             }
@@ -70,10 +70,10 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.Action1.IsPressed;
+                bool pad = CheckGamepad() && _gamepad.Action1.IsPressed;
                 bool kb = Input.GetKey(KeyCode.Q);
                 bool touch = TouchKiller.Dance;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
 
@@ -82,13 +82,13 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.Action3.WasPressed;
+                bool pad = CheckGamepad() && _gamepad.Action3.WasPressed;
                 bool kb = Input.GetKeyDown(KeyCode.E) || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack")
                           || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack2")
                           || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("Attack3")
                           || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("LowKick");
                 bool touch = TouchKiller.Attack;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
 
@@ -96,10 +96,10 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.RightTrigger.IsPressed;
+                bool pad = CheckGamepad() && _gamepad.RightTrigger.IsPressed;
                 bool kb = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
                 bool touch = TouchKiller.Rapid;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
 
@@ -107,20 +107,20 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.Action2.WasPressed;
+                bool pad = CheckGamepad() && _gamepad.Action2.WasPressed;
                 bool kb = Input.GetKeyDown(KeyCode.R);
                 bool touch = TouchKiller.PickUp;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
         public static bool Use
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.Action4.WasPressed;
+                bool pad = CheckGamepad() && _gamepad.Action4.WasPressed;
                 bool kb = Input.GetKeyDown(KeyCode.Space);
                 bool touch = TouchKiller.Use;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
 
@@ -128,10 +128,10 @@ namespace Assets.Scripts.Char
         {
             get
             {
-                bool one = CheckGamepad() && _gamepad.RightBumper.WasPressed;
+                bool pad = CheckGamepad() && _gamepad.RightBumper.WasPressed;
                 bool kb = Input.GetKeyDown(KeyCode.F) || NpcController.GetPlayer().GetNpcCompsData().AnimatorComp.IsPlaying("BatonAttack");
                 bool touch = TouchKiller.UseItem;
-                return one || kb || touch;
+                return pad || kb || touch;
             }
         }
 
@@ -141,9 +141,9 @@ namespace Assets.Scripts.Char
             {
                 if (TouchController.TouchMobileMode) return false;
                 
-                bool one = CheckGamepad() && _gamepad.LeftTrigger.IsPressed;
+                bool pad = CheckGamepad() && _gamepad.LeftTrigger.IsPressed;
                 bool kb = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-                return one || kb;
+                return pad || kb;
             }
         }
 
