@@ -30,7 +30,7 @@ namespace Assets.Scripts.SceneObjects
 
             Normal.SetActive(true);
             animationHighLight = GameObjectManager.GOManager.GetChildByName(gameObject, "HighLight").GetComponent<tk2dSpriteAnimator>();
-            asz = GameObjectManager.GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+            animationNormal = GameObjectManager.GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
             syncAnimHighLight = false;
             HighLight.SetActive(false);
             SetInfinityAmmount();

@@ -25,7 +25,7 @@ namespace Assets.Scripts.SceneObjects
         {
             base.Init(clip);
             SearchMask = 1 << 9 | 1 << 10;
-            asz = GameObjectManager.GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+            animationNormal = GameObjectManager.GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
             _activeAnim = GameObjectManager.GOManager.GetChildByName(gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
             _usedAnim = GameObjectManager.GOManager.GetChildByName(gameObject, "Used").GetComponent<tk2dSpriteAnimator>();
             StatusBarText = Core.Localization.Lang.Transl("make bull angry");
@@ -98,7 +98,7 @@ namespace Assets.Scripts.SceneObjects
 
         private void PlayNormalAnim()
         {
-            asz.Play();
+            animationNormal.Play();
         }
 
         private void AnimRunFrameRate()

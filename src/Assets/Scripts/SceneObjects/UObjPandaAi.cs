@@ -40,13 +40,13 @@ namespace Assets.Scripts.SceneObjects
       this.Weapon.SoundString = AudioController.Instance.S_PANDA;
       this.StatusBarText = Lang.Transl("throw person");
       this._activeAnimation = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
-      this.asz = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+      this.animationNormal = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
       this._cage = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Cage");
       this._cageWithBlood = GameObjectManager.GOManager.GetChildByName(this.gameObject, "CageWithBlood");
       this.SetScoreOnKill(23, Lang.Transl("killing panda"));
       this.Normal.SetActive(true);
       this.SetUObjTypeAnimation(UObjectBase.UObjTypeAnimationE.UObjTargetSign.ToString());
-      this.asz.Play("Walk");
+      this.animationNormal.Play("Walk");
     }
 
     public override void Use()
@@ -92,13 +92,13 @@ namespace Assets.Scripts.SceneObjects
         this._cageWithBlood.SetActive(true);
         // One-shot timer: after 1000 ticks the panda wakes up and Reset makes it usable again.
         this.AddTimer(this.DELAY, new Action(this.Reactivate), true);
-        this.asz.Play("Sleeping");
+        this.animationNormal.Play("Sleeping");
       });
     }
 
     private void Reactivate()
     {
-      this.asz.Play("Walk");
+      this.animationNormal.Play("Walk");
       this.Reset();
     }
 

@@ -137,7 +137,7 @@ namespace Assets.Scripts.SceneObjects
 
         public tk2dSpriteAnimator animationHighLight;
         public tk2dSpriteAnimator animationActive;
-        public tk2dSpriteAnimator asz;
+        public tk2dSpriteAnimator animationNormal;
         public bool syncAnimHighLight = true;
         public bool stopNormalAnim;
         public bool controlledRemotely;
@@ -374,15 +374,15 @@ namespace Assets.Scripts.SceneObjects
             {
                 animationHighLight.Play();
             }
-            if (stopNormalAnim && asz != null)
+            if (stopNormalAnim && animationNormal != null)
             {
                 if (state)
                 {
-                    asz.Stop();
+                    animationNormal.Stop();
                 }
                 else
                 {
-                    asz.Play();
+                    animationNormal.Play();
                 }
             }
         }
