@@ -11,7 +11,6 @@ namespace Assets.Scripts.SceneObjects
 {
 	public class UObjTentacleAi : UObjectBase
 	{
-		private tk2dSpriteAnimator animationNormal;
 		private Weapon weapon;
 		private const int DELAY = 30;
 		private const int WEAPON_RADIUS = 50;
