@@ -94,8 +94,8 @@ namespace Assets.Scripts.SceneObjects
 
         private void AddOzkToMaskId()
         {
-            var i = NpcController.GetNpcListByNamePart("Ozk");
-            i.ForEach(npc => { Weapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());  }); 
+            var ozkList = NpcController.GetNpcListByNamePart("Ozk");
+            ozkList.ForEach(npc => { Weapon.MaskId.Add(npc.GetNpcCompsData().Clip.GetInstanceID());  }); 
         }
 
         public void Disarm()
