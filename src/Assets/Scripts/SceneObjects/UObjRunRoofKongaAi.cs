@@ -56,8 +56,7 @@ namespace Assets.Scripts.SceneObjects
 					npcList.RemoveAt (0);
 				}
 			}
-			int startIdRandomBeh = 0;
-			LaunchNewBeheviourToNpcList (BehaviourController.TreeBehE.DanceLineBeh, startIdRandomBeh, npcList);
+			LaunchNewBeheviourToNpcList (BehaviourController.TreeBehE.DanceLineBeh, 0, npcList);
 		}
         
         private void OnDestroy()
@@ -75,7 +74,7 @@ namespace Assets.Scripts.SceneObjects
 
 			// Each copy gets a slightly larger Z and moves one step along +x and −y, so three
 			// copies stack diagonally without Z-fighting.
-			float xPos = 0.0001f;
+			float zPos = 0.0001f;
 			int m = 0;
 			int n = 0;
 			for (int i = 0; i < 3; i++) {
@@ -84,8 +83,8 @@ namespace Assets.Scripts.SceneObjects
 				sprite.scale = new Vector3 (0.5f, 0.5f, 1);
 				sprite.color = new Color32 (255, 255, 255, 255);
 				GOManager.SetParent (itemContainer, item);
-				GOManager.SetPosition (item, new Vector3 (m, n, xPos), true);
-				xPos += 0.0001f;
+				GOManager.SetPosition (item, new Vector3 (m, n, zPos), true);
+				zPos += 0.0001f;
                 m++;
 				n--;
 			}
