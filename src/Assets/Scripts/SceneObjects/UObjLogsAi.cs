@@ -33,7 +33,7 @@ namespace Assets.Scripts.SceneObjects
       this._logsActiveComp = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
       this._logsUsedComp = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Used").GetComponent<tk2dSpriteAnimator>();
       this.Weapon = new Assets.Scripts.Weapons.Weapon(Assets.Scripts.Weapons.Weapon.WeaponTypeE.KillAndHideBody, new Vector2());
-      this.Weapon.Radius = 32;
+      this.Weapon.Radius = WEAPON_RADIUS;
       this.Weapon.SoundString = AudioController.Instance.S_LOGS_FALL;
       // Same search mask value the other props in this set use.
       this.SearchMask = 6656;

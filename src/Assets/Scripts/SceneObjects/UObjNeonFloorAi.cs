@@ -50,7 +50,7 @@ namespace Assets.Scripts.SceneObjects
       this.Active.SetActive(true);
       // The timer set to true ends the effect after 150 ticks. The damage timer below repeats
       // every 5 ticks until then.
-      this.AddTimer(150, new Action(this.Finish), true);
+      this.AddTimer(DELAY, new Action(this.Finish), true);
       this.AddTimer(5, new Action(this.InflictDamage), false);
       this.ShowForcedUObjTypeAnimation(UObjectBase.UObjTypeAnimationE.UObjTimerSign.ToString());
     }

@@ -50,7 +50,7 @@ namespace Assets.Scripts.SceneObjects
       this.PlayParticleEmiter();
       // Applies the effect every 5 ticks until Disarm deletes the timers.
       this.AddTimer(5, new Action(this.ApplyEffectDecriseRadius), false);
-      this.AddTimer(200, new Action(this.Disarm), true);
+      this.AddTimer(DISARM_DELAY, new Action(this.Disarm), true);
     }
 
     private void ApplyEffectDecriseRadius()

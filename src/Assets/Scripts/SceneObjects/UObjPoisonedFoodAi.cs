@@ -28,7 +28,7 @@ namespace Assets.Scripts.SceneObjects
     {
       base.Init(clip);
       this.Weapon = new Assets.Scripts.Weapons.Weapon(Assets.Scripts.Weapons.Weapon.WeaponTypeE.GasExplosion, new Vector2());
-      this.Weapon.Radius = 40;
+      this.Weapon.Radius = WEAPON_RADIUS;
       this.AddTimer(this.RefreshRateSearch, new Action(this.SearchPlayerInRange), false);
       this.SearchMask = 6656;
       this.SetScoreOnKill(23, Lang.Transl("poisoned"));
@@ -55,8 +55,8 @@ namespace Assets.Scripts.SceneObjects
       this.Active.SetActive(true);
       // Poison is applied every 300 ticks. Disarm at 4000 ends it, so there are about 13
       // applications.
-      this.AddTimer(300, new Action(this.InflictDamage), false);
-      this.AddTimer(4000, new Action(this.Disarm), true);
+      this.AddTimer(DELAY_BETWEEN_DAMAGE, new Action(this.InflictDamage), false);
+      this.AddTimer(DAMAGE_TIME, new Action(this.Disarm), true);
     }
 
     public void InflictDamage()
