@@ -59,8 +59,8 @@ namespace Assets.Scripts.SceneObjects
       }
       // Damage fires on the clip's animation event, so the hit lands on the frame the logs fall,
       // not when the player presses use.
-      this._logsActiveComp.AnimationEventTriggered = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>) ((a, b, c) => this.InflictDamage());
-      this._logsActiveComp.AnimationCompleted = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>) ((a, b) =>
+      this._logsActiveComp.AnimationEventTriggered = (a, b, c) => this.InflictDamage();
+      this._logsActiveComp.AnimationCompleted = (a, b) =>
       {
         // A miss swaps the used sprite to the "Dropped" clip, so the scene shows logs that hit
         // nothing.
@@ -72,12 +72,12 @@ namespace Assets.Scripts.SceneObjects
         this._logsActiveComp.Stop();
         this.Active.SetActive(false);
         TargetController.NeedRescanAstar();
-      });
+      };
     }
 
     private void InflictDamage()
     {
-      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, null);
       if (this.Weapon.LastVictim != null)
         return;
       // Tells the player the drop missed; the number 50 is the dialog's on-screen time in timer

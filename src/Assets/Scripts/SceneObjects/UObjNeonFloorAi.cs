@@ -57,7 +57,7 @@ namespace Assets.Scripts.SceneObjects
 
     private void InflictDamage()
     {
-      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, null);
     }
 
     private void Finish()

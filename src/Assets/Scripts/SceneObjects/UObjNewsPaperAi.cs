@@ -36,7 +36,7 @@ namespace Assets.Scripts.SceneObjects
       this.HighLight.SetActive(false);
       this.SetInfinityAmmount();
       this.AddTimer(this.RefreshRateSearch, new Action(this.SearchPlayerInRange), false);
-      this.OnNoPlayerList.Add((Action) (() =>
+      this.OnNoPlayerList.Add(() =>
       {
         // Close only if the tip is shown and some input began this frame: a mouse click, a touch
         // starting on the virtual controls, or any action key on physical controls.
@@ -48,7 +48,7 @@ namespace Assets.Scripts.SceneObjects
         this.HighLight.SetActive(false);
         // Reset makes the paper usable again after it closes.
         this.Reset();
-      }));
+      });
       this.StatusBarText = Lang.Transl("READ PAPER");
       // The tip is picked once here, so rereading the same paper shows the same hint.
       this._currtip = this.GetTipByLevel();

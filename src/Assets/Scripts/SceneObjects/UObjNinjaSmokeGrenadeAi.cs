@@ -55,12 +55,12 @@ namespace Assets.Scripts.SceneObjects
 
     private void ApplyEffectDecriseRadius()
     {
-      DamageController.PlayDamageInPosition(this.GetReyCastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetReyCastPosition(), this.Weapon, null);
     }
 
     private void Disarm()
     {
-      Debug.Log((object) "UObjNinjaSmokeGrenadeAi::Disarm");
+      Debug.Log("UObjNinjaSmokeGrenadeAi::Disarm");
       this.HighLight.SetActive(false);
       this.Normal.SetActive(false);
       this.Active.SetActive(false);
@@ -78,7 +78,7 @@ namespace Assets.Scripts.SceneObjects
     {
       this.ParticlesEmitterContainer = GameObjectManager.GOManager.GetChildByName(this.Clip, "ParticlesEmitterContainer");
       // If there is no container, the emitter stays null and the play and stop calls do nothing.
-      if (!(this.ParticlesEmitterContainer != (GameObject) null))
+      if (!(this.ParticlesEmitterContainer != null))
         return;
       // Assumes the container has a "ParticlesEmitter" child; a missing child would fail at
       // GetComponent.
@@ -87,15 +87,15 @@ namespace Assets.Scripts.SceneObjects
 
     private void PlayParticleEmiter()
     {
-      if (!(this.zennerelEmiter != (UnityEngine.Object) null))
+      if (!(this.zennerelEmiter != null))
         return;
       this.zennerelEmiter.PlayEmitter();
     }
 
     private void StopParticleEmiter()
     {
-      Debug.Log((object) "UObjNinjaSmokeGrenadeAi::StopParticleEmiter");
-      if (!(this.zennerelEmiter != (UnityEngine.Object) null))
+      Debug.Log("UObjNinjaSmokeGrenadeAi::StopParticleEmiter");
+      if (!(this.zennerelEmiter != null))
         return;
       this.zennerelEmiter.StopEmitter();
     }

@@ -30,7 +30,7 @@ namespace Assets.Scripts.SceneObjects
       this.SearchMask = 6656;
       this.particlesEmitter = GameObjectManager.GOManager.GetChildByName(this.Clip, "ParticlesEmitter");
       // wheels is never assigned in this class, so this check is always false here.
-      if (this.wheels != (UnityEngine.Object) null)
+      if (this.wheels != null)
         this.wheels.SetActive(true);
       // A single timer, so the flyover happens once.
       this.AddTimer(UnityEngine.Random.Range(3600, 18000), new Action(this.Use), false);
@@ -87,7 +87,7 @@ namespace Assets.Scripts.SceneObjects
     {
       // Moves 1000 units left of the current local position over 5 seconds. Relative mode makes
       // the target depend on the start point.
-      HOTween.To((object) this.transform, 5f, new TweenParms().Prop("localPosition", (object) new Vector3(-1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
+      HOTween.To(this.transform, 5f, new TweenParms().Prop("localPosition", new Vector3(-1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
     }
 
     private void ResetPosition()

@@ -34,7 +34,7 @@ namespace Assets.Scripts.SceneObjects
       this.SearchMask = 6656;
       this.particlesEmitter = GameObjectManager.GOManager.GetChildByName(this.Clip, "ParticlesEmitter");
       this.wheels = GameObjectManager.GOManager.GetChildByName(this.Clip, "Wheels");
-      if (this.wheels != (UnityEngine.Object) null)
+      if (this.wheels != null)
         this.wheels.SetActive(true);
       // A single timer, so it drives once per spawn despite the short delay.
       this.AddTimer(UnityEngine.Random.Range(300, 3000), new Action(this.Use), false);
@@ -89,7 +89,7 @@ namespace Assets.Scripts.SceneObjects
     {
       // The duration is an integer Random.Range(4, 6), so it is 4 or 5 seconds, never 6. Like its
       // class name says, it moves 1000 units right of the start.
-      HOTween.To((object) this.transform, (float) UnityEngine.Random.Range(4, 6), new TweenParms().Prop("localPosition", (object) new Vector3(1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
+      HOTween.To(this.transform, UnityEngine.Random.Range(4, 6), new TweenParms().Prop("localPosition", new Vector3(1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
     }
 
     private void ResetPosition()

@@ -31,7 +31,7 @@ namespace Assets.Scripts.SceneObjects
       this.SearchMask = 6656;
       this.particlesEmitter = GameObjectManager.GOManager.GetChildByName(this.Clip, "ParticlesEmitter");
       this.wheels = GameObjectManager.GOManager.GetChildByName(this.Clip, "Wheels");
-      if (this.wheels != (UnityEngine.Object) null)
+      if (this.wheels != null)
         this.wheels.SetActive(true);
       this.AddTimer(UnityEngine.Random.Range(3600, 18000), new Action(this.Use), false);
       // RoadKill repeats every 2 ticks from spawn, so the parked vehicle also kills anyone
@@ -86,7 +86,7 @@ namespace Assets.Scripts.SceneObjects
     public void DriveIn()
     {
       // Moves 1000 units left relative to the start over 5 seconds at linear speed, then resets.
-      HOTween.To((object) this.transform, 5f, new TweenParms().Prop("localPosition", (object) new Vector3(-1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
+      HOTween.To(this.transform, 5f, new TweenParms().Prop("localPosition", new Vector3(-1000f, 0.0f, 0.0f), true).Ease(EaseType.Linear).OnComplete(new TweenDelegate.TweenCallback(this.ResetPosition)));
     }
 
     private void ResetPosition()

@@ -59,7 +59,7 @@ namespace Assets.Scripts.SceneObjects
         return;
       // LastVictim decides the result: a hit plays the kill, a miss asks for a victim and resets
       // at once.
-      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, null);
       if (this.Weapon.LastVictim != null)
         this.Activation();
       else
@@ -79,8 +79,8 @@ namespace Assets.Scripts.SceneObjects
       this.Normal.SetActive(false);
       this._activeAnimation.Play();
       // NPCs within radius 40 of the crime run away.
-      this.LaunchNewBeheviourToNpcList(TreeBehE.RunAwayFromCrimeBeh, 40, (List<NpcBase>) null, 0);
-      this._activeAnimation.AnimationCompleted = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>) ((a, b) =>
+      this.LaunchNewBeheviourToNpcList(TreeBehE.RunAwayFromCrimeBeh, 40, null, 0);
+      this._activeAnimation.AnimationCompleted = (a, b) =>
       {
         this.Normal.SetActive(true);
         // The frame is reset so the next Play starts from the first frame.
@@ -93,7 +93,7 @@ namespace Assets.Scripts.SceneObjects
         // One-shot timer: after 1000 ticks the panda wakes up and Reset makes it usable again.
         this.AddTimer(this.DELAY, new Action(this.Reactivate), true);
         this.animationNormal.Play("Sleeping");
-      });
+      };
     }
 
     private void Reactivate()

@@ -18,7 +18,7 @@ namespace Assets.Scripts.SceneObjects
     public override void Init(GameObject clip)
     {
       base.Init(clip);
-      this.roadline1 = GameObjectManager.GOManager.LoadFromResources("Objects/Roadline", (GameObject) null);
+      this.roadline1 = GameObjectManager.GOManager.LoadFromResources("Objects/Roadline", null);
       this.SetLocked(true);
     }
 

@@ -366,7 +366,7 @@ namespace Assets.Scripts.Core.GameObjectManager
         /// </summary>
         public static Vector2 GetSizeObj(GameObject obj, bool useNotActive = false)
         {
-            return (Vector2)obj.GetComponent<Renderer>().bounds.size;
+            return obj.GetComponent<Renderer>().bounds.size;
         }
 
         /// <summary>

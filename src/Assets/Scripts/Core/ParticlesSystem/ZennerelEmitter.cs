@@ -160,7 +160,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
 
         private GameObject AddToPool(GameObject sample)
         {
-            GameObject result = (GameObject)Instantiate(sample);
+            GameObject result = Instantiate(sample);
             result.transform.parent = gameObject.transform;
             // Clones get the prefab's name, so the name matches the key they are pooled under.
             result.name = sample.name; //because game objects store name key !!!
@@ -704,7 +704,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
             if (PartData.sprite != null && PartData.sprite.Length - 1 >= PartData._countVariation && PartData.sprite[PartData._countVariation] != null)
             {
 
-                GameObject newParticle = Instantiate(PartData.sprite[PartData._countVariation]) as GameObject;
+                GameObject newParticle = Instantiate(PartData.sprite[PartData._countVariation]);
                 tk2dBaseSprite spriteScr = newParticle.GetComponent<tk2dBaseSprite>();
                 GeneratedMesh mesh = null;
                 bool isEmitter = false;
@@ -868,7 +868,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
                 pNew.PartData.DestroyOnBorder = EmmData.DestroyOnBorder;
                 if (PartData.SortByFirst)
                 {
-                    pNew.PartData.ZOrder += (float)(CurrentParticleCount) * 0.001f;
+                    pNew.PartData.ZOrder += CurrentParticleCount * 0.001f;
                 }
 
                 if (PartData.ParticleLifeType == ParticleData.ParticleLifeE.Random)
