@@ -48,9 +48,9 @@ namespace Assets.Scripts.SceneObjects
         {
             // The player is masked each use so the breach never throws the player.
             Weapon.MaskId.Add(NpcController.GetPlayerId());
-            var isLive = CheckVictimBetweenPlayerAndTrapAndInflictDamage();
+            var victimExistInTrapRadius = CheckVictimBetweenPlayerAndTrapAndInflictDamage();
             // With no victim the trap rearms at once and skips the shark and reload.
-            if (!isLive) {
+            if (!victimExistInTrapRadius) {
                 Reactivate();
                 return;
             }

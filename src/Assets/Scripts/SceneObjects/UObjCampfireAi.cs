@@ -67,8 +67,8 @@ namespace Assets.Scripts.SceneObjects
         public void Explosion()
         {
             Weapon.MaskId.Add(NpcController.GetPlayerId());
-            var isLive = CheckVictimBetweenPlayerAndTrapAndInflictDamage();
-            if (!isLive) 
+            var victimExistInTrapRadius = CheckVictimBetweenPlayerAndTrapAndInflictDamage();
+            if (!victimExistInTrapRadius) 
             {
                 // With no victim, Reactivate and ActivateTrap run again so the fire keeps burning;
                 // ActivateTrap adds the player id to the masks again each time.
