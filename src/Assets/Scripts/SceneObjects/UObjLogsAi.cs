@@ -50,8 +50,7 @@ namespace Assets.Scripts.SceneObjects
       this.Normal.SetActive(false);
       // With no victim available the logs go back to their usable Normal state and the killer asks
       // for a victim; no animation callbacks are wired.
-      bool flag = this.IsAvailableVictim();
-      if (!flag)
+      if (!this.IsAvailableVictim())
       {
         this.Reset();
         NpcController.GetPlayer().GetDialogController().ShowDialogTextAndRemoveOnTimer(Lang.Transl("I need a victim"), 50);

@@ -629,8 +629,7 @@ namespace Assets.Scripts.Core.GameObjectManager
         {
             // Keeps z just above 90, scaled by y over level height; a zero LevelHeigh gives
             // infinity or NaN.
-            var a = obj.position.y / Controllers.Game.LevelManager.LevelHeigh;
-            return (90 + a);
+            return (90 + (obj.position.y / Controllers.Game.LevelManager.LevelHeigh));
         }
 
         public static float FixZIndex(float positionY)
