@@ -26,7 +26,7 @@ namespace Assets.Scripts.SceneObjects
         /// <summary>
         /// Frame number at which the current 1000-frame button-sign cycle began.
         /// </summary>
-        private int filter;
+        private int cycleStartFrame;
         public ArrowTypeE arrowType;
         /// <summary>
         /// Last control scheme seen, so text is rebuilt only on the frame the scheme changes rather
@@ -323,14 +323,14 @@ namespace Assets.Scripts.SceneObjects
             // Cycles every 1000 frames: the horizontal sign is set at the cycle start and the
             // vertical sign from frame 500 on. Between 500 and 999 Play is called again every
             // frame.
-            if (Time.frameCount - filter >= 500)
+            if (Time.frameCount - cycleStartFrame >= 500)
             {
                 infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetVerticalSelectorButton());                
             }            
 
-            if (Time.frameCount - filter >= 1000)
+            if (Time.frameCount - cycleStartFrame >= 1000)
             {
-                filter = Time.frameCount;
+                cycleStartFrame = Time.frameCount;
                 infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetHorizontalSelectorButton());
             }
 
