@@ -82,8 +82,7 @@ namespace Assets.Scripts.SceneObjects
                             infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
 
-                            GameObject container1 = null;
-                            container1 = GameObject.Find("TutorialArrow1");
+                            GameObject container1 = GameObject.Find("TutorialArrow1");
                             GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                             TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh"));
                             TKText text1Touch = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMeshTouch"));
@@ -135,8 +134,7 @@ namespace Assets.Scripts.SceneObjects
                             infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetUseGoButtonSign().ToString());
                             infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                            GameObject container1 = null;
-                            container1 = GameObject.Find("TutorialArrow3");
+                            GameObject container1 = GameObject.Find("TutorialArrow3");
                             GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                             TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh1"));
                             text1.SetText(Lang.Transl("MOVE TO BBQ TRAP").ToUpper());
@@ -176,14 +174,10 @@ namespace Assets.Scripts.SceneObjects
             if (GameController.Instance.IsWinGame && !finishGame)
             {
                 finishGame = true;
-                GameObject container1 = null;
-                container1 = GameObject.Find("TutorialArrow1");
-                GameObject container2 = null;
-                container2 = GameObject.Find("TutorialArrow2");
-                GameObject container3 = null;
-                container3 = GameObject.Find("TutorialArrow3");
-                GameObject container4 = null;
-                container4 = GameObject.Find("TutorialArrow4");
+                GameObject container1 = GameObject.Find("TutorialArrow1");
+                GameObject container2 = GameObject.Find("TutorialArrow2");
+                GameObject container3 = GameObject.Find("TutorialArrow3");
+                GameObject container4 = GameObject.Find("TutorialArrow4");
 
                 if (container1 != null)
                 {
@@ -216,8 +210,7 @@ namespace Assets.Scripts.SceneObjects
         /// </summary>
         public void EnableArrow()
         {
-            GameObject container4 = null;
-            container4 = GameObject.Find("TutorialArrow4");
+            GameObject container4 = GameObject.Find("TutorialArrow4");
             GameObject container4Active = GameObjectManager.GOManager.GetChildByName(container4, "Active");
             TKText text4 = new TKText(GameObjectManager.GOManager.GetChildByName(container4Active, "TextMesh"));
             text4.SetText(Lang.Transl("KILL OTHERS \nITEM WILL HELP YOU").ToUpper());
@@ -233,8 +226,7 @@ namespace Assets.Scripts.SceneObjects
                         infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetHorizontalSelectorButton());
                         infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                        GameObject container1 = null;
-                        container1 = GameObject.Find("TutorialArrow1");
+                        GameObject container1 = GameObject.Find("TutorialArrow1");
                         GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                         TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh"));
                         TKText text1Touch = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMeshTouch"));
@@ -275,8 +267,7 @@ namespace Assets.Scripts.SceneObjects
                         infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetUseGoButtonSign().ToString());
                         infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                        GameObject container1 = null;
-                        container1 = GameObject.Find("TutorialArrow3");
+                        GameObject container1 = GameObject.Find("TutorialArrow3");
                         GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                         TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh1"));
                         text1.SetText(Lang.Transl("MOVE TO BBQ TRAP").ToUpper());
