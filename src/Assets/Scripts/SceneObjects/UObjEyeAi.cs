@@ -72,10 +72,10 @@ namespace Assets.Scripts.SceneObjects
 		private float _smoothAlbumen = 1;
 		
 		//Ограничения движения зрачка и блика глаза
-		private float a = 25;
-		private float b = 12;
-		private float a1 = 8;
-		private float b1 = 5;
+		private float _pupilLimitX = 25;
+		private float _pupilLimitY = 12;
+		private float _albumenLimitX = 8;
+		private float _albumenLimitY = 5;
 		
 		//Кэширование объектов глаза на сцене
 		private GameObject _sclera;
@@ -320,8 +320,8 @@ namespace Assets.Scripts.SceneObjects
 			// Atan2 takes y first and returns a value from -π to π, which covers every direction
 			// from Center to the player.
 			float angle = Mathf.Atan2( direction.y, direction.x );
-			Vector3 pupilTargetPos = GetPos( angle, a, b );
-			Vector3 albumenTargetPos = GetPos( angle, a1, b1 );
+			Vector3 pupilTargetPos = GetPos( angle, _pupilLimitX, _pupilLimitY );
+			Vector3 albumenTargetPos = GetPos( angle, _albumenLimitX, _albumenLimitY );
 			GoEyeToPos( pupilTargetPos, albumenTargetPos );
 		}
 
@@ -421,8 +421,8 @@ namespace Assets.Scripts.SceneObjects
 			else
 			{
 				GoEyeToPos(
-					GetPos( _angleRnd, a, b ), 
-					GetPos( _angleRnd, a1, b1 ),
+					GetPos( _angleRnd, _pupilLimitX, _pupilLimitY ), 
+					GetPos( _angleRnd, _albumenLimitX, _albumenLimitY ),
 					() =>
 					{
 						_angleRnd = Random.Range( 0, STANDART_DELAY );
