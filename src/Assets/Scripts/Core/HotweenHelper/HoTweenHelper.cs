@@ -19,12 +19,12 @@ namespace Assets.Scripts.Core.HotweenHelper
             }
         }
 
-        public static void StopObjectTweem(Transform parent)
+        public static void StopObjectTweem(Transform target)
         {
             // Kills tweens targeting the Transform and, separately, any targeting its tk2dSprite,
             // for example colour fades.
-            HOTween.Kill(parent.transform);
-            var spriteRenderer = parent.GetComponent<tk2dSprite>();
+            HOTween.Kill(target.transform);
+            var spriteRenderer = target.GetComponent<tk2dSprite>();
             if (spriteRenderer != null)
             {
                 HOTween.Kill(spriteRenderer);
