@@ -10,11 +10,11 @@ namespace Assets.Scripts.Core.FrameManager
         public List<string> FixedList = new List<string>();
         public List<string> GuiList = new List<string>();
         public List<string> DelayedList = new List<string>();
+        public static bool isDebug = true;
         /// <summary>
         /// Runs Update actions before delayed tasks each frame; GUI actions run only while the
         /// level is not playable or is paused.
         /// </summary>
-        public static bool isDebug = true;
         private void Update()
         {
             FrameCreator.InvokeNormal();
