@@ -26,7 +26,7 @@ namespace Assets.Scripts.SceneObjects
         /// <summary>
         /// Frame number at which the current 1000-frame button-sign cycle began.
         /// </summary>
-        private int filter;
+        private int cycleStartFrame;
         public ArrowTypeE arrowType;
         /// <summary>
         /// Last control scheme seen, so text is rebuilt only on the frame the scheme changes rather
@@ -82,8 +82,7 @@ namespace Assets.Scripts.SceneObjects
                             infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
 
-                            GameObject container1 = null;
-                            container1 = GameObject.Find("TutorialArrow1");
+                            GameObject container1 = GameObject.Find("TutorialArrow1");
                             GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                             TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh"));
                             TKText text1Touch = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMeshTouch"));
@@ -135,8 +134,7 @@ namespace Assets.Scripts.SceneObjects
                             infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetUseGoButtonSign().ToString());
                             infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                            GameObject container1 = null;
-                            container1 = GameObject.Find("TutorialArrow3");
+                            GameObject container1 = GameObject.Find("TutorialArrow3");
                             GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                             TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh1"));
                             text1.SetText(Lang.Transl("MOVE TO BBQ TRAP").ToUpper());
@@ -176,14 +174,10 @@ namespace Assets.Scripts.SceneObjects
             if (GameController.Instance.IsWinGame && !finishGame)
             {
                 finishGame = true;
-                GameObject container1 = null;
-                container1 = GameObject.Find("TutorialArrow1");
-                GameObject container2 = null;
-                container2 = GameObject.Find("TutorialArrow2");
-                GameObject container3 = null;
-                container3 = GameObject.Find("TutorialArrow3");
-                GameObject container4 = null;
-                container4 = GameObject.Find("TutorialArrow4");
+                GameObject container1 = GameObject.Find("TutorialArrow1");
+                GameObject container2 = GameObject.Find("TutorialArrow2");
+                GameObject container3 = GameObject.Find("TutorialArrow3");
+                GameObject container4 = GameObject.Find("TutorialArrow4");
 
                 if (container1 != null)
                 {
@@ -216,8 +210,7 @@ namespace Assets.Scripts.SceneObjects
         /// </summary>
         public void EnableArrow()
         {
-            GameObject container4 = null;
-            container4 = GameObject.Find("TutorialArrow4");
+            GameObject container4 = GameObject.Find("TutorialArrow4");
             GameObject container4Active = GameObjectManager.GOManager.GetChildByName(container4, "Active");
             TKText text4 = new TKText(GameObjectManager.GOManager.GetChildByName(container4Active, "TextMesh"));
             text4.SetText(Lang.Transl("KILL OTHERS \nITEM WILL HELP YOU").ToUpper());
@@ -233,8 +226,7 @@ namespace Assets.Scripts.SceneObjects
                         infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetHorizontalSelectorButton());
                         infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                        GameObject container1 = null;
-                        container1 = GameObject.Find("TutorialArrow1");
+                        GameObject container1 = GameObject.Find("TutorialArrow1");
                         GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                         TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh"));
                         TKText text1Touch = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMeshTouch"));
@@ -275,8 +267,7 @@ namespace Assets.Scripts.SceneObjects
                         infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetUseGoButtonSign().ToString());
                         infoSignSelectAnimation.gameObject.SetActive(!TouchController.TouchMobileMode);
 
-                        GameObject container1 = null;
-                        container1 = GameObject.Find("TutorialArrow3");
+                        GameObject container1 = GameObject.Find("TutorialArrow3");
                         GameObject container1Active = GameObjectManager.GOManager.GetChildByName(container1, "Active");
                         TKText text1 = new TKText(GameObjectManager.GOManager.GetChildByName(container1Active, "TextMesh1"));
                         text1.SetText(Lang.Transl("MOVE TO BBQ TRAP").ToUpper());
@@ -323,14 +314,14 @@ namespace Assets.Scripts.SceneObjects
             // Cycles every 1000 frames: the horizontal sign is set at the cycle start and the
             // vertical sign from frame 500 on. Between 500 and 999 Play is called again every
             // frame.
-            if (Time.frameCount - filter >= 500)
+            if (Time.frameCount - cycleStartFrame >= 500)
             {
                 infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetVerticalSelectorButton());                
             }            
 
-            if (Time.frameCount - filter >= 1000)
+            if (Time.frameCount - cycleStartFrame >= 1000)
             {
-                filter = Time.frameCount;
+                cycleStartFrame = Time.frameCount;
                 infoSignSelectAnimation.Play(InputButtonSignController.Instance.GetHorizontalSelectorButton());
             }
 

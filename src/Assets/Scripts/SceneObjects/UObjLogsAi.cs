@@ -33,7 +33,7 @@ namespace Assets.Scripts.SceneObjects
       this._logsActiveComp = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
       this._logsUsedComp = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Used").GetComponent<tk2dSpriteAnimator>();
       this.Weapon = new Assets.Scripts.Weapons.Weapon(Assets.Scripts.Weapons.Weapon.WeaponTypeE.KillAndHideBody, new Vector2());
-      this.Weapon.Radius = 32;
+      this.Weapon.Radius = WEAPON_RADIUS;
       this.Weapon.SoundString = AudioController.Instance.S_LOGS_FALL;
       // Same search mask value the other props in this set use.
       this.SearchMask = 6656;
@@ -50,8 +50,7 @@ namespace Assets.Scripts.SceneObjects
       this.Normal.SetActive(false);
       // With no victim available the logs go back to their usable Normal state and the killer asks
       // for a victim; no animation callbacks are wired.
-      bool flag = this.IsAvailableVictim();
-      if (!flag)
+      if (!this.IsAvailableVictim())
       {
         this.Reset();
         NpcController.GetPlayer().GetDialogController().ShowDialogTextAndRemoveOnTimer(Lang.Transl("I need a victim"), 50);
@@ -59,8 +58,8 @@ namespace Assets.Scripts.SceneObjects
       }
       // Damage fires on the clip's animation event, so the hit lands on the frame the logs fall,
       // not when the player presses use.
-      this._logsActiveComp.AnimationEventTriggered = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>) ((a, b, c) => this.InflictDamage());
-      this._logsActiveComp.AnimationCompleted = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>) ((a, b) =>
+      this._logsActiveComp.AnimationEventTriggered = (a, b, c) => this.InflictDamage();
+      this._logsActiveComp.AnimationCompleted = (a, b) =>
       {
         // A miss swaps the used sprite to the "Dropped" clip, so the scene shows logs that hit
         // nothing.
@@ -72,12 +71,12 @@ namespace Assets.Scripts.SceneObjects
         this._logsActiveComp.Stop();
         this.Active.SetActive(false);
         TargetController.NeedRescanAstar();
-      });
+      };
     }
 
     private void InflictDamage()
     {
-      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, null);
       if (this.Weapon.LastVictim != null)
         return;
       // Tells the player the drop missed; the number 50 is the dialog's on-screen time in timer

@@ -40,13 +40,13 @@ namespace Assets.Scripts.SceneObjects
       this.Weapon.SoundString = AudioController.Instance.S_PANDA;
       this.StatusBarText = Lang.Transl("throw person");
       this._activeAnimation = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
-      this.asz = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+      this.animationNormal = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
       this._cage = GameObjectManager.GOManager.GetChildByName(this.gameObject, "Cage");
       this._cageWithBlood = GameObjectManager.GOManager.GetChildByName(this.gameObject, "CageWithBlood");
       this.SetScoreOnKill(23, Lang.Transl("killing panda"));
       this.Normal.SetActive(true);
       this.SetUObjTypeAnimation(UObjectBase.UObjTypeAnimationE.UObjTargetSign.ToString());
-      this.asz.Play("Walk");
+      this.animationNormal.Play("Walk");
     }
 
     public override void Use()
@@ -59,7 +59,7 @@ namespace Assets.Scripts.SceneObjects
         return;
       // LastVictim decides the result: a hit plays the kill, a miss asks for a victim and resets
       // at once.
-      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, (NpcBase) null);
+      DamageController.PlayDamageInPosition(this.GetRaycastPosition(), this.Weapon, null);
       if (this.Weapon.LastVictim != null)
         this.Activation();
       else
@@ -79,8 +79,8 @@ namespace Assets.Scripts.SceneObjects
       this.Normal.SetActive(false);
       this._activeAnimation.Play();
       // NPCs within radius 40 of the crime run away.
-      this.LaunchNewBeheviourToNpcList(TreeBehE.RunAwayFromCrimeBeh, 40, (List<NpcBase>) null, 0);
-      this._activeAnimation.AnimationCompleted = (Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>) ((a, b) =>
+      this.LaunchNewBeheviourToNpcList(TreeBehE.RunAwayFromCrimeBeh, 40, null, 0);
+      this._activeAnimation.AnimationCompleted = (a, b) =>
       {
         this.Normal.SetActive(true);
         // The frame is reset so the next Play starts from the first frame.
@@ -92,13 +92,13 @@ namespace Assets.Scripts.SceneObjects
         this._cageWithBlood.SetActive(true);
         // One-shot timer: after 1000 ticks the panda wakes up and Reset makes it usable again.
         this.AddTimer(this.DELAY, new Action(this.Reactivate), true);
-        this.asz.Play("Sleeping");
-      });
+        this.animationNormal.Play("Sleeping");
+      };
     }
 
     private void Reactivate()
     {
-      this.asz.Play("Walk");
+      this.animationNormal.Play("Walk");
       this.Reset();
     }
 
