@@ -11,7 +11,6 @@ using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Controllers.Touch;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 namespace Assets.Scripts.View.Menu
 {
